@@ -1,0 +1,39 @@
+using Android.App;
+using Android.OS;
+using Android.Views;
+
+namespace Amt2k.Droid.Views
+{
+	[Activity(Label = "Teste periódico")]
+	public class CommunicationPeriodicTestView : BaseView<Core.ViewModels.CommunicationPeriodicTestViewModel>
+	{
+
+        public CommunicationPeriodicTestView() : base(Resource.Layout.view_configuration_main)
+        {
+        }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+
+            Title = ViewModel.Title;
+
+			ShowActionBar(false, true);
+            this.Window.SetSoftInputMode(SoftInput.AdjustPan);
+        }
+
+        protected override void OnPause()
+        {
+            ViewModel.CancelPeriodicTaskCommand.Execute(null);
+
+            base.OnPause();
+        }
+
+        protected override void OnRestart()
+        {
+            ViewModel.StartPeriodicTaskCommand.Execute(null);
+
+            base.OnRestart();
+        }
+    }
+}

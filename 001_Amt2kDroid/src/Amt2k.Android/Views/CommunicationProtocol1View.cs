@@ -1,0 +1,37 @@
+using Android.App;
+using Android.OS;
+
+namespace Amt2k.Droid.Views
+{
+	[Activity(Label = "Protocolo monitoramento #1")]
+	public class CommunicationProtocol1View : BaseView<Core.ViewModels.CommunicationProtocol1ViewModel>
+	{
+
+        public CommunicationProtocol1View() : base(Resource.Layout.view_configuration_main)
+        {
+        }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+
+            Title = ViewModel.Title;
+
+			ShowActionBar(false, true);
+        }
+
+        protected override void OnPause()
+        {
+            ViewModel.CancelPeriodicTaskCommand.Execute(null);
+
+            base.OnPause();
+        }
+
+        protected override void OnRestart()
+        {
+            ViewModel.StartPeriodicTaskCommand.Execute(null);
+
+            base.OnRestart();
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using Android.App;
+using Android.OS;
+
+namespace Amt2k.Droid.Views
+{
+    [Activity(Label = "PGM tempo")]
+    public class PgmTimeView : BaseView<Amt2k.Core.PgmTimeViewModel>
+    {
+        public PgmTimeView() : base(Resource.Layout.view_configuration_main)
+        {
+        }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            Title = ViewModel.Title;
+
+            ShowActionBar(false, true);
+        }
+
+        protected override void OnPause()
+        {
+            ViewModel.CancelPeriodicTaskCommand.Execute(null);
+
+            base.OnPause();
+        }
+
+        protected override void OnRestart()
+        {
+            ViewModel.StartPeriodicTaskCommand.Execute(null);
+
+            base.OnRestart();
+        }
+    }
+}

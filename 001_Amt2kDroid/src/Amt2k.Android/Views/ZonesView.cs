@@ -1,0 +1,37 @@
+using Android.App;
+using Android.OS;
+
+namespace Amt2k.Droid.Views
+{
+	[Activity(Label = "Zonas")]
+	public class ZonesView : BaseView<Core.ViewModels.ZonesViewModel>
+	{
+
+        public ZonesView() : base(Resource.Layout.view_configuration_main)
+        {
+        }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+
+            Title = ViewModel.Title;
+
+			ShowActionBar(false, true);
+        }
+
+        protected override void OnPause()
+        {
+            ViewModel.CancelPeriodicTaskCommand.Execute(null);
+
+            base.OnPause();
+        }
+
+        protected override void OnRestart()
+        {
+            ViewModel.StartPeriodicTaskCommand.Execute(null);
+
+            base.OnRestart();
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using Android.App;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using Amt2k.Core.ViewModels;
+using Cirrious.MvvmCross.Binding.BindingContext;
+using Android.Content;
+
+namespace Amt2k.Droid.Views
+{
+    [Activity(Label = "Auto-ativação")]
+    public class GeneralAutoActivate24NetView
+            
+            : BaseView<GeneralAutoActivate24NetViewModel>
+    {
+        public GeneralAutoActivate24NetView() : base(2131361850) { }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            Title = ViewModel.Title;
+            ShowActionBar(false, true);
+            
+            FindViewById<RelativeLayout>(Resource.Id.relativeLayout1).Visibility = ViewStates.Gone;
+        }
+
+        protected override void OnPause()
+        {
+            ViewModel.CancelPeriodicTaskCommand.Execute(null);
+            base.OnPause();
+        }
+
+
+        protected override void OnRestart()
+        {
+            ViewModel.StartPeriodicTaskCommand.Execute(null);
+            base.OnRestart();
+        }
+
+
+    }
+}

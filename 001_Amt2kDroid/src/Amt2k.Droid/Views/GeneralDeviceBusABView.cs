@@ -1,0 +1,28 @@
+using Android.App;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using Amt2k.Core;
+using Amt2k.Core.ViewModels;
+using Cirrious.MvvmCross.Binding.BindingContext;
+using Android.Content;
+
+namespace Amt2k.Droid.Views
+{
+    [Activity(Label = "Dispositivos barramento AB")]
+    public class GeneralDeviceBusABView : BaseView<GeneralDeviceBusABViewModel>
+    {
+
+        public GeneralDeviceBusABView() : base(2131361830) { }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+
+            base.OnCreate(savedInstanceState);
+
+            Title = ViewModel.Title;
+            ShowActionBar(false, true);
+        }
+        
+    }
+}

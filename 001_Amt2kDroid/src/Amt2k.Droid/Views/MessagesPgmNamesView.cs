@@ -1,0 +1,42 @@
+using Android.App;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using Amt2k.Core.ViewModels;
+using Cirrious.MvvmCross.Binding.BindingContext;
+using Android.Content;
+
+namespace Amt2k.Droid.Views
+{
+    [Activity(Label = "Nomes das PGM's")]
+    public class MessagesPgmNamesView: BaseView<MessagesPgmNamesViewModel>
+    {
+
+        public MessagesPgmNamesView() : base(2131361830) { }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            Title = ViewModel.Title;
+            ShowActionBar(false, true);
+
+            this.Window.SetSoftInputMode(SoftInput.AdjustPan);
+
+
+        }
+
+        protected override void OnPause()
+        {
+            ViewModel.CancelPeriodicTaskCommand.Execute(null);
+            base.OnPause();
+        }
+
+
+        protected override void OnRestart()
+        {
+            ViewModel.StartPeriodicTaskCommand.Execute(null);
+            base.OnRestart();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Android.Views;
+using MvvmCross.Converters;
+using System;
+
+
+namespace Amt2k.Droid
+{
+    public class VisibilityConverter : MvxValueConverter<bool, ViewStates>
+    {
+        protected override ViewStates Convert(bool value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (value)
+                return ViewStates.Gone;
+            return ViewStates.Visible;
+        }
+    }
+}

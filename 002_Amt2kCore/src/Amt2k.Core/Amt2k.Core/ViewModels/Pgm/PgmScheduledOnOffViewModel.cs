@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Cirrious.CrossCore;
+using Cirrious.CrossCore.Platform;
+using Cirrious.MvvmCross.ViewModels;
+using Amt2k.Core.Services;
+using Amt2k.Protocol.Models;
+using Cirrious.CrossCore.Core;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+
+namespace Amt2k.Core.ViewModels
+{
+    public class PgmScheduledOnOffViewModel : BaseCellViewModel
+    {
+        #region Fields
+
+        private string _itemDetailsJson = string.Empty;
+        private int pgmId;
+        private int dayId;
+        IMvxJsonConverter _jsonConverter;
+        private readonly IPgmService _pgmService;
+        private readonly ICentralService _centralService;
+        private List<Item> firmware;
+        private readonly IOnlineService _onlineService;
+
+        #endregion
+
+        public PgmScheduledOnOffViewModel(IPgmService pgmService, ICentralService centralService, IOnlineService onlineService)
+        {
+            _pgmService = pgmService;
+            _centralService = centralService;
+            _onlineService = onlineService;
+
+            this.ShowBottomBar = true;
+        }
+
+        public async void Init(DetailParameters detailParameters)
+        {
+            this.TimePeriodicTask = 10;
+            this.StartPeriodicTaskCommand.Execute();
+            this.StartPeriodicRefreshCommand.Execute();
+            
+            this.Title = detailParameters.Name;
+            this.pgmId = detailParameters.Index;
+            this.dayId = detailParameters.IndexAux;
+
+            firmware = (await _onlineService.ReadFirmware()).FirmwareList;
+            
+            CellsVMs = await LoadCellVMs();
+        }
+        #region Override
+
+        public override async Task Refresh()
+        {
+            if (!IsBusy)
+            {
+                try
+                {
+                    IsBusy = true;
+                    Mvx.Resolve<IMvxMainThreadDispatcher>().RequestMainThreadAction(
+                        async () =>
+                        {
+                            if (await _centralService.RefreshAsync())
+                            {
+                                Mvx.Trace("... Menu Refreshed");
+                            }
+                            else
+                            {
+                                UserDialogs.Instance.ShowLoading("Reconectando!\nAguarde...");
+
+                                Mvx.Trace("... Connection Lost");
+
+                                if (await _centralService.ConnectAsync())
+                                {
+                                    UserDialogs.Instance.HideLoading();
+                                }
+                            }
+                            IsBusy = false;
+                        }
+                        );
+                }
+                catch (Exception ex)
+                {
+                    Mvx.Error(ex.Message);
+                }
+            }
+
+        }
+
+        #endregion
+        #region Methods
+
+        private async Task<ObservableCollection<CellViewModel>> LoadCellVMs()
+        {
+            List<CellViewModel> cells = new List<CellViewModel>();
+            
+            Day day = await LoadData();
+            foreach (Item i in day.Items)
+            {
+                if (i.TargetType == ItemType.OnOff)
+                {
+                    cells.Add(new CellViewModel(i, null)
+                    {
+                        CellDisplayText = i.Name,
+                        ItemCommand = new MvxCommand<CellViewModel>(
+                            (cell)=>
+                            {
+                                cell.ItemValue = (cell.ItemValue == "true") ? "false" : "true";
+                            }
+                        )
+                    });
+                    
+                }
+                else
+                {
+                    cells.Add(new CellViewModel(i, null)
+                    {
+                        CellDisplayText = i.Name,
+                    });
+                }
+            }
+            return cells.ToObservableCollection();
+        }
+        private async Task<Day> LoadData()
+        {
+            await _pgmService.ReadAsync();
+            return _pgmService.Wrapper.PGMs[pgmId - 1].ScheduledOnOff[dayId];
+        }
+
+        private async Task ReloadData()
+        {
+            CellsVMs = await LoadCellVMs();
+        }
+        #endregion
+
+        public override async Task ExecuteResetChangesCommand()
+        {
+            await ReloadData();
+            await base.ExecuteResetChangesCommand();
+        }
+
+        public override async Task ExecuteSaveChangesCommand()
+        {
+            if (!IsBusy)
+            {
+                this.IsBusy = true;
+                UserDialogs.Instance.ShowLoading(Amt2k.Resources.WordsAndPhrases.SavingMessage);
+                await UpdateData();
+                UserDialogs.Instance.HideLoading();
+                this.IsBusy = false;
+            }
+        }
+        /// <summary>
+        /// Updates the data collection to the central.
+        /// </summary>
+        /// <returns>The data.</returns>
+        private async Task UpdateData()
+        {
+            try
+            {
+                #region Item / Status
+
+                List<Item> allCells = CellsVMs.Select(i => i.CurrentItemModel).ToList();
+
+                _pgmService.Wrapper.PGMs[pgmId - 1].ScheduledOnOff[dayId].Items = allCells;
+
+                #endregion
+
+                bool result;
+
+                if (firmware[0].Value == "AMT 8000" || firmware[0].Value == "ANM 24 NET")
+                {
+                    result = await _pgmService.UpdateAsync8000(pgmId);
+                }
+                else
+                {
+                    result = await _pgmService.UpdateAsync();
+                }
+
+                if (!result)
+                {
+                    await ReloadData();
+                    UserDialogs.Instance.HideLoading();
+
+                    UserDialogs.Instance.ShowSuccess("Configurações de PGM salvas com sucesso!", 5000);
+                }
+                else
+                {
+                    int num = _centralService.Errors().Count;
+                    string aux = "";
+                    if (_centralService.Errors().Count > 0)
+                    {
+                        foreach (string error in _centralService.Errors())
+                        {
+                            aux = aux + (error + " \n");
+                        }
+                    }
+
+                    UserDialogs.Instance.HideLoading();
+
+                    UserDialogs.Instance.ShowError(aux, 5000);
+
+                }
+                
+            }
+            catch (Exception _e)
+            {
+                Mvx.Trace(_e.Message);
+            }
+        }
+        
+
+    }
+}

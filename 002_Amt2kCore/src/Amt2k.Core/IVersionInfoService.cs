@@ -1,0 +1,7 @@
+namespace Amt2k.Core
+{
+    public interface IVersionInfoService
+    {
+        string GetVersion();
+    }
+}

@@ -1,0 +1,4 @@
+namespace Amt2k.Core
+{
+    public delegate void TimerCallback(object state);
+}

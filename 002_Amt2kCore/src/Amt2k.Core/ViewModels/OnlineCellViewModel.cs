@@ -1,0 +1,13 @@
+namespace Amt2k.Core.ViewModels
+{
+    public class OnlineCellViewModel
+    {
+
+        public OnlineCellViewModel()
+        {
+
+        }
+
+
+    }
+}

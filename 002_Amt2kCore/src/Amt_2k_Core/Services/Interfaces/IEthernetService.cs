@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Amt2k.Protocol.Models;
+
+namespace Amt2k.Core.Services
+{
+    public interface IEthernetService
+    {
+        EthernetWrapper Wrapper { get; set; }
+
+        Task SaveAsync();
+        Task ReadAsync();
+        Task DeleteAsync();
+        Task UpdateAsync();
+
+        Task<List<Item>> WifiScan();
+    }
+}

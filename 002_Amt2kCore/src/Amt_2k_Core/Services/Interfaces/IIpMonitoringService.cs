@@ -1,0 +1,16 @@
+using System.Threading.Tasks;
+using Amt2k.Protocol.Models;
+
+namespace Amt2k.Core.Services
+{
+    public interface IIpMonitoringService
+    {
+        IpMonitoringWrapper Wrapper { get; set; }
+        
+        Task SaveAsync();
+        Task ReadAsync();
+        Task DeleteAsync();
+       
+        Task UpdateAsync();
+    }
+}

@@ -1,0 +1,26 @@
+using Amt2k.Protocol.Models;
+using System.Threading.Tasks;
+
+namespace Amt2k.Core.Services
+{
+	public interface ISensorService
+	{
+		SensorsWrapper Wrapper { get; set; }
+
+		string GetSerialize (int id);
+
+		Task SaveAsync ();
+
+		Task ReadAsync ();
+
+		Task DeleteAsync ();
+
+		Task UpdateAsync ();
+
+		Task<bool> EnableDisableModeTest (int flag);
+
+		Task<string> VerifyModeTest (byte flag);
+
+	}
+
+}

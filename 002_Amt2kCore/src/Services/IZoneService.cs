@@ -1,0 +1,20 @@
+using Amt2k.Protocol.Models;
+using System.Threading.Tasks;
+
+namespace Amt2k.Core.Services
+{
+	public interface IZoneService
+	{
+		ZonesWrapper Wrapper { get; set; }
+
+		string GetSerialize (int id);
+
+		Task SaveAsync ();
+
+		Task ReadAsync ();
+
+		Task DeleteAsync ();
+
+		Task UpdateAsync ();
+	}
+}

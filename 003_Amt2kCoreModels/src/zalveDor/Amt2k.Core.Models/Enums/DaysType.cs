@@ -1,0 +1,8 @@
+	namespace Amt2k.Core.Models
+	{
+	    public enum DaysType
+	    {
+	        HoliDays,
+	        WeekDays
+	    }
+	}

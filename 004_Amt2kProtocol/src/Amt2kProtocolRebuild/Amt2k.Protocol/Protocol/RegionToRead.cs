@@ -1,0 +1,157 @@
+namespace Amt2k.Protocol
+{
+    /// <summary>
+    /// Addresses of starting point to read from central
+    /// </summary>
+    public enum RegionToRead : ushort
+    {
+        #region Passwords and Users Regions
+
+        MASTER_PASSWORD = 0x0000,
+        USERS_PASSWORDS = 0x0003,
+        COERCION_PASSWORD = 0x00B7,
+        INSTALLER_PASSWORD = 0x00BA,
+        REMOTE_PASSWORD = 0x00BD,
+
+        USERS_ACCESS = 0x00C0, //192 - 255
+        PARTITION_A_PASSWORD = 0x00C0, //192 - 207
+        PARTITION_B_PASSWORD = 0x00C8, //200 - 215
+        PARTITION_C_PASSWORD = 0x00D0, //208 - 223
+        PARTITION_D_PASSWORD = 0x00D8, //216 - 231
+
+        ACTIVE_ONLY = 0x00E0, //224 - 231
+        BYPASS_PERMISSION = 0x00E8, //232 - 239
+
+        #endregion Passwords and Users Regions
+
+        #region Zones Regions
+
+        ZONES_PARTITION_A = 0x0100,  //256 - 263
+        ZONES_PARTITION_B = 0x0108,  //264 - 271
+        ZONES_PARTITION_C = 0x0110,  //272 - 279
+        ZONES_PARTITION_D = 0x0118,  //280 - 287
+        FAST_ZONES = 0x0120, //288 - 295
+        SMART_ZONES = 0x0128,  //296 - 303
+        SILENT_ZONES = 0x0130, //304 - 311
+        NA_ZONES = 0x0138,  //312 - 319
+        ACTIVE_ZONES = 0x0140, //320 - 327
+        TEMPORIZED_ZONES = 0x0148,  //328 - 335
+        FOLLOWER_ZONES = 0x0150, //336 - 343
+        ZONES_24h = 0x0158,  //344 - 351
+        PANNIC_ZONES = 0x0160, //352 - 359
+        MEDICAL_EMERGENCY_ZONES = 0x0168,  //360 - 367 
+        FIRE_ZONES = 0x0170, //368 - 375
+        ZONE_ELCTRICAL_FENCE = 0x22E0, //8928
+        ZONE_LEAGUE_ENTRY = 0x21FA, //8698
+
+        #endregion Zones Regions
+
+        #region General Regions
+
+        ACCOUNTS = 0x0200, //512 -  519
+        TIME_TO_REPORT_AC_FAIL = 0x208, //520 - 526
+        CHIME_FUNCTION = 0x020F, //527
+        MONITORING_PROTOCOL = 0x0217, //535 - 543
+        AUTO_ACTIVATION_TIME = 0x0220, //544 - 545
+        INATIVITY_TIME = 0x0222, //546 - 546
+        DTMF_SIGNAL_AMPLITUDE = 0x0223, //547 - 551
+        REPORTAGE_MODE = 0x0228, //552 - 552
+        SENSORS_MODE = 0x0229, //553 - 553
+        WARNINGS_TO_CANCEL_ZONE = 0x022A, //554 - 554
+        SIREN_TIME = 0x022B, //555 - 555
+        ENTRY_TIME_2018 = 0x022C, //556   
+        EXIT_TIME = 0x022E,  //558 - 558
+        RINGS_TO_ANSWER_CALL = 0x022F, //559 - 559
+        PERIODICALTEST_INTERVAL = 0x0230, //560 - 560
+        PERIODICALTEST_TIME = 0x0231, //561 - 561
+        SMART_ZONE_TIME = 0x0233, //563 - 563
+        PGM_OUTPUT_CONFIG1 = 0x0234, //564 - 584
+        DIALING_ATTEMPTS_NUMBER = 0x0248, //584 - 584
+        PHONE_NUMBERS = 0x0249, //585 - 630
+        BITS_CONFIG_BYTE_1 = 0x02A3, //675 - 675
+        BITS_CONFIG_BYTE_2 = 0x02A4, //676 - 676
+        BITS_CONFIG_BYTE_3 = 0x02A5, //677 - 677
+        BITS_CONFIG_BYTE_4 = 0x02A6, //678 - 678
+        BITS_CONFIG_BYTE_5 = 0x02A7, //679 - 679
+        BITS_CONFIG_BYTE_6 = 0x02A8, //680 - 680
+        BITS_CONFIG_BYTE_7 = 0x02A9, //681 - 681
+        BITS_CONFIG_BYTE_8 = 0x02AA, //682 - 682
+        BITS_CONFIG_BYTE_9 = 0x02AB, //683 - 683
+        OPENING_EVENTS = 0x02AD, //685 - 692
+        CLOSING_EVENTS = 0x02B5, //693
+        SIREN_CURRENT = 0x02C0, //704 - 704
+        PROGRAMMED_ATV_DTV = 0x02C1, //705 - 734
+        IP_MONITORING = 0x0400,
+        COMMUNICATION_PRIORITY = 0x0484, //1156 - 1164 
+        SERVERS_HABILITATION = 0x048C,
+        ETHERNET_CONFIG = 0x0493, //1171-1221
+        INFO_SIMCARD1 = 0x04C6, //1222-1317
+        INFO_SIMCARD2 = 0x0526, //1318-1394
+        GPRSLINK_INTERVAL = 0x0573,  //1395-1475
+        GPRS_DNS_SERVERS = 0x05C4, //1476-1483
+        GPRS_RECONN_TIME = 0x05CC, //1484-1491
+        GPRS_FLAGS = 0x05D4,
+        GPRS_EVENTS_ENABLED = 0x05D5, //1493-1503
+        GPRS_SMS_NUMBERS = 0x05E0, //1504-1642
+
+        MESSAGES_ZONES_1 = 0x800,
+        MESSAGES_ZONES_2 = 0x880,
+        MESSAGES_ZONES_3 = 0x900,
+        MESSAGES_ZONES_4 = 0x980,
+        MESSAGES_ZONES_5 = 0xA00,
+        MESSAGES_ZONES_6 = 0xA80,
+        MESSAGES_ZONES_7 = 0xB00,
+        MESSAGES_ZONES_8 = 0xB80,
+        MESSAGES_USERS = 0xC00, //3072-4111
+        MESSAGES_BUS_DEVICES = 0x1010, //4112-4367
+        MESSAGES_GENERAL = 0x1110, //4368-4623
+        MESSAGES_GENERAL_4010 = 0x1130,
+        MESSAGES_WIFI_PANNIC = 0x1210, //4624-4879
+        MESSAGES_WIFI_FIRE = 0x1310, //4880-5007
+        MESSAGES_WIFI_FIRE2 = 0x1390, //5008-5135
+        MESSAGES_WIFI_FIRE_4010 = 0x14EE, //5358-5481
+        WIRELESS_DEVICES_1 = 0x1500, //5376-5561
+        WIRELESS_DEVICES_2 = 0x15BC, //5564
+        WIRELESS_DEVICES_3 = 0x1678, //5752-5887
+        EVENT_CODES = 0x1700, //5888-6143
+        EVENTS_BUFFER_1 = 0x1800, //6144-6333
+        EVENTS_BUFFER_2 = 0x18BD, //6333
+        EVENTS_BUFFER_3 = 0x197A, //6522
+        EVENTS_BUFFER_4 = 0x1A37, //6711
+        EVENTS_BUFFER_5 = 0x1AF4, //6900
+        EVENTS_BUFFER_6 = 0x1BB1, //7089
+        EVENTS_BUFFER_7 = 0x1C6E, //7278
+        EVENTS_BUFFER_8 = 0x1D2B, //7467
+        EVENTS_BUFFER_9 = 0x1DE8, //7656
+        EVENTS_BUFFER_10 = 0x1EA5, //7845
+        EVENTS_BUFFER_11 = 0x1F62,  //8034
+        TEMPORARY_PASSWORDS = 0x2000, //8192-8267
+        EXPIRE_TIME = 0x20B4, //8372
+        ENTRY_TIME = 0x2168, //8552
+        PGMS_PASSWORDS = 0x216C, //8556
+        PGM_OUTPUT_CONFIG2 = 0x21A5,//8613
+        PERSONAL_MESSAGE_1 = 0x21C5, //8645
+        PERSONAL_MESSAGE_2 = 0x21D5, //8661
+        SMART_SUPERVISION_TIME = 0x21E7, //8679
+        PGM_EXPANDER_EVENTS = 0x21EA, //8682
+        PGM_BLOCK_1 = 0x21FB, //8699
+        PGM_BLOCK_2 = 0x2203, //8707
+        PGM_BLOCK_3 = 0x220B, //8715
+        PGM_BLOCK_4 = 0x2213, //8723
+        PGM_BLOCK_5 = 0x221B, //8731
+        PGM_BLOCK_6 = 0x2223, //8739
+        PGM_BLOCK_7 = 0x222B, //8747
+        PGM_BLOCK_8 = 0x2233, //8755
+        PMG_PARTITION = 0x22F0, //8944
+        USERS_PGM = 0x2248, //8776
+        
+        #endregion General Regions
+
+        #region Amt-8000 Regions
+        
+        MAC_ADDRESS = 0x06F0,
+        TIMEZONE = 0x0700,
+
+        #endregion Amt-8000 Regions        
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace Amt2k.Protocol.Models
+{
+    public class WirelessDevicesWrapper
+    {
+        public List<Item> RfDevices { get; set; }
+
+        public void WirelessDeviceWrapper()
+        {
+            RfDevices = new List<Item>();
+        }
+    }
+}
