@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Amt2k.Protocol.Enumerators;
 using Amt2k.Protocol.Models;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
-using Amt2k.Protocol.Utils;
 
 namespace Amt2k.Protocol
 {

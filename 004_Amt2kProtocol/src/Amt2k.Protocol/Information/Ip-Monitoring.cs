@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using Amt2k.Protocol.Enumerators;
 using Amt2k.Protocol.Models;
 using Newtonsoft.Json;
-using Amt2k.Protocol.Utils;
 
 namespace Amt2k.Protocol
 {

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace Amt2k.Protocol
 {
-    public class EventsInformation : InformationBase, IInformation<EventsWrapper>
+    public class EventsInformation : InformationBase
     {
         public EventsInformation(ICentralInformation central)
             : base(central)

@@ -6,7 +6,5 @@ namespace Amt2k.Protocol
 	{
 		Task<T> Request();
 		Task Update(T protocolModel);
-		Task<bool> Save(bool status);
-		Task<bool> UpdateSync(T protocolModel, int index);
 	}
 }

@@ -9,6 +9,12 @@ namespace Amt2k.Protocol
 
         // Nâo encontrada...
         NaoIdentificado = 3,
-        Indisponivel = 4
+        Indisponivel = 4,
+
+        Active = BateriaAtiva,
+        Absent = BateriaAusente,
+        Low = BateriaBaixa,
+        Unknown = NaoIdentificado,
+        Ignore = Indisponivel
     }
 }
