@@ -405,7 +405,7 @@ namespace Amt2k.Protocol
                 {
                     if (userNumber + j < 60)
                     {
-                        temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.USER_CONFIGURATION_ARMED_ARMOUR_PERMISSION).Value));
+                        temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.UserPartitionOne).Value));
                     }
                 }
 
@@ -420,7 +420,7 @@ namespace Amt2k.Protocol
                 {
                     if (userNumber + j < 60)
                     {
-                        temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.USER_CONFIGURATION_DISARMED_ARMOUR_PERMISSION).Value));
+                        temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.UserPartitionTwo).Value));
                     }
                 }
 
@@ -437,7 +437,7 @@ namespace Amt2k.Protocol
                     {
                         if (userNumber + j < 60)
                         {
-                            temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.USER_CONFIGURATION_BYPASS_PERMISSION).Value));
+                            temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.UserPartitionThree).Value));
                         }
                     }
 
@@ -455,7 +455,7 @@ namespace Amt2k.Protocol
                     {
                         if (userNumber + j < 60)
                         {
-                            temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.USER_CONFIGURATION_FIRE_KEY_ENABLE).Value));
+                            temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.UserPartitionFour).Value));
                         }
                     }
 
@@ -471,7 +471,7 @@ namespace Amt2k.Protocol
                 {
                     if (userNumber + j < 60)
                     {
-                        temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.USER_CONFIGURATION_NOTIFICATION_REMOTE_ACCESS).Value));
+                        temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.UserArmOnly).Value));
                     }
                 }
 
@@ -486,7 +486,7 @@ namespace Amt2k.Protocol
                 {
                     if (userNumber + j < 60)
                     {
-                        temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.USER_CONFIGURATION_ARMING_DISARMING_PERMISSION_REMOTE).Value));
+                        temp[i] = this.InsertBitIntoByte(temp[i], j, Convert.ToBoolean(users[userNumber + j].UserInfo.Find(x => x.Key == ItemKeys.UserNecessaryPassword).Value));
                     }
                 }
 
