@@ -1,0 +1,111 @@
+// Stand-in for the alarm panel (see Program.cs): the commands of the AMT 8000 and ANM 24 NET (frames B and C,
+// gap-map-protocol §3.2), each answered with a command and its payload as InterpreterInformationAmt8000 and Command read them.
+using System;
+using System.Linq;
+using Amt2k.Protocol;
+using Amt2k.Protocol.Models;
+
+namespace PanelSimulator
+{
+	public static class Amt8000Panel
+	{
+		public static (int Command, byte[] Payload) Answer(PanelState state, PanelSession session, int command, byte[] payload)
+		{
+			switch ((CommandTypesAmt8000)command)
+			{
+				case CommandTypesAmt8000.CMD_AUTENTICA_CONEXAO_REMOTA:
+					// [8]: 0x00 accepted, 0x01 wrong password (Command.TranslateAmt8000)
+					session.Authenticated = payload.SequenceEqual(state.PasswordAmt8000);
+					return (command, new byte[] { (byte)(session.Authenticated ? 0x00 : 0x01) });
+
+				case CommandTypesAmt8000.CMD_KEEP_ALIVE:
+					return Ack();
+
+				case CommandTypesAmt8000.CMD_DESCONECTAR_DISPOSITIVO_REMOTO:
+					session.HangUp = true;
+					return Ack();
+
+				case CommandTypesAmt8000.CMD_INFO_CENTRAL_ALARME:
+					// [8] 1 AMT 8000 / 2 ANM 24 NET, [9..11] version (ANM: [10] nibbles)
+					return state.Model == "AMT 8000"
+						? (command, new byte[] { 0x01, state.Version[0], state.Version[1], state.Version[2] })
+						: (command, new byte[] { 0x02, 0x00, state.Version[0], 0x00 });
+
+				case CommandTypesAmt8000.CMD_READ_STATUS_CENTRAL_ALARME:
+					return (command, Status(state));
+
+				case CommandTypesAmt8000.CMD_READ_STATUS_CENTRAL_ALARME_COMPLETO_AMT8000:
+				{
+					// battery level at [142]
+					var full = new byte[135];
+					full[134] = (byte)state.BatteryLevel;
+					return (command, full);
+				}
+
+				case CommandTypesAmt8000.CMD_DEVICE_SIGNAL_LEVEL:
+				{
+					// [9..24]: 0xFF where no wireless PGM is enrolled
+					var signal = Enumerable.Repeat((byte)0xFF, 17).ToArray();
+					signal[0] = payload[0];
+					return (command, signal);
+				}
+
+				case CommandTypesAmt8000.CMD_READ_PARTICOES_STATUS:
+					// [8] partition [index]: b7 present, b0 armed
+					return (command, new byte[] { (byte)(0x80 | (state.Partitions[payload[0] % 16] ? 0x01 : 0)) });
+
+				case CommandTypesAmt8000.CMD_READ_ZONAS_ABERTAS:
+				case CommandTypesAmt8000.CMD_READ_ZONAS_DISPARO:
+				case CommandTypesAmt8000.CMD_READ_ZONAS_BYPASS:
+				{
+					// [8] index, zones from [9], eight a byte
+					var zones = command == (int)CommandTypesAmt8000.CMD_READ_ZONAS_ABERTAS ? state.OpenZones
+						: command == (int)CommandTypesAmt8000.CMD_READ_ZONAS_DISPARO ? state.TriggeredZones : state.BypassedZones;
+					return (command, new byte[] { payload[0] }.Concat(PanelState.Bits(zones, 0, state.NumberOfZones / 8)).ToArray());
+				}
+
+				case CommandTypesAmt8000.CMD_READ_ENDERECO_MAC:
+					return (command, new byte[] { payload[0] }.Concat(state.MacBytes).ToArray());
+			}
+
+			// Parameters: a write (0x2xxx [index, values…]) is kept for the read (0x3xxx [index]), answered [index, values…];
+			// zeros before anything was written.
+			if ((command & 0xF000) == 0x2000 && payload.Length > 0)
+			{
+				state.Parameters[(command | 0x1000, payload[0])] = payload.Skip(1).ToArray();
+				return Ack();
+			}
+			if ((command & 0xF000) == 0x3000 || (command & 0xF000) == 0x0000)
+			{
+				byte index = payload.Length > 0 ? payload[0] : (byte)0;
+				byte[] values;
+				if (!state.Parameters.TryGetValue((command, index), out values)) values = new byte[64];
+				return (command, new byte[] { index }.Concat(values).ToArray());
+			}
+
+			Console.WriteLine("   command 0x{0:X4} not handled", command);
+			return ((int)CommandTypesAmt8000.CMD_NACK, new byte[] { (byte)ErrorsTypeAmt8000.ERRO_TIPO_DE_COMANDO_INVALIDO });
+		}
+
+		public static (int Command, byte[] Payload) Ack()
+		{
+			return ((int)CommandTypesAmt8000.CMD_ACK, new byte[] { });
+		}
+
+		// 0x0B01: [8] b1 siren (a zone triggered), b5 a partition armed, b6 all armed; [9] system; [10..25] partitions 1-16
+		// (b7 present, b0 armed); [26..33] open, [34..41] triggered, [42..49] bypassed zones; [52..57] DD MM YY hh mm ss in BCD.
+		static byte[] Status(PanelState state)
+		{
+			var status = new byte[44];
+			status[0] = (byte)((state.TriggeredZones.Any(z => z) ? 0x02 : 0) | (state.Partitions.Any(p => p) ? 0x20 : 0) | (state.Partitions.All(p => p) ? 0x40 : 0));
+			for (int i = 0; i < 16; i++)
+				status[2 + i] = (byte)(0x80 | (state.Partitions[i] ? 0x01 : 0));
+			Array.Copy(PanelState.Bits(state.OpenZones, 0, 8), 0, status, 18, 8);
+			Array.Copy(PanelState.Bits(state.TriggeredZones, 0, 8), 0, status, 26, 8);
+			Array.Copy(PanelState.Bits(state.BypassedZones, 0, 8), 0, status, 34, 8);
+			var now = state.Now;
+			var clock = new[] { now.Day, now.Month, now.Year % 100, now.Hour, now.Minute, now.Second }.Select(PanelState.Bcd).ToArray();
+			return status.Concat(clock).ToArray();
+		}
+	}
+}
