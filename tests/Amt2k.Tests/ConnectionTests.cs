@@ -49,6 +49,8 @@ namespace Amt2k.Tests
 				Assert.Equal(model, central.Model);
 				central.ProtocolErrors.ErrorList.Clear();
 				Assert.NotNull(await new GeneralInformation(central).Request());
+				if (central.IsAmt8000) await new OnlineInformationAmt8000(central).Request();
+				Assert.Equal(model, central.Model);
 				Assert.True(await central.SendRefresh());
 				if (central.IsAmt8000) await central.DisconnectAsyncAmt8000();
 				else await central.DisconnectAsync();
