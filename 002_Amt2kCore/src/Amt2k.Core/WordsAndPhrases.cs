@@ -178,6 +178,7 @@ namespace Amt2k.Core
         //wirelessDeavice
         public static readonly string SavingMessage = "Gravando alterações...";
         public static readonly string SavingTitle = "Aguarde!";
+        public static readonly string ReconnectingMessage = "Reconectando!\nAguarde...";
         public static readonly string AddWirelessDevice = "Acione o dispositivo sem fio";
 
         public static readonly string DevicesAmt8000 = "Dispositivos";

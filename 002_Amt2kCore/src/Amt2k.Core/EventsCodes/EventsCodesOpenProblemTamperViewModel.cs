@@ -50,7 +50,7 @@ namespace Amt2k.Core.ViewModels
                         }
                         else
                         {
-                            Acr.UserDialogs.UserDialogs.Instance.ShowLoading(Helpers.WordsAndPhrases.ReconnectingMessage);
+                            Acr.UserDialogs.UserDialogs.Instance.ShowLoading(WordsAndPhrases.ReconnectingMessage);
                             Cirrious.CrossCore.Mvx.Trace("... Connection Lost");
                             if (await _centralService.ConnectAsync())
                             {
@@ -127,7 +127,7 @@ namespace Amt2k.Core.ViewModels
             if (Validate() && !IsBusy)
             {
                 IsBusy = true;
-                UserDialogs.Instance.ShowLoading(Helpers.WordsAndPhrases.SavingMessage);
+                UserDialogs.Instance.ShowLoading(WordsAndPhrases.SavingMessage);
                 await UpdateData();
                 UserDialogs.Instance.HideLoading();
                 IsBusy = false;

@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using Amt2k.Core.Services;
 using Amt2k.Protocol;
-using Amt2k.Protocol.Enums;
 using Amt2k.Protocol.Models;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Core;
@@ -21,7 +20,7 @@ namespace Amt2k.Core.ViewModels
         readonly IOnlineService _onlineService;
         List<Item> firmware;
 
-        String _openTamperText = Helpers.WordsAndPhrases.OpenTamperViewTitle;
+        String _openTamperText = WordsAndPhrases.OpenTamperViewTitle;
 
         public EventsCodesOpenTamperViewModel(IEventCodesService eventCodesService, ICentralService centralService, IOnlineService onlineService)
         {
@@ -61,7 +60,7 @@ namespace Amt2k.Core.ViewModels
                         }
                         else
                         {
-                            UserDialogs.Instance.ShowLoading(Helpers.WordsAndPhrases.ReconnectingMessage);
+                            UserDialogs.Instance.ShowLoading(WordsAndPhrases.ReconnectingMessage);
                             Mvx.Trace("... Connection Lost");
                             if (await _centralService.ConnectAsync())
                             {
@@ -147,7 +146,7 @@ namespace Amt2k.Core.ViewModels
             if (Validate() && !IsBusy)
             {
                 IsBusy = true;
-                UserDialogs.Instance.ShowLoading(Helpers.WordsAndPhrases.SavingMessage);
+                UserDialogs.Instance.ShowLoading(WordsAndPhrases.SavingMessage);
                 await UpdateData();
                 UserDialogs.Instance.HideLoading();
                 IsBusy = false;

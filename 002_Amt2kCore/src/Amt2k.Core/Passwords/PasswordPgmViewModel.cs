@@ -2,7 +2,6 @@ using Acr.UserDialogs;
 using Amt2k.Core.Helpers;
 using Amt2k.Core.Services;
 using Amt2k.Protocol;
-using Amt2k.Protocol.Enums;
 using Amt2k.Protocol.Models;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Core;

@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using Amt2k.Core.Helpers;
 using Amt2k.Core.Services;
-using Amt2k.Protocol.Enums;
 using Cirrious.CrossCore.Core;
 using Cirrious.MvvmCross.ViewModels;
 using System;
@@ -83,7 +82,7 @@ namespace Amt2k.Core.ViewModels
                         }
                         else
                         {
-                            Acr.UserDialogs.UserDialogs.Instance.ShowLoading(Helpers.WordsAndPhrases.ReconnectingMessage);
+                            Acr.UserDialogs.UserDialogs.Instance.ShowLoading(WordsAndPhrases.ReconnectingMessage);
                             Cirrious.CrossCore.Mvx.Trace("... Connection Lost");
                             if (await _centralService.ConnectAsync())
                             {

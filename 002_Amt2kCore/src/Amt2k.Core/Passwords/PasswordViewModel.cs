@@ -1,6 +1,5 @@
 using Amt2k.Core.Helpers;
 using Amt2k.Core.Services;
-using Amt2k.Protocol.Enums;
 using Amt2k.Protocol.Models;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Core;

@@ -19,14 +19,14 @@ namespace Amt2k.Core.ViewModels
 		ICommand _goToConfigCommand;
 
 		// Background Tasks
-		ICommand _startPeriodicTaskCommand;
+		IMvxCommand _startPeriodicTaskCommand;
 		ICommand _startStatusPeriodicTaskCommand;
-		ICommand _cancelPeriodicTaskCommand;
+		IMvxCommand _cancelPeriodicTaskCommand;
 
 		//NAV
 		ICommand _gotoOnlineCommand;
-		ICommand _startPeriodicRefreshCommand;
-		ICommand _cancelPeriodicRefreshCommand;
+		IMvxCommand _startPeriodicRefreshCommand;
+		IMvxCommand _cancelPeriodicRefreshCommand;
 
 		protected static Timer _periodicTaskTimer;
 		protected static TimeSpan _periodSaveInterval;
@@ -88,7 +88,7 @@ namespace Amt2k.Core.ViewModels
 		/// <summary>
 		/// Creates a command to start the periodic timer task
 		/// </summary>
-		public ICommand StartPeriodicTaskCommand {
+		public IMvxCommand StartPeriodicTaskCommand {
 			get 
 			{
 				_startPeriodicTaskCommand = new MvxCommand (async () => await ExecuteStartPeriodicTaskCommand ());
@@ -107,7 +107,7 @@ namespace Amt2k.Core.ViewModels
 			}
 		}
 		
-		public ICommand StartPeriodicRefreshCommand
+		public IMvxCommand StartPeriodicRefreshCommand
 		{
 			get 
 			{
@@ -116,7 +116,7 @@ namespace Amt2k.Core.ViewModels
 			}
 		}
 
-		public ICommand CancelPeriodicTaskCommand {
+		public IMvxCommand CancelPeriodicTaskCommand {
 			get 
 			{
 				_cancelPeriodicTaskCommand = new MvxCommand (async () => await ExecuteCancelPeriodicTaskCommand ());
@@ -124,7 +124,7 @@ namespace Amt2k.Core.ViewModels
 			}
 		}
 
-		public ICommand CancelPeriodicRefreshCommand {
+		public IMvxCommand CancelPeriodicRefreshCommand {
 			get 
 			{
 				_cancelPeriodicRefreshCommand = new MvxCommand (async () => await ExecuteCancelPeriodicRefreshCommand ());

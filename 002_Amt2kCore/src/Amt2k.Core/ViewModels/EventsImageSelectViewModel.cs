@@ -83,7 +83,7 @@ namespace Amt2k.Core.ViewModels
             var numbOfEvents = int.Parse(events[5].Value);
             for (var j = 0; j < numbOfEvents; j++)
             {
-                var pictureIndex = new Item(ItemKeys.NumberOfImages, string.Empty);
+                var pictureIndex = new Item(ItemKeys.NumberOfImages, string.Empty, ItemType.Text);
                 pictureIndex.Id = j.ToString();
                 pictureIndex.Value = "Foto " + (j + 1);
 

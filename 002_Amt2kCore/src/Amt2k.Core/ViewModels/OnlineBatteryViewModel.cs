@@ -1,7 +1,6 @@
 using Amt2k.Core.Models;
 using Amt2k.Core.Services;
 using Amt2k.Protocol.Models;
-using Amt2k.Core.ViewModels.SectionSub;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -88,7 +88,7 @@ namespace Amt2k.Core.ViewModels
             {
                 int index = holidays.IndexOf(item);
 
-                cells.Add(new CellViewModel(count: null)
+                cells.Add(new CellViewModel(null)
                 {
                     CellDisplayText = item.Name,
                     CellIsDescription = true,

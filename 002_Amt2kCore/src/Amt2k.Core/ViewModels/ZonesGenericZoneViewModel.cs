@@ -11,6 +11,7 @@ using System.Collections.ObjectModel;
 using System.Text;
 using Cirrious.CrossCore.Platform;
 using Acr.UserDialogs;
+using Keys = Amt2k.Protocol.Models.ItemKeys;
 
 namespace Amt2k.Core.ViewModels
 {

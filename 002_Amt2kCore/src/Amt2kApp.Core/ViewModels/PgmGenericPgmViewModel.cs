@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using Amt2k.Core.Models;
-using Amt2k.Core.Serialization;
 using Amt2k.Core.Services;
 using Amt2k.Protocol;
 using Amt2k.Protocol.Models;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Amt2k.Core.Helpers;
-using Amt2k.Core.Serialization;
 using Amt2k.Core.Services;
 using Amt2k.Protocol;
 using Amt2k.Protocol.Models;

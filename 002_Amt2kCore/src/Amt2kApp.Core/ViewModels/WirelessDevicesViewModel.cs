@@ -6,7 +6,6 @@ using Cirrious.CrossCore.Core;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
 using Amt2k.Protocol.Models;
-using Amt2k.Core.Serialization;
 using Sockets.Plugin.Abstractions;
 using Sockets.Plugin;
 using Amt2k.Protocol;

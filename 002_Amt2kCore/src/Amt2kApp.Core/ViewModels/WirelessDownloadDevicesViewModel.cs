@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Amt2k.Core.Models;
-using Amt2k.Core.Serialization;
 using Amt2k.Core.Services;
 using Amt2k.Protocol;
 using Amt2k.Protocol.Models;

@@ -15,7 +15,6 @@ using Acr.UserDialogs;
 
 using Amt2k.Protocol.Models;
 
-using Amt2k.Core.Enums;
 using Amt2k.Core.Helpers;
 using Amt2k.Core.Models;
 using Amt2k.Core.Services;

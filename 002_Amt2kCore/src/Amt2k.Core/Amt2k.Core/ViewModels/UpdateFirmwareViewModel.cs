@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using Amt2k.Core.Models;
 using Amt2k.Protocol.Models;
-using Amt2k.Core.Messages;
 using System.Globalization;
 using Acr.UserDialogs;
 

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using Amt2k.Core.Models.Enums;
 using Amt2k.Core.Services;
 using Amt2k.Protocol.Models;
 using Cirrious.CrossCore;
@@ -189,7 +188,7 @@ namespace Amt2k.Core.ViewModels
 
                 Item item = items.Find(x => x.Value == "true");
 
-                var data = _keypadService.Wrapper.Keypads[keypadNumber - 1].Items.Find(x => x.Key == ItemType.KeypadPartition);
+                var data = _keypadService.Wrapper.Keypads[keypadNumber - 1].Items.Find(x => x.Key == (ItemKeys)Amt2k.Protocol.ItemKeysAmt8000.KeypadPartition);
 
                 data.Value = item.Id;
 

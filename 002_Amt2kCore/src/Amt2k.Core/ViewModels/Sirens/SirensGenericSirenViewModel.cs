@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using Amt2k.Core.Models.Enums;
 using Amt2k.Core.Services;
 using Amt2k.Protocol.Models;
 using Cirrious.CrossCore;
@@ -189,7 +188,7 @@ namespace Amt2k.Core.ViewModels
 
                 Item item = items.Find(x => x.Value == "true");
 
-                var data = _sirensService.Wrapper.Sirens[sirenNumber - 1].Items.Find(x => x.Key == ItemType.SirenPartition);
+                var data = _sirensService.Wrapper.Sirens[sirenNumber - 1].Items.Find(x => x.Key == (ItemKeys)Amt2k.Protocol.ItemKeysAmt8000.SirenPartition);
 
                 data.Value = item.Id;
 

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Amt2k.Protocol.Models;
 using System.Windows.Input;
 using Cirrious.MvvmCross.ViewModels;
-using Amt2k.Core.Exceptions;
 using Amt2k.Core.Services;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Core;

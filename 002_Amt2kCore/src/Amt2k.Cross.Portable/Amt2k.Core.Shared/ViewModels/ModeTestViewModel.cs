@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using Amt2k.Core.Exceptions;
 using Amt2k.Core.Services;
 using Amt2k.Protocol.Models;
 using Cirrious.CrossCore;

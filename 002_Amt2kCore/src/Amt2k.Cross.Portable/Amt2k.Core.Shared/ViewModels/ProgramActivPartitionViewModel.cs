@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using Amt2k.Core.Exceptions;
 using Amt2k.Core.Services;
 using Amt2k.Protocol.Models;
 using Cirrious.CrossCore;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Amt2k.Protocol.Models;
 using Cirrious.MvvmCross.ViewModels;
-using Amt2k.Core.Exceptions;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Core;
 using Acr.UserDialogs;

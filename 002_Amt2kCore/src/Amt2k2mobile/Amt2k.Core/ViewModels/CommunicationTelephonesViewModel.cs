@@ -1,6 +1,5 @@
 using Amt2k.Core.Services;
 using Acr.UserDialogs;
-using Amt2k.Core.Dependency;
 using Amt2k.Core.Helpers;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Plugins.File;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Amt2k.Core.Interface;
 using Acr.UserDialogs;
 using Cirrious.MvvmCross.ViewModels;
 using Cirrious.MvvmCross.Plugins.File;

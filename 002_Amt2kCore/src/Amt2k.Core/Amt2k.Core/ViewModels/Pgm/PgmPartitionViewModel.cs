@@ -166,7 +166,7 @@ namespace Amt2k.Core.ViewModels
             if (!IsBusy)
             {
                 this.IsBusy = true;
-                UserDialogs.Instance.ShowLoading(Amt2k.Resources.WordsAndPhrases.SavingMessage);
+                UserDialogs.Instance.ShowLoading(WordsAndPhrases.SavingMessage);
                 await UpdateData();
                 UserDialogs.Instance.HideLoading();
                 this.IsBusy = false;

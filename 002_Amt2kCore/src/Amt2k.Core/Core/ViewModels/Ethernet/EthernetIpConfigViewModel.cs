@@ -1,4 +1,5 @@
 using Acr.UserDialogs;
+using ItemKey = Amt2k.Protocol.Models.ItemKeys;
 using Amt2k.Core.Helpers;
 using Amt2k.Core.Models;
 using Amt2k.Core.Services;

@@ -5,7 +5,6 @@ using Amt2k.Protocol.Models;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Core;
 using Cirrious.MvvmCross.ViewModels;
-using Amt2k.Core.ViewModels.Main;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

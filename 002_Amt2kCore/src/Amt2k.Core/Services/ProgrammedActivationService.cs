@@ -1,0 +1,78 @@
+using System;
+using System.Threading.Tasks;
+using Amt2k.Protocol.Models;
+using Cirrious.CrossCore.Platform;
+using Cirrious.CrossCore;
+
+namespace Amt2k.Core.Services
+{
+	public class ProgrammedActivationService : IProgrammedActivationService
+	{
+		private ProgrammedActvDctvWrapper _wrapper;
+
+		ILocalStoreService _localStoreService;
+		IMvxJsonConverter _jsonConverter;
+		private readonly string _filePath = "prog_activ_data.json";
+
+		private IDataService _dataService = DataService.Instance;
+
+		public ProgrammedActivationService (ILocalStoreService localStoreService)
+		{
+			_jsonConverter = Mvx.Resolve<IMvxJsonConverter>();
+			_localStoreService = localStoreService;
+		}
+
+		public ProgrammedActvDctvWrapper Wrapper
+		{
+			get { return _wrapper; }
+			set { _wrapper = value; }
+		}
+
+		public async Task SaveAsync ()
+		{
+			try
+			{
+				var response = await _dataService.ProgrammedActvDctvInformation.Request();
+				var serialized = _jsonConverter.SerializeObject (response);
+				_localStoreService.Save (serialized, _filePath);
+				Wrapper = response;
+			}
+			catch (Exception ex)
+			{
+				Mvx.Trace (ex.Message);
+			}
+		}
+
+		public async Task ReadAsync()
+		{
+			try
+			{
+				var serialized = _localStoreService.Read (_filePath);
+				Wrapper = _jsonConverter.DeserializeObject<ProgrammedActvDctvWrapper>(serialized);
+			}
+			catch (Exception ex)
+			{
+				Mvx.Trace (ex.Message);
+			}
+		}
+
+		public async Task DeleteAsync ()
+		{
+			_wrapper = null;
+			_localStoreService.Delete (_filePath);
+		}
+
+		public async Task UpdateAsync ()
+		{
+			try
+			{
+				await _dataService.ProgrammedActvDctvInformation.Update(Wrapper);
+				await SaveAsync ();
+			}
+			catch (Exception ex)
+			{
+				Mvx.Trace (ex.Message);
+			}
+		}
+	}
+}
