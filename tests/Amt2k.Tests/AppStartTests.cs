@@ -22,7 +22,7 @@ namespace Amt2k.Tests
     [Collection("PanelExchange")]
     public class AppStartTests : IDisposable
     {
-        class Setup : MvxSetup
+        internal class Setup : MvxSetup
         {
             public Setup(string folder) : base(folder) { }
             protected override MvxApplication CreateApp() => new App();

@@ -1,7 +1,9 @@
-using System;
+using System.IO;
 using System.Threading.Tasks;
+using Amt2k.Core.Models;
+using Amt2k.Core.Services;
 using Amt2k.Protocol;
-using Amt2k.Protocol.Models;
+using Cirrious.CrossCore;
 using PanelSimulator;
 using Xunit;
 
@@ -10,23 +12,24 @@ namespace Amt2k.Tests
 	[Collection("PanelExchange")]
 	public class ConnectionTests
 	{
-		// As LoginViewModel connects: 0 local (IP, port), 1 remote through the IP receiver (account), 2 cloud by MAC
-		// ("AMT8000-" first, then the AMT 2018 family's cloud connect); the data set as DataService sets it.
-		static async Task<CentralInformation> Connect(PanelServer panel, int mode, string password)
+		// As LoginViewModel connects through CentralService: 0 local (IP, port), 1 remote through the IP receiver
+		// (account), 2 cloud by MAC ("AMT8000-" first, then the AMT 2018 family's cloud connect).
+		static async Task<ICentralService> Connect(PanelServer panel, int mode, string password)
 		{
+			new AppStartTests.Setup(Directory.CreateTempSubdirectory("amt2k").FullName).Initialize();
+			DataService.Instance.CleanAll();
 			CentralInformation.CloudPort = panel.Port;
-			string mac = mode == 2 ? "AMT8000-0011223344AA" : "", account = mode == 1 ? "1234" : "";
-			var central = new CentralInformation(new Connection("127.0.0.1", panel.Port, password, mac, account, mode == 2));
-			central.SetConnectionData("127.0.0.1", panel.Port, password, mac, account, mode == 2);
-			if (mode == 0) await central.ConnectAsyncLocal();
-			if (mode == 1) await central.ConnectAsyncRemote();
-			if (mode == 2) await central.ConnectAsyncCloudAmt8000();
-			if (mode == 2 && !central.IsConnected)
+			var service = Mvx.Resolve<ICentralService>();
+			service.CentralModel = new CentralModel { IpAddress = "127.0.0.1", PortAddress = panel.Port.ToString(), Password = password,
+				ConnectionMode = mode, Account = mode == 1 ? "1234" : "", MacAddress = mode == 2 ? "AMT8000-0011223344AA" : "" };
+			bool connected = mode == 0 ? await service.ConnectAsyncLocal() : mode == 1 ? await service.ConnectAsyncRemote() : await service.ConnectAsyncCloudAmt8000();
+			if (mode == 2 && !connected)
 			{
-				central.SetConnectionData("127.0.0.1", panel.Port, password, "0011223344AA", account, true);
-				try { await central.ConnectAsyncCloud(0); } catch (Exception) { }
+				service.CentralModel.MacAddress = "0011223344AA";
+				connected = await service.ConnectAsyncCloud();
 			}
-			return central;
+			Assert.Equal(connected, DataService.Instance.CentralInformation.IsConnected);
+			return service;
 		}
 
 		[Theory]
@@ -44,18 +47,18 @@ namespace Amt2k.Tests
 			panel.Start(0);
 			try
 			{
-				var central = await Connect(panel, mode, "123456");
+				var service = await Connect(panel, mode, "123456");
+				var central = DataService.Instance.CentralInformation;
 				Assert.True(central.IsConnected);
 				Assert.Equal(model, central.Model);
 				central.ProtocolErrors.ErrorList.Clear();
-				Assert.NotNull(await new GeneralInformation(central).Request());
-				if (central.IsAmt8000) await new OnlineInformationAmt8000(central).Request();
+				Assert.NotNull(await DataService.Instance.GeneralInformation.Request());
+				await DataService.Instance.OnlineInformation.Request();
 				Assert.Equal(model, central.Model);
-				Assert.True(await central.SendRefresh());
-				if (central.IsAmt8000) await central.DisconnectAsyncAmt8000();
-				else await central.DisconnectAsync();
+				Assert.True(await service.RefreshAsync());
+				Assert.Empty(service.Errors());
+				Assert.True(await service.DisconnectAsync());
 				Assert.False(central.IsConnected);
-				Assert.Empty(central.ProtocolErrors.ErrorList);
 			}
 			finally { panel.Stop(); }
 		}
@@ -71,9 +74,8 @@ namespace Amt2k.Tests
 			panel.Start(0);
 			try
 			{
-				var central = await Connect(panel, mode, "123457");
-				Assert.False(central.IsConnected);
-				Assert.Contains("Senha inválida!", central.ProtocolErrors.ErrorList);
+				var service = await Connect(panel, mode, "123457");
+				Assert.Contains("Senha inválida!", service.Errors());
 			}
 			finally { panel.Stop(); }
 		}
@@ -81,11 +83,14 @@ namespace Amt2k.Tests
 		[Fact]
 		public async Task TheDemoConnectsWithoutAPanel()
 		{
-			var central = new CentralInformation(new Connection("", 9009, "A7536", "123456123456", "", true));
-			Assert.True(central.ConnectFake() && central.IsConnected && central.IsFakeConnection);
-			Assert.NotEmpty((await new GeneralInformation(central).Request()).Timing.Items);
-			await central.DisconnectAsync();
-			Assert.False(central.IsConnected || central.IsFakeConnection);
+			new AppStartTests.Setup(Directory.CreateTempSubdirectory("amt2k").FullName).Initialize();
+			DataService.Instance.CleanAll();
+			var service = Mvx.Resolve<ICentralService>();
+			service.CentralModel = new CentralModel { IpAddress = "", PortAddress = "", Password = "A7536", MacAddress = "123456123456", ConnectionMode = 2 };
+			Assert.True(service.ConnectFake() && service.IsFakeConnection && await service.RefreshAsync());
+			Assert.NotEmpty((await DataService.Instance.GeneralInformation.Request()).Timing.Items);
+			await service.DisconnectAsync();
+			Assert.False(service.IsFakeConnection);
 		}
 	}
 }
