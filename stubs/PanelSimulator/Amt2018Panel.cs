@@ -1,6 +1,7 @@
 // Stand-in for the alarm panel (see Program.cs): the commands of the AMT 2018 family (frame A, gap-map-protocol §3.2),
 // each answered with [answer code, data…] as InterpreterInformation, EEPROM and Command read it.
 using System;
+using System.Linq;
 using Amt2k.Protocol;
 
 namespace PanelSimulator
@@ -42,6 +43,38 @@ namespace PanelSimulator
 					Array.Copy(request, 4, state.Eeprom, address, count);
 					return new byte[] { (byte)CommandTypes.CMD_LOCAL_WRITE_EEPROM_ANSWER, request[1], request[2] };
 				}
+
+				case CommandTypes.CMD_LOCAL_PROBLEM_STATUS:
+					return new byte[] { (byte)CommandTypes.CMD_LOCAL_PROBLEM_STATUS_ANSWER }.Concat(PanelState.Bits(state.Problems, 0, 27)).ToArray();
+
+				case CommandTypes.CMD_LOCAL_MENU_FUNCTIONS when request[1] == (byte)DataTypes.SIREN_STATUS:
+					// b2 siren (a zone triggered), b6, b5, b4 PGM 1, 2, 3
+					return new byte[] { (byte)CommandTypes.CMD_LOCAL_MENU_FUNTIONS_ANSWER, (byte)((state.TriggeredZones.Any(z => z) ? 0x04 : 0)
+						| (state.Pgms[0] ? 0x40 : 0) | (state.Pgms[1] ? 0x20 : 0) | (state.Pgms[2] ? 0x10 : 0)) };
+
+				case CommandTypes.CMD_LOCAL_REMOTE_ARM:
+					// [partitions: 00 all, else b0 A, b1 B, b2 C, b3 D] [01 arm, 00 disarm]
+					for (int i = 0; i < (state.Model == "AMT 4010 Smart" ? 4 : 2); i++)
+						if (request[1] == 0 || (request[1] & 1 << i) != 0) state.Partitions[i] = request[2] != 0;
+					return new byte[] { (byte)CommandTypes.CMD_LOCAL_REMOTE_ARM_ANSWER };
+
+				case CommandTypes.CMD_LOCAL_BYPASS:
+					// the bypassed zones, eight a byte, replace the panel's
+					for (int i = 0; i < state.NumberOfZones; i++) state.BypassedZones[i] = (request[1 + i / 8] & 1 << i % 8) != 0;
+					return new byte[] { (byte)CommandTypes.CMD_LOCAL_BYPASS_ANSWER };
+
+				case CommandTypes.CMD_LOCAL_CLEAN_TRIGGERED_ZONES:
+					Array.Clear(state.TriggeredZones);
+					return new byte[] { (byte)CommandTypes.CMD_LOCAL_CLEAN_TRIG_ZONES_ANSWER };
+
+				case CommandTypes.CMD_LOCAL_STATUS_CANCELLED_ZONES:
+					return new byte[] { (byte)CommandTypes.CMD_LOCAL_CANCELLED_ZONES_ANSWER }.Concat(PanelState.Bits(state.BypassedZones, 0, state.NumberOfZones / 8)).ToArray();
+
+				case CommandTypes.CMD_LOCAL_SET_PGM_4_TO_19:
+					// from version 1.5: [PGM number, 00]; before: a bit for each of PGMs 4-19. Each one named is switched over.
+					for (int i = 0; i < 19; i++)
+						if (state.Version[0] >= 0x15 ? request[1] == i + 1 : i >= 3 && (request[1 + (i - 3) / 8] & 1 << (i - 3) % 8) != 0) state.Pgms[i] = !state.Pgms[i];
+					return new byte[] { (byte)CommandTypes.CMD_LOCAL_PGM_SET_ANSWER };
 
 				default:
 					// Not played yet: the answer code alone (command + 0x80).

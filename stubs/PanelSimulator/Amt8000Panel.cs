@@ -7,7 +7,7 @@ using Amt2k.Protocol.Models;
 
 namespace PanelSimulator
 {
-	public static class Amt8000Panel
+	public static partial class Amt8000Panel
 	{
 		public static (int Command, byte[] Payload) Answer(PanelState state, PanelSession session, int command, byte[] payload)
 		{
@@ -66,7 +66,35 @@ namespace PanelSimulator
 
 				case CommandTypesAmt8000.CMD_READ_ENDERECO_MAC:
 					return (command, new byte[] { payload[0] }.Concat(state.MacBytes).ToArray());
+
+				case CommandTypesAmt8000.CMD_EXEC_ARMA_DESARMA_CENTRAL_ALARME:
+					// [partition 1-16, FF all] [00 disarm, 01 arm, 02 stay]
+					for (int i = 0; i < 16; i++)
+						if (payload[0] == 0xFF || payload[0] == i + 1) state.Partitions[i] = payload[1] != 0;
+					return Ack();
+
+				case CommandTypesAmt8000.CMD_EXEC_BYPASS_ZONA:
+					// [FF] then one byte a zone (01 bypassed), replacing the panel's
+					for (int i = 0; i + 1 < payload.Length && i < state.NumberOfZones; i++) state.BypassedZones[i] = payload[i + 1] != 0;
+					return Ack();
+
+				case CommandTypesAmt8000.CMD_EXEC_LIGA_DESLIGA_PGM:
+					// [PGM - 1] [01 on, 00 off]
+					state.Pgms[payload[0]] = payload[1] != 0;
+					return Ack();
+
+				case CommandTypesAmt8000.CMD_READ_STATUS_PGM:
+					// [8] index, [9] PGMs, one a bit
+					return (command, new byte[] { payload[0] }.Concat(PanelState.Bits(state.Pgms, 0, 1)).ToArray());
+
+				case CommandTypesAmt8000.CMD_READ_USUARIO_SENHA:
+					// a list of users, each answered [user, password (3 bytes)] as written (0x22A0 [user, password])
+					return (command, payload.SelectMany(user => new[] { user }.Concat(state.Parameters.TryGetValue((command, user), out var password) ? password : new byte[3])).ToArray());
 			}
+
+			var firmware = Firmware(state, command, payload);
+			if (firmware != null)
+				return firmware.Value;
 
 			// Parameters: a write (0x2xxx [index, values…]) is kept for the read (0x3xxx [index]), answered [index, values…];
 			// zeros before anything was written.

@@ -27,6 +27,8 @@ namespace PanelSimulator
 		{
 			Model = model;
 			Version = model == "AMT 8000" ? new byte[] { 0x02, 0x00, 0x05 } : new byte[] { model == "ANM 24 NET" ? (byte)0x14 : (byte)0x63 };
+			OfferedVersion = model == "AMT 8000" ? new byte[] { 0x02, 0x01, 0x00 } : new byte[] { 0x15 };
+			FirmwareImage = OfferedVersion.Concat(Enumerable.Range(0, 600).Select(i => (byte)(i * 7 + 3))).ToArray();
 		}
 
 		public bool IsAmt8000 { get { return Model == "AMT 8000" || Model == "ANM 24 NET"; } }
@@ -43,12 +45,22 @@ namespace PanelSimulator
 		public bool[] TriggeredZones = new bool[64];
 		public bool[] BypassedZones = new bool[64];
 		public bool[] Pgms = new bool[19];
+		public bool[] Problems = new bool[27 * 8];  // AMT 2018 family problem bitmap (0x94)
 		public int BatteryLevel = 4;            // AMT 8000 (0x0B4A [142]): 0/1 absent, 2 low, 3 mid, 4 full
 		public double BatteryVolts = 13.2;      // AMT 2018 family status
 		public double SupplyVolts = 14.4;
 		public TimeSpan ClockOffset;
 
 		public DateTime Now { get { return DateTime.Now + ClockOffset; } }
+
+		// Firmware update. The update server offers OfferedVersion (AMT 8000: major, minor, patch; ANM 24 NET: one byte,
+		// nibbles "H.L") and, for the ANM 24 NET, FirmwareImage (its version byte first), fetched by the app and sent back
+		// to the bootloader in fragments. Download: the AMT 8000's own download, 0-20 (20 done), -1 none.
+		public byte[] OfferedVersion;
+		public byte[] FirmwareImage;
+		public int Download = -1;
+		public bool Bootloader;
+		public List<byte[]> Received = new List<byte[]>();
 
 		public int NumberOfZones { get { return Model == "ANM 24 NET" ? 24 : (Model == "AMT 8000" || Model == "AMT 4010 Smart") ? 64 : 48; } }
 

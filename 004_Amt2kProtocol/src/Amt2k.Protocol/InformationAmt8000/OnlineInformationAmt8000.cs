@@ -399,6 +399,7 @@ namespace Amt2k.Protocol
                             var notPartical = (!Convert.ToBoolean(datas[8] & 0x40) && (Convert.ToBoolean(datas[8] & 0x20)));
 
                             _partitioning = notPartical;
+                            statusPartition = Convert.ToBoolean(datas[8] & 0x20);
                         }
                         else
                         {
