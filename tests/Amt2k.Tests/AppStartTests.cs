@@ -58,12 +58,6 @@ namespace Amt2k.Tests
         public async Task LocalLoginSyncsIntoTheMenuOrStaysOnLogin(string password, bool accepted)
         {
             var panel = new PanelServer(new PanelState("AMT 8000"));
-            // the users' table, which the stand-in does not fill: [user, password in 3 bytes] for users 0-99, asked 50
-            // at a time, and two bytes of partitions for each of the 96 users
-            for (byte first = 0; first < 100; first += 50)
-                panel.State.Parameters[((int)CommandTypesAmt8000.CMD_READ_USUARIO_SENHA, first)] =
-                    Enumerable.Range(first, 50).SelectMany(u => new byte[] { (byte)u, 0x12, 0x34, 0x56 }).Skip(1).ToArray();
-            panel.State.Parameters[((int)CommandTypesAmt8000.CMD_READ_USUARIO_PARTICAO, 0xFF)] = new byte[192];
             panel.Start(0);
             var output = new StringWriter();
             var console = Console.Out;
