@@ -1,5 +1,7 @@
 using System;
 using System.Threading.Tasks;
+using CentralModel = Amt2k.Core.Models.CentralModel;
+using Amt2k.Core.Services;
 using Amt2k.Protocol;
 using Amt2k.Protocol.Models;
 using PanelSimulator;
@@ -7,18 +9,19 @@ using Xunit;
 
 namespace Amt2k.Tests
 {
-	// The Information classes built as DataService builds them, on a local connection to the panel stand-in.
+	// The Information classes as DataService hands them out, on a local connection to the panel stand-in.
 	[Collection("PanelExchange")]
 	public class OnlineTests
 	{
-		internal static async Task Run(string model, Func<PanelServer, CentralInformation, Task> test)
+		internal static async Task Run(string model, Func<PanelServer, ICentralInformation, Task> test)
 		{
 			var panel = new PanelServer(new PanelState(model));
 			panel.Start(0);
 			try
 			{
-				var central = new CentralInformation(new Connection("127.0.0.1", panel.Port, "123456", "", "", false));
-				central.SetConnectionData("127.0.0.1", panel.Port, "123456", "", "", false);
+				DataService.Instance.CleanAll();
+				DataService.Instance.CurrentConnectedCentral = new CentralModel { IpAddress = "127.0.0.1", PortAddress = panel.Port.ToString(), Password = "123456" };
+				var central = DataService.Instance.CentralInformation;
 				await central.ConnectAsyncLocal();
 				Assert.True(central.IsConnected);
 				await test(panel, central);
@@ -37,7 +40,7 @@ namespace Amt2k.Tests
 		[InlineData("AMT 2018 E/EG")]
 		public Task ArmsAndDisarmsAPartition(string model) => Run(model, async (panel, central) =>
 		{
-			var online = new OnlineInformation(central);
+			var online = DataService.Instance.OnlineInformation;
 			var partition = central.IsAmt8000 ? PartitionType.SectorOne : PartitionType.A;
 			foreach (var armed in new[] { true, false, true })
 			{
@@ -54,7 +57,7 @@ namespace Amt2k.Tests
 		[InlineData("AMT 2018 E/EG")]
 		public Task SwitchesAPgm(string model) => Run(model, async (panel, central) =>
 		{
-			var online = new OnlineInformation(central);
+			var online = DataService.Instance.OnlineInformation;
 			foreach (var on in new[] { true, false })
 			{
 				Assert.True(await online.EnablePgm(1, on));
@@ -69,7 +72,7 @@ namespace Amt2k.Tests
 		[InlineData("AMT 2018 E/EG")]
 		public Task BypassesAZoneAndClearsTheTriggered(string model) => Run(model, async (panel, central) =>
 		{
-			var online = new OnlineInformation(central);
+			var online = DataService.Instance.OnlineInformation;
 			var live = await online.Request();
 			live.ZonesGroup[2].CancelledZone.Value = "True";
 			Assert.True(await online.ZonesCancelling(live.ZonesGroup));
@@ -87,7 +90,7 @@ namespace Amt2k.Tests
 		[InlineData("AMT 2018 E/EG")]
 		public Task WritesZonesAndPasswordsAndReadsThemBack(string model) => Run(model, async (panel, central) =>
 		{
-			var zonesInformation = new ZonesInformation(central);
+			var zonesInformation = DataService.Instance.ZonesInformation;
 			var zones = await zonesInformation.Request();
 			zones.WarningsToCancelZone.Value = "3";
 			zones.Zones[1].FastZone.Value = "True";
@@ -97,7 +100,7 @@ namespace Amt2k.Tests
 			Assert.True(bool.Parse(zones.Zones[1].FastZone.Value));
 			Assert.False(bool.Parse(zones.Zones[2].FastZone.Value));
 
-			var passwordInformation = new PasswordInformation(central);
+			var passwordInformation = DataService.Instance.PasswordInformation;
 			var passwords = await passwordInformation.Request();
 			passwords.MasterPassword.Value = "4321";
 			await passwordInformation.Update(passwords);

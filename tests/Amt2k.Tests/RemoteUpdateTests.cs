@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using Amt2k.Core.Services;
 using Amt2k.Protocol;
 using Xunit;
 
@@ -15,7 +16,7 @@ namespace Amt2k.Tests
 		[InlineData("ANM 24 NET", "1.5")]
 		public Task UpdatesTheFirmwareToTheEnd(string model, string version) => OnlineTests.Run(model, async (panel, central) =>
 		{
-			var update = new RemoteUpdateInformation(central);
+			var update = DataService.Instance.RemoteUpdateInformation;
 			if (model == "AMT 8000")
 			{
 				Assert.Equal(new byte[] { 2, 1, 0 }, await update.VerifyUpdateFirmware());
@@ -38,7 +39,7 @@ namespace Amt2k.Tests
 				await update.Update(offer);
 				await central.DisconnectUpdateAnm24Net(false);
 			}
-			Assert.Equal(version, (await new OnlineInformation(central).Request()).Firmware.FirmwareList[1].Value);
+			Assert.Equal(version, (await DataService.Instance.OnlineInformation.Request()).Firmware.FirmwareList[1].Value);
 			if (model == "AMT 8000")
 				Assert.Equal(new byte[3], await update.VerifyUpdateFirmware());
 		});
