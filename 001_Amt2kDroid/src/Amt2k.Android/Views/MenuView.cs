@@ -1,12 +1,11 @@
 using Android.App;
 using Android.OS;
-using Android.Sax;
 using Cirrious.MvvmCross.Binding.Droid.Views;
 
 namespace Amt2k.Droid.Views
 {
     [Activity(Label = "Menu")]
-    public class MenuView : BaseView<Core.MenuViewModel>
+    public class MenuView : BaseView<Core.ViewModels.MenuViewModel>
     {
 
         public MenuView() : base(Resource.Layout.view_menu_main)

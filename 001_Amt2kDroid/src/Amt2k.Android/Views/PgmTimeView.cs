@@ -4,7 +4,7 @@ using Android.OS;
 namespace Amt2k.Droid.Views
 {
     [Activity(Label = "PGM tempo")]
-    public class PgmTimeView : BaseView<Amt2k.Core.PgmTimeViewModel>
+    public class PgmTimeView : BaseView<Amt2k.Core.ViewModels.PgmTimeViewModel>
     {
         public PgmTimeView() : base(Resource.Layout.view_configuration_main)
         {

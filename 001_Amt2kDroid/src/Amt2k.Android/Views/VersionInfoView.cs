@@ -5,7 +5,7 @@ using Android.Widget;
 namespace Amt2k.Droid.Views
 {
     [Activity(Label = "Versão")]
-    public class VersionInfoView : BaseView<Amt2k.Core.VersionInfoViewModel>
+    public class VersionInfoView : BaseView<Amt2k.Core.ViewModels.VersionInfoViewModel>
     {
         public VersionInfoView() : base(Resource.Layout.view_configuration_main)
         {

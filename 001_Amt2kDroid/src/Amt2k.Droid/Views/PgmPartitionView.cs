@@ -3,6 +3,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Amt2k.Core;
+using Amt2k.Core.ViewModels;
 using Cirrious.MvvmCross.Binding.BindingContext;
 using Android.Content;
 

@@ -1,7 +1,7 @@
 using System;
 using Android.Text;
 using Android.Views;
-using MvvmCross.Converters;
+using Cirrious.CrossCore.Converters;
 
 
 namespace Amt2k.Droid

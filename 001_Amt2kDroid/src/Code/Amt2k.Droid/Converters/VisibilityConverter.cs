@@ -1,5 +1,5 @@
 using Android.Views;
-using MvvmCross.Converters;
+using Cirrious.CrossCore.Converters;
 using System;
 
 
