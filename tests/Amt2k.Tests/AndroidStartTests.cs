@@ -1,6 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Amt2k.Core.Services;
 using Amt2k.Core.ViewModels;
 using Amt2k.Droid;
@@ -14,6 +14,7 @@ using Cirrious.MvvmCross.Binding.Droid.Views;
 using Cirrious.MvvmCross.Droid.Views;
 using Cirrious.MvvmCross.ViewModels;
 using Cirrious.MvvmCross.Views;
+using PanelSimulator;
 using Xunit;
 
 namespace Amt2k.Tests
@@ -22,15 +23,9 @@ namespace Amt2k.Tests
     [Collection("PanelExchange")]
     public class AndroidStartTests
     {
-        class Log : TraceListener
-        {
-            public readonly StringWriter Text = new StringWriter();
-            public override void Write(string message) => Text.Write(message);
-            public override void WriteLine(string message) => Text.WriteLine(message);
-        }
-
         static ActivityManager Launch()
         {
+            DataService.Instance.CleanAll();
             var phone = new ActivityManager(typeof(SplashScreen).Assembly, Directory.CreateTempSubdirectory("amt2k").FullName);
             phone.Launch();
             return phone;
@@ -39,20 +34,53 @@ namespace Amt2k.Tests
         [Fact]
         public void LaunchRunsSetupAndStartsTheAppWithLogin()
         {
-            var log = new Log();
-            Trace.Listeners.Add(log);
+            var phone = Launch();
+            Assert.IsType<MvxAndroidViewPresenter>(Mvx.Resolve<IMvxViewPresenter>());
+            Assert.IsType<LoginViewModel>(WaitFor<LoginView>(phone).ViewModel);
+        }
+
+        static T WaitFor<T>(ActivityManager phone, Func<Activity, bool> shown = null) where T : Activity
+        {
+            for (int i = 0; i < 300 && !(phone.Top is T top && (shown == null || shown(top))); i++)
+                System.Threading.Thread.Sleep(100);
+            return Assert.IsAssignableFrom<T>(phone.Top);
+        }
+
+        static CellViewModel[] Cells(Activity view) =>
+            ((System.Collections.IEnumerable)((MvxActivity)view).ViewModel.GetType().GetProperty("CellsVMs").GetValue(((MvxActivity)view).ViewModel)).Cast<CellViewModel>().ToArray();
+
+        // Login, Initializing, Menu, Configuration, and each section menu of Configuration opens its screen.
+        [Theory]
+        [InlineData("AMT 8000")]
+        [InlineData("AMT 2018 E/EG")]
+        public void WalksFromLoginThroughEachSectionMenu(string model)
+        {
+            var panel = new PanelServer(new PanelState(model));
+            panel.Start(0);
             try
             {
                 var phone = Launch();
-                Assert.IsType<MvxAndroidViewPresenter>(Mvx.Resolve<IMvxViewPresenter>());
-                // LoginViewModel has no view yet: its request reaches the presenter, which finds none to start
-                Assert.IsType<SplashScreen>(phone.Top);
-                Assert.Contains("LoginViewModel", log.Text.ToString());
+                var login = (LoginViewModel)WaitFor<LoginView>(phone).ViewModel;
+                phone.RunOnUiThread(() =>
+                {
+                    login.IpAddress = "127.0.0.1";
+                    login.PortAddress = panel.Port.ToString();
+                    login.Password = "123456";
+                    login.ClickloginCommand.Execute(null);
+                });
+                var menu = WaitFor<MenuView>(phone, v => Cells(v).Length > 0);
+                phone.RunOnUiThread(() => Cells(menu)[0].ItemCommand.Execute(null));
+                var configuration = WaitFor<ConfigurationView>(phone, v => Cells(v).Length > 0);
+                foreach (var cell in Cells(configuration))
+                {
+                    phone.RunOnUiThread(() => cell.ItemCommand.Execute(null));
+                    var section = WaitFor<MvxActivity>(phone, v => v != configuration);
+                    Assert.Equal(((BaseViewModel)section.ViewModel).Title, section.Title);
+                    phone.Back();
+                    WaitFor<ConfigurationView>(phone);
+                }
             }
-            finally
-            {
-                Trace.Listeners.Remove(log);
-            }
+            finally { panel.Stop(); }
         }
 
         [Theory]

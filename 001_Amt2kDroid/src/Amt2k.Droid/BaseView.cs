@@ -4,10 +4,11 @@ using Android.OS;
 using Android.Views;
 using Android.Window;
 using Cirrious.MvvmCross.Droid.Views;
+using Cirrious.MvvmCross.ViewModels;
 
 namespace Amt2k.Droid
 {
-    public abstract class BaseView<TViewModel> : MvxActivity where TViewModel : BaseViewModel
+    public abstract class BaseView<TViewModel> : MvxActivity where TViewModel : MvxViewModel
     {
         private readonly int _layoutResId;
         private bool _showMenu;
@@ -67,7 +68,7 @@ namespace Amt2k.Droid
 
         protected virtual void GoToAboutView()
         {
-            ViewModel.GoToAboutCommand.Execute(null);
+            ((BaseViewModel)base.ViewModel).GoToAboutCommand.Execute(null);
         }
     }
 }

@@ -1,0 +1,32 @@
+using Android.App;
+using Android.OS;
+using Amt2k.Core.ViewModels;
+
+namespace Amt2k.Droid.Views
+{
+    [Activity(Label = "Eventos")]
+    public class EventsView : BaseView<EventsViewModel>
+    {
+        public EventsView() : base(Resource.Layout.view_configuration_main) { }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            Title = ViewModel.Title;
+            ShowActionBar(false, true);
+        }
+
+        protected override void OnPause()
+        {
+            ViewModel.CancelPeriodicTaskCommand.Execute(null);
+            base.OnPause();
+        }
+
+        protected override void OnRestart()
+        {
+            ViewModel.StartPeriodicTaskCommand.Execute(null);
+            base.OnRestart();
+        }
+    }
+}

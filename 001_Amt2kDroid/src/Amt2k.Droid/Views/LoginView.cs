@@ -1,0 +1,20 @@
+using Android.App;
+using Android.OS;
+using Amt2k.Core.ViewModels;
+
+namespace Amt2k.Droid.Views
+{
+    [Activity(Label = "AMT 2000")]
+    public class LoginView : BaseView<LoginViewModel>
+    {
+        public LoginView() : base(Resource.Layout.view_configuration_main) { }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            Title = ViewModel.Title;
+            ShowActionBar(false, true);
+        }
+    }
+}
