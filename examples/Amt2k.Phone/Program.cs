@@ -71,20 +71,21 @@ namespace Amt2k.Phone
                         break;
                     case "tap":
                         var cell = Cell(viewModel, words[1]);
-                        phone.RunOnUiThread(() => cell.ItemCommand.Execute(cell));
+                        var itemCommand = (ICommand)Property(cell.GetType(), "ItemCommand").GetValue(cell);
+                        phone.RunOnUiThread(() => itemCommand.Execute(cell));
                         break;
                     case "do":
-                        var command = (ICommand)viewModel.GetType().GetProperty(words[1]).GetValue(viewModel);
+                        var command = (ICommand)Property(viewModel.GetType(), words[1]).GetValue(viewModel);
                         var parameter = words.Length > 2 ? Cell(viewModel, words[2]) : null;
                         phone.RunOnUiThread(() => command.Execute(parameter));
                         break;
                     case "set":
                         var value = words.Length > 2 ? words[2] : "";
                         if (int.TryParse(words[1], out _))
-                            phone.RunOnUiThread(() => Cell(viewModel, words[1]).ItemValue = value);
+                            phone.RunOnUiThread(() => ((CellViewModel)Cell(viewModel, words[1])).ItemValue = value);
                         else
                         {
-                            var property = viewModel.GetType().GetProperty(words[1]);
+                            var property = Property(viewModel.GetType(), words[1]);
                             var converted = TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(value);
                             phone.RunOnUiThread(() => property.SetValue(viewModel, converted));
                         }
@@ -101,9 +102,29 @@ namespace Amt2k.Phone
             return true;
         }
 
-        static CellViewModel Cell(object viewModel, string index)
+        static object Cell(object viewModel, string index)
         {
-            return ((IEnumerable)viewModel.GetType().GetProperty("CellsVMs").GetValue(viewModel)).Cast<CellViewModel>().ElementAt(int.Parse(index));
+            return ((IEnumerable)Property(viewModel.GetType(), "CellsVMs").GetValue(viewModel)).Cast<object>().ElementAt(int.Parse(index));
+        }
+
+        // The property of that name that the type itself shows (a view model may hide its base's CellsVMs).
+        static PropertyInfo Property(Type type, string name)
+        {
+            for (; type != null; type = type.BaseType)
+                if (type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) is PropertyInfo property)
+                    return property;
+            return null;
+        }
+
+        // The properties a screen or a cell shows: strings, numbers, flags and enums.
+        static string Shown(object owner, PropertyInfo property)
+        {
+            try
+            {
+                var value = property.GetIndexParameters().Length == 0 ? property.GetValue(owner) : null;
+                return value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum ? property.Name + " = " + value : null;
+            }
+            catch (TargetInvocationException) { return null; }
         }
 
         // Waits until the screen and the console have been still for a second and a half (at most a minute).
@@ -136,21 +157,18 @@ namespace Amt2k.Phone
             var viewModel = (top as MvxActivity)?.ViewModel;
             if (viewModel != null)
             {
-                var properties = viewModel.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                    .Where(p => p.GetIndexParameters().Length == 0 && p.DeclaringType.Assembly == typeof(BaseViewModel).Assembly);
-                foreach (var property in properties.OrderBy(p => p.Name))
+                foreach (var property in viewModel.GetType().GetProperties().Where(p => p.DeclaringType.Assembly == typeof(BaseViewModel).Assembly)
+                    .Select(p => p.Name).Distinct().OrderBy(n => n).Select(n => Property(viewModel.GetType(), n)))
                 {
-                    object value;
-                    try { value = property.GetValue(viewModel); }
-                    catch (TargetInvocationException) { continue; }
-                    if (property.Name == "CellsVMs" && value is IEnumerable cells)
+                    if (property.Name == "CellsVMs" && property.GetValue(viewModel) is IEnumerable cells)
                     {
                         int i = 0;
-                        foreach (CellViewModel cell in cells)
-                            text.AppendLine(string.Format("  [{0}] {1}{2}", i++, cell.CellDisplayText ?? cell.ItemName, cell.CellIsDisplayItem ? " = " + cell.ItemValue : ""));
+                        foreach (var cell in cells)
+                            text.AppendLine(string.Format("  [{0}] {1}", i++, cell is CellViewModel c ? (c.CellDisplayText ?? c.ItemName) + (c.CellIsDisplayItem ? " = " + c.ItemValue : "")
+                                : string.Join(", ", cell.GetType().GetProperties().Select(p => Shown(cell, p)).Where(p => p != null && !p.StartsWith("CellHas") && !p.StartsWith("CellIs")))));
                     }
-                    else if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum)
-                        text.AppendLine("  " + property.Name + " = " + value);
+                    else if (Shown(viewModel, property) is string shown)
+                        text.AppendLine("  " + shown);
                 }
             }
             Console.Write(text);
