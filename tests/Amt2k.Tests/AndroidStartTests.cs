@@ -36,18 +36,10 @@ namespace Amt2k.Tests
         {
             var phone = Launch();
             Assert.IsType<MvxAndroidViewPresenter>(Mvx.Resolve<IMvxViewPresenter>());
-            Assert.IsType<LoginViewModel>(WaitFor<LoginView>(phone).ViewModel);
-        }
-
-        static T WaitFor<T>(ActivityManager phone, Func<Activity, bool> shown = null) where T : Activity
-        {
-            for (int i = 0; i < 300 && !(phone.Top is T top && (shown == null || shown(top))); i++)
+            for (int i = 0; i < 100 && !(phone.Top is LoginView); i++)
                 System.Threading.Thread.Sleep(100);
-            return Assert.IsAssignableFrom<T>(phone.Top);
+            Assert.IsType<LoginViewModel>(Assert.IsType<LoginView>(phone.Top).ViewModel);
         }
-
-        static CellViewModel[] Cells(Activity view) =>
-            ((System.Collections.IEnumerable)((MvxActivity)view).ViewModel.GetType().GetProperty("CellsVMs").GetValue(((MvxActivity)view).ViewModel)).Cast<CellViewModel>().ToArray();
 
         // Login, Initializing, Menu, Configuration, and each section menu of Configuration opens its screen.
         [Theory]
@@ -55,32 +47,17 @@ namespace Amt2k.Tests
         [InlineData("AMT 2018 E/EG")]
         public void WalksFromLoginThroughEachSectionMenu(string model)
         {
-            var panel = new PanelServer(new PanelState(model));
-            panel.Start(0);
-            try
+            using var phone = new Phone(model).Login();
+            phone.Tap("Configurar Central");
+            var configuration = phone.WaitFor<ConfigurationViewModel>();
+            foreach (var cell in phone.Cells)
             {
-                var phone = Launch();
-                var login = (LoginViewModel)WaitFor<LoginView>(phone).ViewModel;
-                phone.RunOnUiThread(() =>
-                {
-                    login.IpAddress = "127.0.0.1";
-                    login.PortAddress = panel.Port.ToString();
-                    login.Password = "123456";
-                    login.ClickloginCommand.Execute(null);
-                });
-                var menu = WaitFor<MenuView>(phone, v => Cells(v).Length > 0);
-                phone.RunOnUiThread(() => Cells(menu)[0].ItemCommand.Execute(null));
-                var configuration = WaitFor<ConfigurationView>(phone, v => Cells(v).Length > 0);
-                foreach (var cell in Cells(configuration))
-                {
-                    phone.RunOnUiThread(() => cell.ItemCommand.Execute(null));
-                    var section = WaitFor<MvxActivity>(phone, v => v != configuration);
-                    Assert.Equal(((BaseViewModel)section.ViewModel).Title, section.Title);
-                    phone.Back();
-                    WaitFor<ConfigurationView>(phone);
-                }
+                phone.Tap(cell);
+                var section = phone.WaitFor<BaseViewModel>(v => v != configuration);
+                Assert.Equal(section.Title, phone.Manager.Top.Title);
+                phone.Back();
+                phone.WaitFor<ConfigurationViewModel>();
             }
-            finally { panel.Stop(); }
         }
 
         [Theory]
