@@ -84,6 +84,7 @@ namespace Amt2k.Tests
         {
             for (int i = 0; i < 600 && !(ViewModel is T vm && (ready ?? (v => Cells.Length > 0 || Property(v.GetType(), "CellsVMs") == null))(vm)); i++)
                 Thread.Sleep(100);
+            Thread.Sleep(500); // a user's pace: the screen's own first exchanges (e.g. its refresh) are over
             return Assert.IsAssignableFrom<T>(ViewModel);
         }
 
