@@ -34,10 +34,13 @@ namespace PanelSimulator
 			State = state;
 		}
 
-		// Port 0: a free port, then in Port.
-		public void Start(int port)
+		// Port 0: a free port, then in Port. Address: a loopback address (127.x.x.x), e.g. one the LAN search scans.
+		public void Start(int port, string address = "127.0.0.1")
 		{
-			_listener = new TcpListener(IPAddress.Loopback, port);
+			var ip = IPAddress.Parse(address);
+			if (!IPAddress.IsLoopback(ip))
+				throw new ArgumentException("--address: a loopback address (127.x.x.x) only");
+			_listener = new TcpListener(ip, port);
 			_listener.Start();
 			Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
 			_ = AcceptAsync();

@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.Content.Context and Intent: the app's context (resources, starting activities,
-// its files folder, the activity manager as a system service) and the explicit intent that names the activity to start.
+// its files folder, the activity manager and the Wi-Fi manager as system services) and the explicit intent that names the activity to start.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +11,7 @@ namespace Android.Content
     public abstract class Context
     {
         public const string ActivityService = "activity";
+        public const string WifiService = "wifi";
 
         internal Application App { get; set; }
 
@@ -36,7 +37,7 @@ namespace Android.Content
 
         public object GetSystemService(string name)
         {
-            return name == ActivityService ? App.Manager : null;
+            return name == ActivityService ? App.Manager : name == WifiService ? new Android.Net.Wifi.WifiManager() : (object)null;
         }
     }
 

@@ -1,5 +1,7 @@
 using Android.App;
+using Android.Net.Wifi;
 using Android.OS;
+using Android.Text.Format;
 using Amt2k.Core;
 
 namespace Amt2k.Droid.Views
@@ -15,6 +17,16 @@ namespace Amt2k.Droid.Views
 
             Title = ViewModel.Title;
             ShowActionBar(false, true);
+
+            // the panels are searched on the network of the phone's Wi-Fi address
+            var wifiManager = (WifiManager)GetSystemService(WifiService);
+            ViewModel.BuscarCentrais(Formatter.FormatIpAddress(wifiManager.ConnectionInfo.IpAddress));
+        }
+
+        protected override void OnDestroy()
+        {
+            ViewModel.PararBusca();
+            base.OnDestroy();
         }
     }
 }
