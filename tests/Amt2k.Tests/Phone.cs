@@ -45,7 +45,7 @@ namespace Amt2k.Tests
 
         public CellViewModel Cell(int index) => (CellViewModel)Cells[index];
 
-        public CellViewModel Cell(string text) => Cells.OfType<CellViewModel>().First(c => (c.CellDisplayText ?? c.ItemName) == text);
+        public CellViewModel Cell(string text) => Cells.OfType<CellViewModel>().First(c => (c.CellDisplayText ?? c.CurrentItemModel?.Name) == text);
 
         // Logs in as LoginViewModel offers it (0 local, 1 remote by account, 2 cloud by MAC) and waits for the Menu.
         public Phone Login(int mode = 0, string password = "123456")

@@ -828,7 +828,7 @@ namespace Amt2k.Protocol
 
                 for (int i = 0; i < numberOfZones; i++)
                 {
-                    Item partition = new Item(ItemKeys.ZonePartition, string.Empty, ItemType.Numeric);
+                    Item partition = new Item(ItemKeys.ZonePartition, string.Empty, ItemType.Radio);
                     partition.Value = "0";
                     zonesWrapper.Zones[i].Partition = partition;
                 }
@@ -1016,7 +1016,7 @@ namespace Amt2k.Protocol
 
                 for (int i = 0; i < numberOfZones; i++)
                 {
-                    Item zoneProperty = new Item(ItemKeys.ZoneType, string.Empty, ItemType.Numeric);
+                    Item zoneProperty = new Item(ItemKeys.ZoneType, string.Empty, ItemType.Radio);
                     zoneProperty.Value = "0";
                     zonesWrapper.Zones[i].ZoneType = zoneProperty;
                 }

@@ -145,8 +145,8 @@ namespace Amt2k.Core.ViewModels
         {
             cells = new List<CellViewModel>();            
             var data = await LoadData();
-            var headerSections = data.Where(i => i.TargetType == ItemType.Zone).ToList();
-            var itemSections = data.Where(i => i.TargetType == ItemType.ZoneValue).ToList();
+            var headerSections = data.Where(i => i.TargetType == ItemType.Enumerable).ToList();
+            var itemSections = data.Where(i => i.TargetType == ItemType.CheckedOrNot).ToList();
 
             foreach (var item in headerSections)
             {
