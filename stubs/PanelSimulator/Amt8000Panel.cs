@@ -90,6 +90,10 @@ namespace PanelSimulator
 				case CommandTypesAmt8000.CMD_READ_USUARIO_SENHA:
 					// a list of users, each answered [user, password (3 bytes)] as written (0x22A0 [user, password])
 					return (command, payload.SelectMany(user => new[] { user }.Concat(state.Parameters.TryGetValue((command, user), out var password) ? password : new byte[3])).ToArray());
+
+				case CommandTypesAmt8000.CMD_READ_USUARIO_PARTICAO when payload[0] == 0xFF:
+					// [FF]: the 96 users' partitions (1-8, 9-16), two bytes a user, as written one user at a time (0x2210 [user - 1, b1, b2])
+					return (command, new byte[] { 0xFF }.Concat(Enumerable.Range(0, 96).SelectMany(user => state.Parameters.TryGetValue((command, (byte)user), out var partitions) ? partitions : new byte[2])).ToArray());
 			}
 
 			var firmware = Firmware(state, command, payload);

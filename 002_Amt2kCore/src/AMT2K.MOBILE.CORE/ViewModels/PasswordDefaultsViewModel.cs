@@ -86,7 +86,7 @@ namespace Amt2k.Core.ViewModels
 
             if (!ValidationHelpers.IsNumber(cells[0].ItemValue) ||
                 !ValidationHelpers.IsValidFourDigits(cells[0].ItemValue) &&
-                cells[0].ItemValue == null)
+                cells[0].ItemValue != "")
             {
                 sb.AppendLine("Campo Master deve ser numérico e conter 4 dígitos!");
             }
@@ -95,21 +95,21 @@ namespace Amt2k.Core.ViewModels
             {
                 if (cells[1].ItemValue != "" && !ValidationHelpers.IsNumber(cells[1].ItemValue) ||
                 !ValidationHelpers.IsValidFourDigits(cells[1].ItemValue) &&
-                cells[1].ItemValue == null)
+                cells[1].ItemValue != "")
                 {
                     sb.AppendLine("Campo Coação deve ser numérico e conter 4 dígitos!");
                 }
 
                 if (!ValidationHelpers.IsNumber(cells[2].ItemValue) ||
                 !ValidationHelpers.IsValidFourDigits(cells[2].ItemValue) &&
-                cells[2].ItemValue == null)
+                cells[2].ItemValue != "")
                 {
                     sb.AppendLine("Campo Instalador ser numérico deve conter 4 dígitos!");
                 }
 
                 if (!ValidationHelpers.IsNumber(cells[3].ItemValue) ||
                 !ValidationHelpers.IsValidSixDigits(cells[3].ItemValue) &&
-                cells[3].ItemValue == null)
+                cells[3].ItemValue != "")
                 {
                     sb.AppendLine("Campo Configuração remota deve ser numérico conter 6 dígitos!");
                 }

@@ -93,7 +93,7 @@ namespace Amt2k.Core.ViewModels
 							errors.AppendLine ("Senha temporária deve conter 4 dígitos numéricos!");
 					}
 					if ((cells [x].CurrentItemModel.Key == ItemKeys.Password)) {
-						if ((cells [x].ItemValue != "" && !ValidationHelpers.IsNumber (cells [x].ItemValue)) || (!ValidationHelpers.IsValidFourDigits (cells [x].ItemValue) && cells [x].ItemValue == null))
+						if ((cells [x].ItemValue != "" && !ValidationHelpers.IsNumber (cells [x].ItemValue)) || (!ValidationHelpers.IsValidFourDigits (cells [x].ItemValue) && cells [x].ItemValue != ""))
 							errors.AppendLine ("Senha deve conter 4 dígitos numéricos!");
 					}
 					if ((cells [x].CurrentItemModel.Key == ItemKeys.ExpirationTimeForTemporaryPassword)) {
