@@ -92,7 +92,7 @@ namespace PanelSimulator
 					return (command, payload.SelectMany(user => new[] { user }.Concat(state.Parameters.TryGetValue((command, user), out var password) ? password : new byte[3])).ToArray());
 			}
 
-			var firmware = Firmware(state, command, payload);
+			var firmware = Firmware(state, command, payload) ?? Network(state, command, payload);
 			if (firmware != null)
 				return firmware.Value;
 

@@ -7,7 +7,7 @@ using Amt2k.Protocol.Models;
 
 namespace PanelSimulator
 {
-	public class PanelState
+	public partial class PanelState
 	{
 		// Model byte of the AMT 2018 family status (0x17 answer [4]), as InterpreterInformation decodes it.
 		public static readonly Dictionary<string, byte> Amt2018Models = new Dictionary<string, byte>

@@ -69,7 +69,7 @@ namespace Amt2k.Core.ViewModels
 		public bool CellHasDisplaySubText{get{return !string.IsNullOrEmpty(_cellDisplaySubText);}}
 
 		public bool CellIsDisplayItem{get{return _model != null;}}
-		public bool IsRadioButton{get{return _model != null && _model.TargetType== ItemType.RadioButton;}}
+		public bool IsRadioButton{get{return _model != null && (_model.TargetType== ItemType.RadioButton || _model.TargetType == ItemType.Radio || _model.TargetType == ItemType.RadioChoice || _model.TargetType == ItemType.TypeRadioButton);}}
 
 
 		bool _cellIsUploadWireless;

@@ -143,7 +143,7 @@ namespace Amt2k.Core.ViewModels
 
             if (firmware[0].Value == "AMT 8000")
             {
-                if (!ValidationHelpers.IsValid1at99(cells[4].ItemValue))
+                if (!ValidationHelpers.IsValid1at99(cells[5].ItemValue))
                     message.AppendLine("O tempo para reportar falha de linha telefônica deve ser maior ou igual a 1 e menor ou igual a 99!");
             }
 
