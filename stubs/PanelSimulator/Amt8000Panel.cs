@@ -96,7 +96,7 @@ namespace PanelSimulator
 					return (command, new byte[] { 0xFF }.Concat(Enumerable.Range(0, 96).SelectMany(user => state.Parameters.TryGetValue((command, (byte)user), out var partitions) ? partitions : new byte[2])).ToArray());
 			}
 
-			var firmware = Firmware(state, command, payload);
+			var firmware = Firmware(state, command, payload) ?? Network(state, command, payload);
 			if (firmware != null)
 				return firmware.Value;
 
