@@ -44,10 +44,9 @@ namespace PanelSimulator
 
 				case CommandTypesAmt8000.CMD_DEVICE_SIGNAL_LEVEL:
 				{
-					// [9..24]: 0xFF where no wireless PGM is enrolled
-					var signal = Enumerable.Repeat((byte)0xFF, 17).ToArray();
-					signal[0] = payload[0];
-					return (command, signal);
+					// [9..24]: 0xFF where no wireless PGM is enrolled (levels kept under [06], Amt8000Pgm.cs)
+					var levels = state.Parameters.TryGetValue((command, payload[0]), out var enrolled) ? enrolled : Enumerable.Repeat((byte)0xFF, 16);
+					return (command, new[] { payload[0] }.Concat(levels).ToArray());
 				}
 
 				case CommandTypesAmt8000.CMD_READ_PARTICOES_STATUS:
@@ -95,6 +94,9 @@ namespace PanelSimulator
 			var firmware = Firmware(state, command, payload);
 			if (firmware != null)
 				return firmware.Value;
+			var pgm = Pgm(state, command, payload);
+			if (pgm != null)
+				return pgm.Value;
 
 			// Parameters: a write (0x2xxx [index, values…]) is kept for the read (0x3xxx [index]), answered [index, values…];
 			// zeros before anything was written.

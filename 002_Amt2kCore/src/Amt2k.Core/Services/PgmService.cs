@@ -73,28 +73,29 @@ namespace Amt2k.Core.Services
 			{
 				await _dataService.PgmInformation.Update(Wrapper);
 				await SaveAsync ();
-				return true;
+				return false;
 			}
 			catch (Exception ex)
 			{
 				Mvx.Trace (ex.Message);
-				return false;
+				return true;
 			}
 		}
 
 		// AMT 8000 / ANM 24 NET: writes PGM number index alone
+		// Both updates answer whether an error occurred (UpdateSync's flag): the screens read false as saved.
 		public async Task<bool> UpdateAsync8000 (int index)
 		{
 			try
 			{
-				var written = await _dataService.PgmInformation.UpdateSync(Wrapper, index);
+				var failed = await _dataService.PgmInformation.UpdateSync(Wrapper, index);
 				await SaveAsync ();
-				return written;
+				return failed;
 			}
 			catch (Exception ex)
 			{
 				Mvx.Trace (ex.Message);
-				return false;
+				return true;
 			}
 		}
 	}
