@@ -76,6 +76,20 @@ namespace PanelSimulator
 						if (state.Version[0] >= 0x15 ? request[1] == i + 1 : i >= 3 && (request[1 + (i - 3) / 8] & 1 << (i - 3) % 8) != 0) state.Pgms[i] = !state.Pgms[i];
 					return new byte[] { (byte)CommandTypes.CMD_LOCAL_PGM_SET_ANSWER };
 
+				case CommandTypes.CMD_LOCAL_CLOCK_ADJUST:
+					// YY MM DD hh mm in BCD: the panel's clock
+					PanelClock.Set(state, new DateTime(2000 + PanelClock.FromBcd(request[1]), PanelClock.FromBcd(request[2]), PanelClock.FromBcd(request[3]),
+						PanelClock.FromBcd(request[4]), PanelClock.FromBcd(request[5]), 0));
+					return new byte[] { (byte)CommandTypes.CMD_LOCAL_CLOCK_ADJUST_ANSWER };
+
+				case CommandTypes.CMD_LOCAL_WRITE_CUSTOM_CODES:
+				{
+					// the Contact-ID codes, written into the EEPROM as 0x13 does
+					int address = request[1] << 8 | request[2], count = request[3];
+					Array.Copy(request, 4, state.Eeprom, address, count);
+					return new byte[] { (byte)CommandTypes.CMD_LOCAL_WRITE_CUSTOM_CODES_ANSWER, request[1], request[2] };
+				}
+
 				default:
 					// Not played yet: the answer code alone (command + 0x80).
 					Console.WriteLine("   command 0x{0:X2} not handled", request[0]);

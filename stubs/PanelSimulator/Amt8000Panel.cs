@@ -96,6 +96,10 @@ namespace PanelSimulator
 			if (firmware != null)
 				return firmware.Value;
 
+			var settings = Settings(state, command, payload);
+			if (settings != null)
+				return settings.Value;
+
 			// Parameters: a write (0x2xxx [index, values…]) is kept for the read (0x3xxx [index]), answered [index, values…];
 			// zeros before anything was written.
 			if ((command & 0xF000) == 0x2000 && payload.Length > 0)
