@@ -2769,7 +2769,7 @@ namespace Amt2k.Protocol
             if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
                 var timezone = data[0x04];
-                var timezoneItem = new Item { Key = ItemKeys.TimezoneConfig, Value = timezone.ToString(), TargetType = ItemType.Numeric };
+                var timezoneItem = new Item { Key = ItemKeys.TimezoneConfig, Value = timezone.ToString(), TargetType = ItemType.RadioChoice };
                 generalInfo.TimezoneConfiguration.Add(timezoneItem);
             }
 
