@@ -23,6 +23,7 @@ namespace Amt2k.Protocol
 		private Func<Task<bool>> _open;
 		private bool _isConnected;
 		private bool _isFakeConnection;
+		private readonly SemaphoreSlim _exchange = new SemaphoreSlim(1, 1);
 
 		public CentralInformation(IConnection connection)
 		{
@@ -144,14 +145,20 @@ namespace Amt2k.Protocol
 			await CloseAsync();
 		}
 
+		// One exchange at a time: a frame sent holds the connection until its answer is received, so that the screens'
+		// keep-alive (CentralService.RefreshAsync) and a section's frames (TryToExchangeInfo) do not take each other's answers.
 		public async Task<bool> SendAsync(Packet packet)
 		{
-			return await _command.Send(packet.FullPacket);
+			await _exchange.WaitAsync();
+			var sent = await _command.Send(packet.FullPacket);
+			if (!sent) _exchange.Release();
+			return sent;
 		}
 
 		public async Task<byte[]> ReceiveAsync()
 		{
-			return await _command.Receive();
+			try { return await _command.Receive(); }
+			finally { _exchange.Release(); }
 		}
 
 		// Keep-alive: CMD_KEEP_ALIVE answered with ACK (AMT 8000, ANM 24 NET), CMD_LOCAL_REFRESH answered with 0x90 (AMT 2018 family).
