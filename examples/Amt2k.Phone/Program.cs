@@ -164,7 +164,7 @@ namespace Amt2k.Phone
                     {
                         int i = 0;
                         foreach (var cell in cells)
-                            text.AppendLine(string.Format("  [{0}] {1}", i++, cell is CellViewModel c ? (c.CellDisplayText ?? c.ItemName) + (c.CellIsDisplayItem ? " = " + c.ItemValue : "")
+                            text.AppendLine(string.Format("  [{0}] {1}", i++, cell is CellViewModel c ? (c.CellDisplayText ?? c.CurrentItemModel?.Name) + (c.CellIsDisplayItem ? " = " + c.ItemValue : "")
                                 : string.Join(", ", cell.GetType().GetProperties().Select(p => Shown(cell, p)).Where(p => p != null && !p.StartsWith("CellHas") && !p.StartsWith("CellIs")))));
                     }
                     else if (Shown(viewModel, property) is string shown)

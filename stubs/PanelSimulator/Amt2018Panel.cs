@@ -76,6 +76,10 @@ namespace PanelSimulator
 						if (state.Version[0] >= 0x15 ? request[1] == i + 1 : i >= 3 && (request[1 + (i - 3) / 8] & 1 << (i - 3) % 8) != 0) state.Pgms[i] = !state.Pgms[i];
 					return new byte[] { (byte)CommandTypes.CMD_LOCAL_PGM_SET_ANSWER };
 
+				case CommandTypes.CMD_ADD_NEW_WIRELESS_DEVICE:
+				case CommandTypes.CMD_DELETE_NEW_WIRELESS_DEVICE:
+					return WirelessPanel.Answer2018(state, request);
+
 				default:
 					// Not played yet: the answer code alone (command + 0x80).
 					Console.WriteLine("   command 0x{0:X2} not handled", request[0]);

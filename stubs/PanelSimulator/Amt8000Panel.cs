@@ -43,12 +43,8 @@ namespace PanelSimulator
 				}
 
 				case CommandTypesAmt8000.CMD_DEVICE_SIGNAL_LEVEL:
-				{
-					// [9..24]: 0xFF where no wireless PGM is enrolled
-					var signal = Enumerable.Repeat((byte)0xFF, 17).ToArray();
-					signal[0] = payload[0];
-					return (command, signal);
-				}
+					// [type (01 sensors, 06 PGMs)], then a byte a slot: 0xFF where no wireless device is enrolled
+					return (command, new[] { payload[0] }.Concat(WirelessPanel.Signal(state, payload[0])).ToArray());
 
 				case CommandTypesAmt8000.CMD_READ_PARTICOES_STATUS:
 					// [8] partition [index]: b7 present, b0 armed
@@ -95,6 +91,9 @@ namespace PanelSimulator
 			var firmware = Firmware(state, command, payload);
 			if (firmware != null)
 				return firmware.Value;
+			var wireless = WirelessPanel.Answer(state, command, payload);
+			if (wireless != null)
+				return wireless.Value;
 
 			// Parameters: a write (0x2xxx [index, values…]) is kept for the read (0x3xxx [index]), answered [index, values…];
 			// zeros before anything was written.

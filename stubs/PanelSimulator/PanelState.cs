@@ -50,6 +50,7 @@ namespace PanelSimulator
 		public double BatteryVolts = 13.2;      // AMT 2018 family status
 		public double SupplyVolts = 14.4;
 		public TimeSpan ClockOffset;
+		public WirelessState Wireless = new WirelessState();   // wireless devices and sensor test mode (WirelessDevices.cs)
 
 		public DateTime Now { get { return DateTime.Now + ClockOffset; } }
 
