@@ -43,11 +43,8 @@ namespace PanelSimulator
 				}
 
 				case CommandTypesAmt8000.CMD_DEVICE_SIGNAL_LEVEL:
-				{
-					// [9..24]: 0xFF where no wireless PGM is enrolled (levels kept under [06], Amt8000Pgm.cs)
-					var levels = state.Parameters.TryGetValue((command, payload[0]), out var enrolled) ? enrolled : Enumerable.Repeat((byte)0xFF, 16);
-					return (command, new[] { payload[0] }.Concat(levels).ToArray());
-				}
+					// [type (01 sensors, 06 PGMs)], then a byte a slot: 0xFF where no wireless device is enrolled
+					return (command, new[] { payload[0] }.Concat(WirelessPanel.Signal(state, payload[0])).ToArray());
 
 				case CommandTypesAmt8000.CMD_READ_PARTICOES_STATUS:
 					// [8] partition [index]: b7 present, b0 armed
@@ -105,6 +102,10 @@ namespace PanelSimulator
 			var settings = Settings(state, command, payload);
 			if (settings != null)
 				return settings.Value;
+
+			var wireless = WirelessPanel.Answer(state, command, payload);
+			if (wireless != null)
+				return wireless.Value;
 
 			// Parameters: a write (0x2xxx [index, values…]) is kept for the read (0x3xxx [index]), answered [index, values…];
 			// zeros before anything was written.
