@@ -8,7 +8,7 @@ namespace Amt2k.Tests
     [Collection("PanelExchange")]
     public class PasswordsTests
     {
-        // Opens the default passwords (menu cell 0) or user 2 (menu cell 1).
+        // Opens the default passwords (menu cell 0), user 2 (1) or the PGM passwords (2, AMT 4010 Smart).
         static Phone Open(string model, int menu)
         {
             var phone = new Phone(model).Login();
@@ -23,6 +23,8 @@ namespace Amt2k.Tests
                 phone.Tap(1);
                 phone.WaitFor<PasswordGenericUserViewModel>();
             }
+            else if (menu == 2)
+                phone.WaitFor<PasswordPgmViewModel>();
             else
                 phone.WaitFor<PasswordDefaultsViewModel>();
             return phone;
@@ -82,6 +84,7 @@ namespace Amt2k.Tests
         [InlineData("AMT 8000", 1, "123", "Senha deve conter 4 dígitos numéricos!")]
         [InlineData("AMT 2018 E/EG", 1, "12a4", "Senha deve conter 4 dígitos numéricos!")]
         [InlineData("AMT 2018 E/EG", 1, "", null)]
+        [InlineData("AMT 4010 Smart", 2, "12", "A senha da PGM 1 deve conter 4 dígitos(números)!")]
         public void RefusesAPasswordOfTheWrongLength(string model, int menu, string password, string error)
         {
             using var phone = Open(model, menu);

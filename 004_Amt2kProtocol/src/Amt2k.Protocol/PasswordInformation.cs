@@ -60,7 +60,7 @@ namespace Amt2k.Protocol
                         var pgmData = await TryToExchangeInfo(readMem.ReadEEPROM(RegionToRead.PGMS_PASSWORDS, NumberOfPgms * 3));
                         foreach (var pgmPassword in Interpreter.ReadPasswords(pgmData, NumberOfPgms, NumberOfDigits))
                         {
-                            passwords.PgmsPasswords.Add(new Item(ItemKeys.Password, pgmPassword, ItemType.Text));
+                            passwords.PgmsPasswords.Add(new Item(ItemKeys.Password, pgmPassword, ItemType.Text) { Id = (passwords.PgmsPasswords.Count + 1).ToString() });
                         }
                     }
 
