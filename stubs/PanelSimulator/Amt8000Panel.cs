@@ -43,12 +43,8 @@ namespace PanelSimulator
 				}
 
 				case CommandTypesAmt8000.CMD_DEVICE_SIGNAL_LEVEL:
-				{
-					// [9..24]: 0xFF where no wireless PGM is enrolled
-					var signal = Enumerable.Repeat((byte)0xFF, 17).ToArray();
-					signal[0] = payload[0];
-					return (command, signal);
-				}
+					// [type (01 sensors, 06 PGMs)], then a byte a slot: 0xFF where no wireless device is enrolled
+					return (command, new[] { payload[0] }.Concat(WirelessPanel.Signal(state, payload[0])).ToArray());
 
 				case CommandTypesAmt8000.CMD_READ_PARTICOES_STATUS:
 					// [8] partition [index]: b7 present, b0 armed
@@ -90,11 +86,26 @@ namespace PanelSimulator
 				case CommandTypesAmt8000.CMD_READ_USUARIO_SENHA:
 					// a list of users, each answered [user, password (3 bytes)] as written (0x22A0 [user, password])
 					return (command, payload.SelectMany(user => new[] { user }.Concat(state.Parameters.TryGetValue((command, user), out var password) ? password : new byte[3])).ToArray());
+
+				case CommandTypesAmt8000.CMD_READ_USUARIO_PARTICAO when payload[0] == 0xFF:
+					// [FF]: the 96 users' partitions (1-8, 9-16), two bytes a user, as written one user at a time (0x2210 [user - 1, b1, b2])
+					return (command, new byte[] { 0xFF }.Concat(Enumerable.Range(0, 96).SelectMany(user => state.Parameters.TryGetValue((command, (byte)user), out var partitions) ? partitions : new byte[2])).ToArray());
 			}
 
 			var firmware = Firmware(state, command, payload) ?? Network(state, command, payload);
 			if (firmware != null)
 				return firmware.Value;
+			var pgm = Pgm(state, command, payload);
+			if (pgm != null)
+				return pgm.Value;
+
+			var settings = Settings(state, command, payload);
+			if (settings != null)
+				return settings.Value;
+
+			var wireless = WirelessPanel.Answer(state, command, payload);
+			if (wireless != null)
+				return wireless.Value;
 
 			// Parameters: a write (0x2xxx [index, values…]) is kept for the read (0x3xxx [index]), answered [index, values…];
 			// zeros before anything was written.
