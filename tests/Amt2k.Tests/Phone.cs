@@ -37,7 +37,7 @@ namespace Amt2k.Tests
         }
 
         // What the dialogs printed ("[error] ...", "[success] ...").
-        public string Output => _output.ToString();
+        public string Output { get { lock (Console.Out) return _output.ToString(); } }
 
         public object ViewModel => (Manager.Top as MvxActivity)?.ViewModel;
 
