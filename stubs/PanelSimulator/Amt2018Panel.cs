@@ -90,6 +90,10 @@ namespace PanelSimulator
 					return new byte[] { (byte)CommandTypes.CMD_LOCAL_WRITE_CUSTOM_CODES_ANSWER, request[1], request[2] };
 				}
 
+				case CommandTypes.CMD_ADD_NEW_WIRELESS_DEVICE:
+				case CommandTypes.CMD_DELETE_NEW_WIRELESS_DEVICE:
+					return WirelessPanel.Answer2018(state, request);
+
 				default:
 					// Not played yet: the answer code alone (command + 0x80).
 					Console.WriteLine("   command 0x{0:X2} not handled", request[0]);

@@ -2,7 +2,7 @@
 // answer as PgmInformationAmt8000 reads. The scheduled on/off times (0x3561, 0x3562) and the holidays (0x3564) are read
 // by a list of indexes and answered, from byte 8, [index, two values] for each index asked (ReadPgmAutoOnTime,
 // ReadPgmHolydays); their writes (0x2561, 0x2562, 0x2564) send the same [index, two values] triplets. And the wireless
-// PGMs enrolled at the panel, whose signal levels 0x0B73 [06] answers (the Configuration menu offers PGM after them).
+// PGMs enrolled at the panel (WirelessDevices.cs), whose signal levels 0x0B73 [06] answers (the Configuration menu offers PGM after them).
 using System.Linq;
 using Amt2k.Protocol;
 
@@ -36,10 +36,7 @@ namespace PanelSimulator
 		// "pgmenroll N [LEVEL]": a wireless PGM N (1-16) is enrolled at the panel, with signal level LEVEL (default 3).
 		public static void PgmEnroll(PanelState state, string[] args)
 		{
-			var key = ((int)CommandTypesAmt8000.CMD_DEVICE_SIGNAL_LEVEL, (byte)0x06);
-			if (!state.Parameters.TryGetValue(key, out var levels))
-				state.Parameters[key] = levels = Enumerable.Repeat((byte)0xFF, 16).ToArray();
-			levels[int.Parse(args[0]) - 1] = byte.Parse(args.Length > 1 ? args[1] : "3");
+			state.Wireless.Enrolled[(6, int.Parse(args[0]) - 1)] = (0, byte.Parse(args.Length > 1 ? args[1] : "3"));
 		}
 	}
 }

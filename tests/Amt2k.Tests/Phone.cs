@@ -22,7 +22,6 @@ namespace Amt2k.Tests
         public readonly PanelServer Panel;
         public readonly ActivityManager Manager;
         readonly StringWriter _output = new StringWriter();
-        readonly TextWriter _synchronized;
         readonly TextWriter _console = Console.Out;
 
         public Phone(string model, string dataFolder = null)
@@ -30,7 +29,7 @@ namespace Amt2k.Tests
             Panel = new PanelServer(new PanelState(model));
             Panel.Start(0);
             Amt2k.Protocol.CentralInformation.CloudPort = Panel.Port;
-            Console.SetOut(_synchronized = TextWriter.Synchronized(_output));
+            Console.SetOut(TextWriter.Synchronized(_output));
             DataService.Instance.CleanAll();
             Manager = new ActivityManager(typeof(SplashScreen).Assembly, dataFolder ?? Directory.CreateTempSubdirectory("amt2k").FullName);
             Manager.Launch();
@@ -38,7 +37,7 @@ namespace Amt2k.Tests
         }
 
         // What the dialogs printed ("[error] ...", "[success] ...").
-        public string Output { get { lock (_synchronized) return _output.ToString(); } }  // the writer locks itself while it writes
+        public string Output { get { lock (Console.Out) return _output.ToString(); } }
 
         public object ViewModel => (Manager.Top as MvxActivity)?.ViewModel;
 
