@@ -95,6 +95,9 @@ namespace PanelSimulator
 			var firmware = Firmware(state, command, payload);
 			if (firmware != null)
 				return firmware.Value;
+			var section = Names(state, command, payload);
+			if (section != null)
+				return section.Value;
 
 			// Parameters: a write (0x2xxx [index, values…]) is kept for the read (0x3xxx [index]), answered [index, values…];
 			// zeros before anything was written.

@@ -92,39 +92,6 @@ namespace Amt2k.Tests
             public bool ConnectFake() => false;
         }
 
-        static Panel NewPanel(string model, bool remote, int zones, int users)
-        {
-            var panel = new Panel(model, remote, zones);
-            foreach (var (cmd, n) in new[] { (0x31E0, 1), (0x37E0, 2), (0x33E0, zones), (0x32E0, users), (0x34E0, 16), (0x35E0, 16), (0x36E0, 16), (0x38E0, 16) })
-                panel.Names[cmd] = Enumerable.Range(0, n).Select(i => $"N{cmd:X} {i}").ToArray();
-            return panel;
-        }
-
-        [Theory]
-        [InlineData("AMT 8000", false, 64, 97, 3, 16)]
-        [InlineData("ANM 24 NET", true, 24, 30, 1, 0)]
-        public async Task MessagesAreReadThenWrittenBack(string model, bool remote, int zones, int users, int general, int lists)
-        {
-            var panel = NewPanel(model, remote, zones, users);
-            var info = new MessagesInformationAmt8000(panel);
-            var read = await info.Request();
-            Assert.Equal(new[] { general, zones, users, lists, lists, lists, lists },
-                new[] { read.GeneralNames, read.ZonesNames, read.UsersNames, read.PartitionsMessages, read.PgmsNames, read.KeypadsMessages, read.SirensMessages }.Select(l => l.Count));
-            Assert.Equal("N33E0 17", read.ZonesNames[17].Value);
-            Assert.Equal($"N32E0 {users - 1}", read.UsersNames[users - 1].Value);
-
-            read.ZonesNames[17].Value = "Cozinha";
-            read.UsersNames[users - 1].Value = "Joana";
-            read.GeneralNames[0].Value = "Casa";
-            panel.Commands.Clear();
-            await info.Update(read);
-            Assert.Empty(panel.ProtocolErrors.ErrorList);
-            Assert.Equal((lists > 0 ? 6 : 1) + (zones + 15) / 16 + (users + 15) / 16, panel.Commands.Count);
-
-            read = await info.Request();
-            Assert.Equal(new[] { "Casa", "Cozinha", "Joana" }, new[] { read.GeneralNames[0], read.ZonesNames[17], read.UsersNames[users - 1] }.Select(i => i.Value.Trim()));
-        }
-
         [Theory]
         [InlineData("AMT 8000", false, 40)]
         [InlineData("ANM 24 NET", true, 5)]

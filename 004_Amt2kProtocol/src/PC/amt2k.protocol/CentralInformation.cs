@@ -144,14 +144,22 @@ namespace Amt2k.Protocol
 			await CloseAsync();
 		}
 
+		// One exchange at a time on the socket: a frame sent holds it until its answer is read (a screen's keep-alive
+		// runs beside a section's download).
+		private readonly SemaphoreSlim _exchange = new SemaphoreSlim(1);
+
 		public async Task<bool> SendAsync(Packet packet)
 		{
-			return await _command.Send(packet.FullPacket);
+			await _exchange.WaitAsync();
+			var sent = await _command.Send(packet.FullPacket);
+			if (!sent) _exchange.Release();
+			return sent;
 		}
 
 		public async Task<byte[]> ReceiveAsync()
 		{
-			return await _command.Receive();
+			try { return await _command.Receive(); }
+			finally { _exchange.Release(); }
 		}
 
 		// Keep-alive: CMD_KEEP_ALIVE answered with ACK (AMT 8000, ANM 24 NET), CMD_LOCAL_REFRESH answered with 0x90 (AMT 2018 family).
