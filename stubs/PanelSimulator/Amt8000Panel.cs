@@ -107,6 +107,10 @@ namespace PanelSimulator
 			if (wireless != null)
 				return wireless.Value;
 
+			var section = Names(state, command, payload);
+			if (section != null)
+				return section.Value;
+
 			// Parameters: a write (0x2xxx [index, values…]) is kept for the read (0x3xxx [index]), answered [index, values…];
 			// zeros before anything was written.
 			if ((command & 0xF000) == 0x2000 && payload.Length > 0)
