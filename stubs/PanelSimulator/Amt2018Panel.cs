@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using Amt2k.Protocol;
+using Amt2k.Protocol.Models;
 
 namespace PanelSimulator
 {
@@ -56,6 +57,7 @@ namespace PanelSimulator
 					// [partitions: 00 all, else b0 A, b1 B, b2 C, b3 D] [01 arm, 00 disarm]
 					for (int i = 0; i < (state.Model == "AMT 4010 Smart" ? 4 : 2); i++)
 						if (request[1] == 0 || (request[1] & 1 << i) != 0) state.Partitions[i] = request[2] != 0;
+					state.AddEvent((int)(request[2] != 0 ? EventKeys.KEYBOARD_OR_PHONE_ACTIVATION : EventKeys.KEYBOARD_OR_PHONE_DEACTIVATION), request[1]);
 					return new byte[] { (byte)CommandTypes.CMD_LOCAL_REMOTE_ARM_ANSWER };
 
 				case CommandTypes.CMD_LOCAL_BYPASS:

@@ -67,6 +67,7 @@ namespace PanelSimulator
 					// [partition 1-16, FF all] [00 disarm, 01 arm, 02 stay]
 					for (int i = 0; i < 16; i++)
 						if (payload[0] == 0xFF || payload[0] == i + 1) state.Partitions[i] = payload[1] != 0;
+					state.AddEvent((int)(payload[1] == 0 ? EventsKeysAmt8000.REMOTE_DEACTIVATION : payload[1] == 2 ? EventsKeysAmt8000.STAY_ACTIVATION : EventsKeysAmt8000.REMOTE_ACTIVATION), payload[0]);
 					return Ack();
 
 				case CommandTypesAmt8000.CMD_EXEC_BYPASS_ZONA:
@@ -107,7 +108,7 @@ namespace PanelSimulator
 			if (wireless != null)
 				return wireless.Value;
 
-			var section = Names(state, command, payload);
+			var section = Names(state, command, payload) ?? Events(state, command, payload);
 			if (section != null)
 				return section.Value;
 

@@ -13,9 +13,9 @@ namespace Amt2k.Tests
     public class MessagesTests
     {
         // The screen on top once it and the panel are quiet (the keep-alive of the screen below is over).
-        internal static T Settle<T>(Phone phone) where T : class
+        internal static T Settle<T>(Phone phone, System.Func<T, bool> ready = null) where T : class
         {
-            var screen = phone.WaitFor<T>();
+            var screen = phone.WaitFor(ready);
             for (int seen = -1, i = 0; i < 100 && seen != phone.Output.Length; i++)
             {
                 seen = phone.Output.Length;
