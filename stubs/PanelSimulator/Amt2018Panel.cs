@@ -48,14 +48,15 @@ namespace PanelSimulator
 					return new byte[] { (byte)CommandTypes.CMD_LOCAL_PROBLEM_STATUS_ANSWER }.Concat(PanelState.Bits(state.Problems, 0, 27)).ToArray();
 
 				case CommandTypes.CMD_LOCAL_MENU_FUNCTIONS when request[1] == (byte)DataTypes.SIREN_STATUS:
-					// b2 siren (a zone triggered), b6, b5, b4 PGM 1, 2, 3
-					return new byte[] { (byte)CommandTypes.CMD_LOCAL_MENU_FUNTIONS_ANSWER, (byte)((state.TriggeredZones.Any(z => z) ? 0x04 : 0)
+					// b2 siren, b6, b5, b4 PGM 1, 2, 3
+					return new byte[] { (byte)CommandTypes.CMD_LOCAL_MENU_FUNTIONS_ANSWER, (byte)((state.Siren ? 0x04 : 0)
 						| (state.Pgms[0] ? 0x40 : 0) | (state.Pgms[1] ? 0x20 : 0) | (state.Pgms[2] ? 0x10 : 0)) };
 
 				case CommandTypes.CMD_LOCAL_REMOTE_ARM:
 					// [partitions: 00 all, else b0 A, b1 B, b2 C, b3 D] [01 arm, 00 disarm]
 					for (int i = 0; i < (state.Model == "AMT 4010 Smart" ? 4 : 2); i++)
 						if (request[1] == 0 || (request[1] & 1 << i) != 0) state.Partitions[i] = request[2] != 0;
+					state.Siren &= request[2] != 0;
 					return new byte[] { (byte)CommandTypes.CMD_LOCAL_REMOTE_ARM_ANSWER };
 
 				case CommandTypes.CMD_LOCAL_BYPASS:

@@ -51,8 +51,8 @@ namespace PanelSimulator
 				}
 
 				case CommandTypesAmt8000.CMD_READ_PARTICOES_STATUS:
-					// [8] partition [index]: b7 present, b0 armed
-					return (command, new byte[] { (byte)(0x80 | (state.Partitions[payload[0] % 16] ? 0x01 : 0)) });
+					// [8] partition [index]: b7 in use, b0 armed
+					return (command, new byte[] { (byte)((state.Partitioned ? 0x80 : 0) | (state.Partitions[payload[0] % 16] ? 0x01 : 0)) });
 
 				case CommandTypesAmt8000.CMD_READ_ZONAS_ABERTAS:
 				case CommandTypesAmt8000.CMD_READ_ZONAS_DISPARO:
@@ -71,6 +71,7 @@ namespace PanelSimulator
 					// [partition 1-16, FF all] [00 disarm, 01 arm, 02 stay]
 					for (int i = 0; i < 16; i++)
 						if (payload[0] == 0xFF || payload[0] == i + 1) state.Partitions[i] = payload[1] != 0;
+					state.Siren &= payload[1] != 0;
 					return Ack();
 
 				case CommandTypesAmt8000.CMD_EXEC_BYPASS_ZONA:
@@ -120,14 +121,14 @@ namespace PanelSimulator
 			return ((int)CommandTypesAmt8000.CMD_ACK, new byte[] { });
 		}
 
-		// 0x0B01: [8] b1 siren (a zone triggered), b5 a partition armed, b6 all armed; [9] system; [10..25] partitions 1-16
-		// (b7 present, b0 armed); [26..33] open, [34..41] triggered, [42..49] bypassed zones; [52..57] DD MM YY hh mm ss in BCD.
+		// 0x0B01: [8] b1 siren, b5 a partition armed, b6 all armed; [9] system; [10..25] partitions 1-16
+		// (b7 in use, b0 armed); [26..33] open, [34..41] triggered, [42..49] bypassed zones; [52..57] DD MM YY hh mm ss in BCD.
 		static byte[] Status(PanelState state)
 		{
 			var status = new byte[44];
-			status[0] = (byte)((state.TriggeredZones.Any(z => z) ? 0x02 : 0) | (state.Partitions.Any(p => p) ? 0x20 : 0) | (state.Partitions.All(p => p) ? 0x40 : 0));
+			status[0] = (byte)((state.Siren ? 0x02 : 0) | (state.Partitions.Any(p => p) ? 0x20 : 0) | (state.Partitions.All(p => p) ? 0x40 : 0));
 			for (int i = 0; i < 16; i++)
-				status[2 + i] = (byte)(0x80 | (state.Partitions[i] ? 0x01 : 0));
+				status[2 + i] = (byte)((state.Partitioned ? 0x80 : 0) | (state.Partitions[i] ? 0x01 : 0));
 			Array.Copy(PanelState.Bits(state.OpenZones, 0, 8), 0, status, 18, 8);
 			Array.Copy(PanelState.Bits(state.TriggeredZones, 0, 8), 0, status, 26, 8);
 			Array.Copy(PanelState.Bits(state.BypassedZones, 0, 8), 0, status, 34, 8);

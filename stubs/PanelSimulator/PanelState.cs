@@ -41,9 +41,11 @@ namespace PanelSimulator
 
 		// Live state.
 		public bool[] Partitions = new bool[16];
+		public bool Partitioned;               // AMT 8000: partitions 1-16 in use (b7 of each); AMT 2018 family: see the zones' partitions in the EEPROM
 		public bool[] OpenZones = new bool[64];
 		public bool[] TriggeredZones = new bool[64];
 		public bool[] BypassedZones = new bool[64];
+		public bool Siren;                      // a zone triggered it; disarming stops it
 		public bool[] Pgms = new bool[19];
 		public bool[] Problems = new bool[27 * 8];  // AMT 2018 family problem bitmap (0x94)
 		public int BatteryLevel = 4;            // AMT 8000 (0x0B4A [142]): 0/1 absent, 2 low, 3 mid, 4 full

@@ -22,6 +22,7 @@ namespace Amt2k.Tests
         public readonly PanelServer Panel;
         public readonly ActivityManager Manager;
         readonly StringWriter _output = new StringWriter();
+        readonly TextWriter _written;
         readonly TextWriter _console = Console.Out;
 
         public Phone(string model, string dataFolder = null)
@@ -29,7 +30,7 @@ namespace Amt2k.Tests
             Panel = new PanelServer(new PanelState(model));
             Panel.Start(0);
             Amt2k.Protocol.CentralInformation.CloudPort = Panel.Port;
-            Console.SetOut(TextWriter.Synchronized(_output));
+            Console.SetOut(_written = TextWriter.Synchronized(_output));
             DataService.Instance.CleanAll();
             Manager = new ActivityManager(typeof(SplashScreen).Assembly, dataFolder ?? Directory.CreateTempSubdirectory("amt2k").FullName);
             Manager.Launch();
@@ -37,7 +38,7 @@ namespace Amt2k.Tests
         }
 
         // What the dialogs printed ("[error] ...", "[success] ...").
-        public string Output => _output.ToString();
+        public string Output { get { lock (_written) return _output.ToString(); } }   // the writer locks itself while it writes
 
         public object ViewModel => (Manager.Top as MvxActivity)?.ViewModel;
 

@@ -179,7 +179,7 @@ namespace Amt2k.Core.ViewModels
         {
             List<CellViewModel> cells = new List<CellViewModel>();
             List<Item> lstPartitions = await this.LoadData();
-            if (lstPartitions.Exists(x => (int)x.Key == 166))
+            if (lstPartitions.Exists(x => (int)x.Key >= 166 && (int)x.Key <= 182))
             {
                 foreach (Item item in lstPartitions)
                 {

@@ -155,14 +155,15 @@ namespace Amt2k.Protocol
 		}
 
 		// Keep-alive: CMD_KEEP_ALIVE answered with ACK (AMT 8000, ANM 24 NET), CMD_LOCAL_REFRESH answered with 0x90 (AMT 2018 family).
+		// Sent as the Information classes send theirs, one exchange at a time: none while another waits for its answer.
 		public async Task<bool> SendRefresh()
 		{
 			if (IsAmt8000)
 			{
-				var answer = await ExchangeAsync(new Packet(CommandTypesAmt8000.CMD_KEEP_ALIVE, new byte[] { }, IsRemoteConnection));
+				var answer = await new InformationBase(this).TryToExchangeInfo(new Packet(CommandTypesAmt8000.CMD_KEEP_ALIVE, new byte[] { }, IsRemoteConnection));
 				return answer != null && await _command.TranslateAmt8000(CommandTypesAmt8000.CMD_KEEP_ALIVE, answer, _protocolErrors);
 			}
-			var refresh = await ExchangeAsync(new Packet(CommandTypes.CMD_IP_COMMUNICATION, new byte[] { (byte)CommandTypes.CMD_LOCAL_REFRESH }));
+			var refresh = await new InformationBase(this).TryToExchangeInfo(new Packet(CommandTypes.CMD_IP_COMMUNICATION, new byte[] { (byte)CommandTypes.CMD_LOCAL_REFRESH }));
 			return refresh != null && await _command.Translate(CommandTypes.CMD_LOCAL_REFRESH, refresh, _protocolErrors);
 		}
 
