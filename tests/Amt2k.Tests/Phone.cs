@@ -23,13 +23,14 @@ namespace Amt2k.Tests
         public readonly ActivityManager Manager;
         readonly StringWriter _output = new StringWriter();
         readonly TextWriter _console = Console.Out;
+        readonly TextWriter _synced;
 
         public Phone(string model, string dataFolder = null)
         {
             Panel = new PanelServer(new PanelState(model));
             Panel.Start(0);
             Amt2k.Protocol.CentralInformation.CloudPort = Panel.Port;
-            Console.SetOut(TextWriter.Synchronized(_output));
+            Console.SetOut(_synced = TextWriter.Synchronized(_output));
             DataService.Instance.CleanAll();
             Manager = new ActivityManager(typeof(SplashScreen).Assembly, dataFolder ?? Directory.CreateTempSubdirectory("amt2k").FullName);
             Manager.Launch();
@@ -37,7 +38,7 @@ namespace Amt2k.Tests
         }
 
         // What the dialogs printed ("[error] ...", "[success] ...").
-        public string Output => _output.ToString();
+        public string Output { get { lock (_synced) return _output.ToString(); } }  // the synchronized writer locks itself
 
         public object ViewModel => (Manager.Top as MvxActivity)?.ViewModel;
 
@@ -99,6 +100,14 @@ namespace Amt2k.Tests
 
         public void Dispose()
         {
+            // the app is closed: its screens' periodic refreshes end and stop, not to talk to the next test's panel
+            foreach (var screen in Manager.Activities.OfType<MvxActivity>().Select(a => a.ViewModel).OfType<BaseViewModel>())
+            {
+                for (int i = 0; i < 100 && screen.IsBusy; i++)
+                    Thread.Sleep(100);
+                screen.CancelPeriodicTaskCommand.Execute(null);
+            }
+            Thread.Sleep(500);  // a refresh that was starting ends on this panel
             Console.SetOut(_console);
             Panel.Stop();
         }

@@ -144,14 +144,22 @@ namespace Amt2k.Protocol
 			await CloseAsync();
 		}
 
+		// One exchange at a time: a frame sent holds the connection until its answer is received (or the send failed),
+		// so that a screen's periodic keep-alive (SendRefresh) does not come between a section's frame and its answer.
+		private readonly SemaphoreSlim _exchange = new SemaphoreSlim(1, 1);
+
 		public async Task<bool> SendAsync(Packet packet)
 		{
-			return await _command.Send(packet.FullPacket);
+			await _exchange.WaitAsync();
+			var sent = false;
+			try { return sent = await _command.Send(packet.FullPacket); }
+			finally { if (!sent) _exchange.Release(); }
 		}
 
 		public async Task<byte[]> ReceiveAsync()
 		{
-			return await _command.Receive();
+			try { return await _command.Receive(); }
+			finally { _exchange.Release(); }
 		}
 
 		// Keep-alive: CMD_KEEP_ALIVE answered with ACK (AMT 8000, ANM 24 NET), CMD_LOCAL_REFRESH answered with 0x90 (AMT 2018 family).
