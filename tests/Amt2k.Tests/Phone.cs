@@ -101,6 +101,14 @@ namespace Amt2k.Tests
 
         public void Dispose()
         {
+            // the app is closed: its screens' periodic refreshes end and stop, not to talk to the next test's panel
+            foreach (var screen in Manager.Activities.OfType<MvxActivity>().Select(a => a.ViewModel).OfType<BaseViewModel>())
+            {
+                for (int i = 0; i < 100 && screen.IsBusy; i++)
+                    Thread.Sleep(100);
+                screen.CancelPeriodicTaskCommand.Execute(null);
+            }
+            Thread.Sleep(500);  // a refresh that was starting ends on this panel
             Console.SetOut(_console);
             Panel.Stop();
         }
