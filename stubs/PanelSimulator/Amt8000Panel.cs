@@ -72,6 +72,7 @@ namespace PanelSimulator
 					for (int i = 0; i < 16; i++)
 						if (payload[0] == 0xFF || payload[0] == i + 1) state.Partitions[i] = payload[1] != 0;
 					state.Siren &= payload[1] != 0;
+					state.Stay = payload[1] == 2;
 					return Ack();
 
 				case CommandTypesAmt8000.CMD_EXEC_BYPASS_ZONA:
@@ -121,12 +122,12 @@ namespace PanelSimulator
 			return ((int)CommandTypesAmt8000.CMD_ACK, new byte[] { });
 		}
 
-		// 0x0B01: [8] b1 siren, b5 a partition armed, b6 all armed; [9] system; [10..25] partitions 1-16
+		// 0x0B01: [8] b1 siren, b5 a partition armed, b6 all armed (not in stay); [9] system; [10..25] partitions 1-16
 		// (b7 in use, b0 armed); [26..33] open, [34..41] triggered, [42..49] bypassed zones; [52..57] DD MM YY hh mm ss in BCD.
 		static byte[] Status(PanelState state)
 		{
 			var status = new byte[44];
-			status[0] = (byte)((state.Siren ? 0x02 : 0) | (state.Partitions.Any(p => p) ? 0x20 : 0) | (state.Partitions.All(p => p) ? 0x40 : 0));
+			status[0] = (byte)((state.Siren ? 0x02 : 0) | (state.Partitions.Any(p => p) ? 0x20 : 0) | (state.Partitions.All(p => p) && !state.Stay ? 0x40 : 0));
 			for (int i = 0; i < 16; i++)
 				status[2 + i] = (byte)((state.Partitioned ? 0x80 : 0) | (state.Partitions[i] ? 0x01 : 0));
 			Array.Copy(PanelState.Bits(state.OpenZones, 0, 8), 0, status, 18, 8);

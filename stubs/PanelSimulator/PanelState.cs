@@ -41,6 +41,7 @@ namespace PanelSimulator
 
 		// Live state.
 		public bool[] Partitions = new bool[16];
+		public bool Stay;                       // AMT 8000 / ANM 24 NET: armed in stay mode (0x401E [FF 02])
 		public bool Partitioned;               // AMT 8000: partitions 1-16 in use (b7 of each); AMT 2018 family: see the zones' partitions in the EEPROM
 		public bool[] OpenZones = new bool[64];
 		public bool[] TriggeredZones = new bool[64];

@@ -125,7 +125,19 @@ namespace Amt2k.Tests
 			await passwordInformation.Update(passwords);
 			Assert.Equal("4321", (await passwordInformation.Request()).MasterPassword.Value);
 		});
-			[Theory]
+			[Fact]
+		public Task ArmsTheAnm24NetInStayAndDisarmsIt() => Run("ANM 24 NET", async (panel, central) =>
+		{
+			var online = DataService.Instance.OnlineInformation;
+			foreach (var stay in new[] { true, false })
+			{
+				Assert.True(await online.EnablePartition(PartitionType.Stay));
+				var partitions = (await online.Request()).Partitions.PartitionsList;
+				Assert.Equal(new[] { "False", stay.ToString() }, partitions.Take(2).Select(p => p.Value));   // Completo, Parcial
+			}
+		});
+
+		[Theory]
 		[InlineData("AMT 8000", "low", "Bateria Baixa")]
 		[InlineData("AMT 8000", "absent", "Bateria Ausente")]
 		[InlineData("AMT 8000", "full", "Bateria Ativa")]
@@ -227,6 +239,7 @@ namespace Amt2k.Tests
 		[Theory]
 		[InlineData("AMT 8000", "off", "Completo")]
 		[InlineData("AMT 8000", "on", "Completo, Partição 1, Partição 2, Partição 3, Partição 4, Partição 5, Partição 6, Partição 7, Partição 8, Partição 9, Partição 10, Partição 11, Partição 12, Partição 13, Partição 14, Partição 15, Partição 16")]
+		[InlineData("ANM 24 NET", "off", "Completo, Parcial")]
 		[InlineData("AMT 2018 E/EG", "off", "Completo")]
 		[InlineData("AMT 2018 E/EG", "on", "Completo, Partição A, Partição B")]
 		public void OffersThePartitionsOfThePanel(string model, string partitioned, string cells)

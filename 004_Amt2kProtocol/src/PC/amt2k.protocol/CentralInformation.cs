@@ -23,6 +23,8 @@ namespace Amt2k.Protocol
 		private Func<Task<bool>> _open;
 		private bool _isConnected;
 		private bool _isFakeConnection;
+		// One frame out and its answer in before the next frame goes out (keep-alives and the Information classes' frames share the socket).
+		private readonly SemaphoreSlim _line = new SemaphoreSlim(1, 1);
 
 		public CentralInformation(IConnection connection)
 		{
@@ -146,24 +148,28 @@ namespace Amt2k.Protocol
 
 		public async Task<bool> SendAsync(Packet packet)
 		{
-			return await _command.Send(packet.FullPacket);
+			await _line.WaitAsync();
+			if (await _command.Send(packet.FullPacket))
+				return true;   // ReceiveAsync frees the line
+			_line.Release();
+			return false;
 		}
 
 		public async Task<byte[]> ReceiveAsync()
 		{
-			return await _command.Receive();
+			try { return await _command.Receive(); }
+			finally { _line.Release(); }
 		}
 
 		// Keep-alive: CMD_KEEP_ALIVE answered with ACK (AMT 8000, ANM 24 NET), CMD_LOCAL_REFRESH answered with 0x90 (AMT 2018 family).
-		// Sent as the Information classes send theirs, one exchange at a time: none while another waits for its answer.
 		public async Task<bool> SendRefresh()
 		{
 			if (IsAmt8000)
 			{
-				var answer = await new InformationBase(this).TryToExchangeInfo(new Packet(CommandTypesAmt8000.CMD_KEEP_ALIVE, new byte[] { }, IsRemoteConnection));
+				var answer = await ExchangeAsync(new Packet(CommandTypesAmt8000.CMD_KEEP_ALIVE, new byte[] { }, IsRemoteConnection));
 				return answer != null && await _command.TranslateAmt8000(CommandTypesAmt8000.CMD_KEEP_ALIVE, answer, _protocolErrors);
 			}
-			var refresh = await new InformationBase(this).TryToExchangeInfo(new Packet(CommandTypes.CMD_IP_COMMUNICATION, new byte[] { (byte)CommandTypes.CMD_LOCAL_REFRESH }));
+			var refresh = await ExchangeAsync(new Packet(CommandTypes.CMD_IP_COMMUNICATION, new byte[] { (byte)CommandTypes.CMD_LOCAL_REFRESH }));
 			return refresh != null && await _command.Translate(CommandTypes.CMD_LOCAL_REFRESH, refresh, _protocolErrors);
 		}
 
