@@ -125,7 +125,8 @@ namespace Amt2k.Tests
 			await passwordInformation.Update(passwords);
 			Assert.Equal("4321", (await passwordInformation.Request()).MasterPassword.Value);
 		});
-			[Fact]
+
+		[Fact]
 		public Task ArmsTheAnm24NetInStayAndDisarmsIt() => Run("ANM 24 NET", async (panel, central) =>
 		{
 			var online = DataService.Instance.OnlineInformation;
