@@ -192,7 +192,7 @@ namespace Amt2k.Phone
             private readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
             private volatile bool _waiting;
             public bool Waiting => _waiting;
-            public void Add(string line) { _lines.Add(line); }
+            public void Add(string line) { _waiting = false; _lines.Add(line); }
             public override string ReadLine()
             {
                 _waiting = true;

@@ -48,7 +48,7 @@ namespace PanelSimulator
 
 				case CommandTypesAmt8000.CMD_REQUEST_FIRMWARE_VERSION_CLOUD when anm:
 					// [version, obligatory, number of fragments of the image]
-					return (command, new byte[] { state.OfferedVersion[0], 0x00, (byte)(fragments >> 8), (byte)fragments });
+					return (command, new byte[] { state.OfferedVersion[0], state.OfferObligatory, (byte)(fragments >> 8), (byte)fragments });
 
 				case CommandTypesAmt8000.CMD_REQUEST_FIRMWARE_BIN_FILE when anm:
 				{
