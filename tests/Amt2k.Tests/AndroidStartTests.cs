@@ -52,6 +52,9 @@ namespace Amt2k.Tests
             var configuration = phone.WaitFor<ConfigurationViewModel>();
             foreach (var cell in phone.Cells)
             {
+                // the user taps once the menu's own refresh is over (a section's first request would meet it)
+                phone.Do("CancelPeriodicRefreshCommand");
+                System.Threading.Thread.Sleep(300);
                 phone.Tap(cell);
                 var section = phone.WaitFor<BaseViewModel>(v => v != configuration);
                 Assert.Equal(section.Title, phone.Manager.Top.Title);

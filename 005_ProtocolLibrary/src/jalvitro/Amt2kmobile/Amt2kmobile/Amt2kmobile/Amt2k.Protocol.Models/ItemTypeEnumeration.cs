@@ -780,7 +780,7 @@ namespace Amt2k.Protocol.Models
         EventTime = 758,
         EventUserId = 759,
         EventsCancel = 760,
-        ExitTime = TIMING_SIRENTIME,
+        ExitTime = TIMING_SIRENTIME,  // read at SIREN_TIME (0x022B), where the siren time is written
         ExpanderConfig = 762,
         ExpanderUConfig = 763,
         ExpirationTimeForTemporaryPassword = 764,
@@ -1132,7 +1132,7 @@ namespace Amt2k.Protocol.Models
         SimCard1 = GprsSimCard1,
         SimPin = GPRS_CONFIGURATION_SIM_CARD_PIN,
         SirenCurrentMode = 1112,
-        SirenTime = TIMING_EXITTIME,
+        SirenTime = TIMING_EXITTIME,  // read at EXIT_TIME (0x022E), where the exit time is written
         SireneOff = OPENING_EVENTS_BATTERY_PROBLEM,
         SireneOffByChange = OPENING_EVENTS_TAMPER_DEVICES_KEYBOARD,
         SireneOffByKeyboard = OPENING_EVENTS_SIREN_PROBLEMS,
