@@ -62,7 +62,7 @@ namespace Amt2k.Tests
         [Theory]
         [InlineData("AMT 8000", "Ativação pelo usuário", "4A1", "deve ser um valor de 0 a 9 e de B a F no Ativação pelo usuário 01")]
         [InlineData("AMT 8000", "Disparo", "41", "deve ser um valor de 0 a 9 e de B a F no Disparo zona  02")]
-        [InlineData("AMT 2018 E/EG", "Ativação pelo usuário", "4G", "deve ser em Hexadecimal no  02")]
+        [InlineData("AMT 2018 E/EG", "Ativação pelo usuário", "4G", "deve ser em Hexadecimal no Ativação pelo usuário 02")]
         public void RefusesAnInvalidCode(string model, string category, string value, string error)
         {
             using var phone = Open(model, 0x12);

@@ -1205,6 +1205,363 @@ namespace Amt2k.Protocol.Models
                 case ItemKeys.EVENTCODES_GENERALCODES:
                     result = "";
                     break;
+                case ItemKeys.JumperConfig:
+                    result = "Configuração por jumper";
+                    break;
+                case ItemKeys.ReadZonesTypesConfig:
+                    result = "Leitura dos tipos de zona";
+                    break;
+                case ItemKeys.StayAcConfig:
+                    result = "Stay AC";
+                    break;
+                case ItemKeys.OverHouseConfig:
+                    result = "Over house";
+                    break;
+                case ItemKeys.UnknownEventConfig:
+                    result = "Eventos desconhecidos";
+                    break;
+                case ItemKeys.ExpanderConfig:
+                    result = "Expansor";
+                    break;
+                case ItemKeys.ExpanderUConfig:
+                    result = "Expansor U";
+                    break;
+                case ItemKeys.AutoActivationConfig:
+                    result = "Habilitar auto-ativação";
+                    break;
+                case ItemKeys.AutoDeactivationConfig:
+                    result = "Habilitar auto-desativação";
+                    break;
+                case ItemKeys.S1Config:
+                    result = "Função S1";
+                    break;
+                case ItemKeys.S2Config:
+                    result = "Função S2";
+                    break;
+                case ItemKeys.S4Config:
+                    result = "Função S4";
+                    break;
+                case ItemKeys.S7Config:
+                    result = "Função S7";
+                    break;
+                case ItemKeys.S9Config:
+                    result = "Função S9";
+                    break;
+                case ItemKeys.B1Config:
+                    result = "Função B1";
+                    break;
+                case ItemKeys.BusyLineOn:
+                    result = "Linha ocupada ligada";
+                    break;
+                case ItemKeys.BusyLineAbNa:
+                    result = "Linha ocupada AB/NA";
+                    break;
+                case ItemKeys.BusyLineOff:
+                    result = "Linha ocupada desligada";
+                    break;
+                case ItemKeys.PostComAcEvents:
+                    result = "Eventos de AC após comunicação";
+                    break;
+                case ItemKeys.ZoneStayEvents:
+                    result = "Eventos de zonas stay";
+                    break;
+                case ItemKeys.BellOnArm:
+                    result = "Sirene na ativação";
+                    break;
+                case ItemKeys.BellBypassed:
+                    result = "Sirene com zona anulada";
+                    break;
+                case ItemKeys.BellOnTp:
+                    result = "Sirene no tamper";
+                    break;
+                case ItemKeys.HazardHouse:
+                    result = "Risco residencial";
+                    break;
+                case ItemKeys.HazardEmergency:
+                    result = "Risco de emergência";
+                    break;
+                case ItemKeys.HazardAttack:
+                    result = "Risco de assalto";
+                    break;
+                case ItemKeys.AlarmFailOne:
+                    result = "Falha de alarme 1";
+                    break;
+                case ItemKeys.AlarmFailTwo:
+                    result = "Falha de alarme 2";
+                    break;
+                case ItemKeys.AlarmFailThree:
+                    result = "Falha de alarme 3";
+                    break;
+                case ItemKeys.PhoneFailOne:
+                    result = "Falha de telefone 1";
+                    break;
+                case ItemKeys.PhoneFailTwo:
+                    result = "Falha de telefone 2";
+                    break;
+                case ItemKeys.PhoneFailThree:
+                    result = "Falha de telefone 3";
+                    break;
+                case ItemKeys.DeactivationKeyboard:
+                    result = "Desativação pelo teclado";
+                    break;
+                case ItemKeys.DeactivationPassword:
+                    result = "Desativação por senha";
+                    break;
+                case ItemKeys.DeactivationProx:
+                    result = "Desativação por proximidade";
+                    break;
+                case ItemKeys.DeactivationAutomaticScheduled:
+                    result = "Desativação automática programada";
+                    break;
+                case ItemKeys.DeactivationFirstZone:
+                    result = "Desativação pela primeira zona";
+                    break;
+                case ItemKeys.DeactivationQuickKeys:
+                    result = "Desativação por teclas rápidas";
+                    break;
+                case ItemKeys.SentenceDeactivation:
+                    result = "Desativação por comando";
+                    break;
+                case ItemKeys.DeactivationKeySwitchZone:
+                    result = "Desativação por zona de chave";
+                    break;
+                case ItemKeys.AlarmReset:
+                    result = "Reset de alarme";
+                    break;
+                case ItemKeys.SireneOffByChange:
+                    result = "Sirene desligada por alteração";
+                    break;
+                case ItemKeys.SireneOffByPassword:
+                    result = "Sirene desligada por senha";
+                    break;
+                case ItemKeys.SireneOffByKeyboard:
+                    result = "Sirene desligada pelo teclado";
+                    break;
+                case ItemKeys.SireneOff:
+                    result = "Sirene desligada";
+                    break;
+                case ItemKeys.DeactivationByRemote:
+                    result = "Desativação por controle remoto";
+                    break;
+                case ItemKeys.DeactivationByOutOfSchedule:
+                    result = "Desativação fora do horário";
+                    break;
+                case ItemKeys.DeactivationByTechnicalResources:
+                    result = "Desativação por recursos técnicos";
+                    break;
+                case ItemKeys.DeactivationByDuress:
+                    result = "Desativação sob coação";
+                    break;
+                case ItemKeys.DeactivationByRemoteSoftware:
+                    result = "Desativação por software remoto";
+                    break;
+                case ItemKeys.DeactivationByDownload:
+                    result = "Desativação por download";
+                    break;
+                case ItemKeys.DeactivationByExternalWatchdogReset:
+                    result = "Desativação por reset do watchdog externo";
+                    break;
+                case ItemKeys.DeactivationByProgrammedZone:
+                    result = "Desativação por zona programada";
+                    break;
+                case ItemKeys.DeactivationByPgm:
+                    result = "Desativação por PGM";
+                    break;
+                case ItemKeys.OpeningEventsGroupThreeBit6:
+                    result = "Particionamento por zona";
+                    break;
+                case ItemKeys.OpeningEventsGroupThreeBit7:
+                    result = "Bypass de grupo";
+                    break;
+                case ItemKeys.DeactivationByMasterPassword:
+                    result = "Desativação por senha master";
+                    break;
+                case ItemKeys.DeactivationByUserPassword:
+                    result = "Desativação por senha de usuário";
+                    break;
+                case ItemKeys.DeactivationByRiddingOfSirene:
+                    result = "Desativação por desligamento da sirene";
+                    break;
+                case ItemKeys.DeactivationByCoercion:
+                    result = "Desativação por senha de coação";
+                    break;
+                case ItemKeys.DeactivationByAppRemote:
+                    result = "Desativação pelo aplicativo";
+                    break;
+                case ItemKeys.OpeningEventsGroupFourBit5:
+                    result = "Autoteste remoto";
+                    break;
+                case ItemKeys.OpeningEventsGroupFourBit6:
+                    result = "Ativação remota";
+                    break;
+                case ItemKeys.OpeningEventsGroupFourBit7:
+                    result = "Desativação remota";
+                    break;
+                case ItemKeys.OpeningEventsGroupFiveBit0:
+                    result = "Zona com retorno rápido";
+                    break;
+                case ItemKeys.OpeningEventsGroupFiveBit1:
+                    result = "Zona que não força a ativação";
+                    break;
+                case ItemKeys.OpeningEventsGroupFiveBit2:
+                    result = "Tamper de zona sem fio";
+                    break;
+                case ItemKeys.OpeningEventsGroupFiveBit3:
+                    result = "Supervisão de zona sem fio";
+                    break;
+                case ItemKeys.OpeningEventsGroupFiveBit4:
+                    result = "Bateria baixa de zona sem fio";
+                    break;
+                case ItemKeys.OpeningEventsGroupFiveBit5:
+                    result = "Ativação com zonas abertas";
+                    break;
+                case ItemKeys.OpeningEventsGroupFiveBit6:
+                    result = "Download local";
+                    break;
+                case ItemKeys.OpeningEventsGroupFiveBit7:
+                    result = "Download remoto";
+                    break;
+                case ItemKeys.PartitionDeactivation:
+                    result = "Desativação de partição";
+                    break;
+                case ItemKeys.ActivationKeyboard:
+                    result = "Ativação pelo teclado";
+                    break;
+                case ItemKeys.ActivationPassword:
+                    result = "Ativação por senha";
+                    break;
+                case ItemKeys.ActivationTag:
+                    result = "Ativação por tag";
+                    break;
+                case ItemKeys.ActivationAutomaticScheduled:
+                    result = "Ativação automática programada";
+                    break;
+                case ItemKeys.ActivationFirstZone:
+                    result = "Ativação pela primeira zona";
+                    break;
+                case ItemKeys.ActivationQuickKeys:
+                    result = "Ativação por teclas rápidas";
+                    break;
+                case ItemKeys.ActivationSentence:
+                    result = "Ativação por comando";
+                    break;
+                case ItemKeys.ActivationWindowsDoors:
+                    result = "Ativação com portas e janelas";
+                    break;
+                case ItemKeys.ActivationSiren:
+                    result = "Ativação da sirene";
+                    break;
+                case ItemKeys.DeactivationByChange:
+                    result = "Desativação por alteração";
+                    break;
+                case ItemKeys.PartialActivationByChange:
+                    result = "Ativação parcial por alteração";
+                    break;
+                case ItemKeys.ActivationKeySwitchZone:
+                    result = "Ativação por zona de chave";
+                    break;
+                case ItemKeys.ActivationWhenDoorOpen:
+                    result = "Ativação com porta aberta";
+                    break;
+                case ItemKeys.LowBatteryActivation:
+                    result = "Ativação com bateria baixa";
+                    break;
+                case ItemKeys.DeactivationByCoaction:
+                    result = "Desativação sob coação";
+                    break;
+                case ItemKeys.CloseByMasterPassword:
+                    result = "Ativação por senha master";
+                    break;
+                case ItemKeys.CloseByUserPassword:
+                    result = "Ativação por senha de usuário";
+                    break;
+                case ItemKeys.CloseByDuress:
+                    result = "Ativação sob coação";
+                    break;
+                case ItemKeys.CloseByRemoteSoftware:
+                    result = "Ativação por software remoto";
+                    break;
+                case ItemKeys.CloseByDownload:
+                    result = "Ativação por download";
+                    break;
+                case ItemKeys.ForceActivation:
+                    result = "Ativação forçada";
+                    break;
+                case ItemKeys.ActivationByProgrammedZone:
+                    result = "Ativação por zona programada";
+                    break;
+                case ItemKeys.ActivationByPgm:
+                    result = "Ativação por PGM";
+                    break;
+                case ItemKeys.DeactivatedByProgrammedZone:
+                    result = "Desativação por zona programada";
+                    break;
+                case ItemKeys.ActivationByRemote:
+                    result = "Ativação por controle remoto";
+                    break;
+                case ItemKeys.OpcaoGeral_PermitirSupervisaoComSenha:
+                    result = "Detecção de jamming de RF";
+                    break;
+                case ItemKeys.OpcaoGeral_VisualizarFalhasNoTeclado:
+                    result = "Indicação de problemas pela sirene";
+                    break;
+                case ItemKeys.OpcaoGeral_DispararAlarmeNaFalhaDeCA:
+                    result = "Emitir som";
+                    break;
+                case ItemKeys.OpcaoGeral_EmitirBipNaOcorrenciaDeZonaEmMemoria:
+                    result = "Reset por desligamento";
+                    break;
+                case ItemKeys.OpcaoGeral_SomenteAcessarSenhaMaster:
+                    result = "Supervisão de bateria baixa";
+                    break;
+                case ItemKeys.OpcaoGeral_HabilitarSirenesNosFimdeSetoresDeIncendio:
+                    result = "Reset por temporizador";
+                    break;
+                case ItemKeys.OpcaoGeral_PermitirSilenciartempodePanico:
+                    result = "Pânico audível";
+                    break;
+                case ItemKeys.RelBloqueios_BloqueiosParaControlesRemotosSemSenha:
+                    result = "Bloqueio por tempo limite";
+                    break;
+                case ItemKeys.RelBloqueios_BloqueiosParaCentralSemSenha:
+                    result = "Bloqueio temporizado";
+                    break;
+                case ItemKeys.RelBloqueios_BloqueiosParaTecladosSemSenha:
+                    result = "Bloqueio de bypass";
+                    break;
+                case ItemKeys.FailsSound:
+                    result = "Som nas falhas";
+                    break;
+                case ItemKeys.LowBattery:
+                    result = "Bateria baixa";
+                    break;
+                case ItemKeys.WirelessSirenFail:
+                    result = "Falha de sirene sem fio";
+                    break;
+                case ItemKeys.EnableFailMessages:
+                    result = "Habilitar mensagens de falha";
+                    break;
+                case ItemKeys.EnableOjSensors:
+                    result = "Habilitar sensores internos";
+                    break;
+                case ItemKeys.RelPanico_PanicoPeriferico:
+                    result = "Tecla de pânico no buzzer";
+                    break;
+                case ItemKeys.RelPanico_PanicoNosTeclados:
+                    result = "Disparar se sirene sem fio ausente";
+                    break;
+                case ItemKeys.RelPanico_PanicoRemoto:
+                    result = "Alertar se bateria ausente";
+                    break;
+                case ItemKeys.RelPanico_PanicoEmCoacao:
+                    result = "Tecla de pânico não é NA";
+                    break;
+                case ItemKeys.General_Config5_Siren_Backlight_CMND_to_0:
+                    result = "Habilitar tamper";
+                    break;
+                case ItemKeys.GeneralConfig5:
+                    result = "Sincronismo de horário";
+                    break;
                 case ItemKeys.PASSWORD_MASTERPASSWORD:
                     result = "Master";
                     break;
