@@ -1545,16 +1545,16 @@ namespace Amt2k.Protocol.Models
                     result = "Habilitar sensores internos";
                     break;
                 case ItemKeys.RelPanico_PanicoPeriferico:
-                    result = "Tecla de pânico no buzzer";
+                    result = "Pânico periférico";
                     break;
                 case ItemKeys.RelPanico_PanicoNosTeclados:
-                    result = "Disparar se sirene sem fio ausente";
+                    result = "Pânico nos teclados";
                     break;
                 case ItemKeys.RelPanico_PanicoRemoto:
-                    result = "Alertar se bateria ausente";
+                    result = "Pânico remoto";
                     break;
                 case ItemKeys.RelPanico_PanicoEmCoacao:
-                    result = "Tecla de pânico não é NA";
+                    result = "Pânico em coação";
                     break;
                 case ItemKeys.General_Config5_Siren_Backlight_CMND_to_0:
                     result = "Habilitar tamper";
