@@ -76,6 +76,21 @@ namespace Amt2k.Tests
             phone.Tap("Configurar Central");
             phone.WaitFor<ConfigurationViewModel>();
             Assert.Contains("Ativação/desativação programada", phone.Cells.Cast<CellViewModel>().Select(c => c.CellDisplayText));
+            // each section, each of its editors and the first item of each; Online and each of its cells; Eventos and one event
+            foreach (var section in phone.Cells)
+                Walk(phone, section, 2);
+            phone.Back();
+            phone.WaitFor<MenuViewModel>();
+            phone.Tap("Online");
+            phone.WaitFor<OnlineMainViewModel>();
+            foreach (var cell in phone.Cells)
+                Walk(phone, cell, 0);
+            Thread.Sleep(1000); // the Online screen's refresh on its return
+            phone.Back();
+            phone.WaitFor<MenuViewModel>();
+            phone.Tap("Eventos");
+            phone.WaitFor<EventsViewModel>();
+            Walk(phone, phone.Cells[0], 0);
             phone.Back();
             phone.WaitFor<MenuViewModel>();
             phone.Manager.SelectOptionsItem("Sair");
@@ -85,6 +100,25 @@ namespace Amt2k.Tests
         }
 
         static T Mvx<T>() where T : class => Cirrious.CrossCore.Mvx.Resolve<T>();
+
+        // Taps the cell; when it opens a screen, that screen shows its items, its cells are walked (all of them two
+        // levels up, the first one level up) and Back returns.
+        static void Walk(Phone phone, object cell, int depth)
+        {
+            var from = phone.ViewModel;
+            if (cell is CellViewModel { ItemCommand: null })
+                return;
+            phone.Tap(cell);
+            Thread.Sleep(300);
+            if (phone.ViewModel == from)
+                return;
+            Until(() => phone.Cells.Length > 0);
+            Assert.NotEmpty(phone.Cells);
+            foreach (var item in phone.Cells.Take(depth > 1 ? int.MaxValue : depth))
+                Walk(phone, item, depth - 1);
+            phone.Back();
+            Until(() => phone.ViewModel == from);
+        }
 
         [Fact]
         public void BuscaRedeFindsThePanelOnTheLoopbackNetworkAndHandsIpAndMacToLogin()

@@ -221,8 +221,19 @@ namespace Amt2k.Protocol
             }
             else
             {
-                string configGeneral = "{\"GeneralConfig\":{\"Items\":[{\"Id\":null,\"Value\":\"False\",\"Key\":\"GENERALCONFIG_ONEKEYACTIVATION\",\"Name\":\"Ativação por uma tecla\",\"TargetType\":\"Flag\",\"HasValue\":true},{\"Id\":null,\"Value\":\"True\",\"Key\":\"GENERALCONFIG_ARMDISARMBEEP\",\"Name\":\"Bip da sirene no arme e desarme\",\"TargetType\":\"Flag\",\"HasValue\":true},{\"Id\":null,\"Value\":\"False\",\"Key\":\"GENERAL_ENABLE_SMART_SUPERVISION\",\"Name\":\"Habilitar supervisão smart\",\"TargetType\":\"Flag\",\"HasValue\":true},{\"Id\":null,\"Value\":\"True\",\"Key\":\"GENERAL_ENABLE_LEARN_KEYS\",\"Name\":\"Habilitar tecla aprender\",\"TargetType\":\"Flag\",\"HasValue\":true},{\"Id\":null,\"Value\":\"0\",\"Key\":\"GENERAL_MODULATION_OOK_FSK\",\"Name\":\"Modulação\",\"TargetType\":\"RadioButton\",\"HasValue\":true}]},\"Blockade\":{\"Items\":[{\"Id\":null,\"Value\":\"False\",\"Key\":\"BLOCKADE_REMOTECONTROLBLOCKADE\",\"Name\":\"Bloqueio de controle remoto\",\"TargetType\":\"Flag\",\"HasValue\":true}]},\"AutoActivation\":{\"Items\":[{\"Id\":null,\"Value\":\"0\",\"Key\":\"AUTOACTIVATION_INATIVITYTIME\",\"Name\":\"Tempo de inatividade (minutos)\",\"TargetType\":\"Text\",\"HasValue\":true}]},\"KeyboardFunctions\":{\"Items\":[]},\"Sensors\":{\"Id\":0,\"Name\":null,\"Items\":[]},\"SensorsConnection\":null,\"Fails\":{\"Items\":[]},\"Timing\":{\"Items\":[{\"Id\":null,\"Value\":\"15\",\"Key\":\"TIMING_SIRENTIME\",\"Name\":\"Tempo sirene (minutos)\",\"TargetType\":\"Text\",\"HasValue\":true},{\"Id\":null,\"Value\":\"30\",\"Key\":\"TIMING_ENTRYTIME\",\"Name\":\"Tempo entrada (segundos)\",\"TargetType\":\"Text\",\"HasValue\":true},{\"Id\":null,\"Value\":\"30\",\"Key\":\"TIMING_EXITTIME\",\"Name\":\"Tempo de saída (segundos)\",\"TargetType\":\"Text\",\"HasValue\":true}]},\"SirenCurrentMode\":null,\"ClosingEvents\":null,\"OpeningEvents\":null,\"DateTimeConfiguration\":[],\"SmartSupervisionTime\":null,\"TimezoneConfiguration\":[],\"DeviceBusAB\":null,\"Panic\":{\"Items\":[]}}";
-                retorno = JsonConvert.DeserializeObject<GeneralWrapper>(configGeneral);
+                // Demo mode: the sample AMT 2018 E/EG 6.3, each region read from zeros, its clock from the Online sample's status.
+                const string model = "AMT 2018 E/EG";
+                retorno = Interpreter.ReadGeneral(SampleAnswer(9), model);
+                retorno.AutoActivation.Items.AddRange(Interpreter.ReadActivationTime(SampleAnswer(2)).Items);
+                retorno.AutoActivation.Items.Add(Interpreter.ReadInativityTime(SampleAnswer(1)));
+                retorno.SensorsConnection = Interpreter.ReadSensorsMode(SampleAnswer(1));
+                retorno.Timing = Interpreter.ReadEntryTime(SampleAnswer(4), model);
+                retorno.Timing.Items.AddRange(Interpreter.ReadExitAndSirenTime(SampleAnswer(4)).Items);
+                retorno.ClosingEvents = Interpreter.ReadClosingEvents(SampleAnswer(6), model);
+                retorno.OpeningEvents = Interpreter.ReadOpeningEvents(SampleAnswer(6), model);
+                retorno.DateTimeConfiguration = Interpreter.ReadClockAndDate(OnlineInformation.SampleStatus, model);
+                retorno.TimezoneConfiguration.Add(new Item(ItemKeys.TimezonePrescenceSupported, Interpreter.ReadBit(SampleAnswer(1), 4, 5).ToString(), ItemType.Check));
+                retorno = Interpreter.ReadTimezone(SampleAnswer(1), retorno);
                 await Task.Delay(500);
             }
 

@@ -18,6 +18,17 @@ namespace Amt2k.Protocol
 
         public async Task<PasswordWrapper> Request()
         {
+            if (Central.IsFakeConnection)
+            {
+                // Demo mode: the passwords of the sample AMT 2018 E/EG, read from its zeroed answers.
+                await Task.Delay(500);
+                var sample = new PasswordWrapper { NumberOfDigits = NumberOfDigits, UsersPasswords = Interpreter.ReadUsersAccess(SampleAnswer(48), "AMT 2018 E/EG") };
+                AddUsersPasswords(sample, SampleAnswer(NumberOfUsers * 3));
+                sample.MasterPassword.Value = sample.Coercion.Value = sample.Installer.Value = Interpreter.ReadOnePassword(SampleAnswer(3), NumberOfDigits);
+                sample.RemoteConfiguration.Value = Interpreter.ReadSixDigitsPassword(SampleAnswer(3));
+                return sample;
+            }
+
             if (Central.Model == "AMT 8000" || Central.Model == "ANM 24 NET")
             {
                 return await new PasswordInformationAmt8000(Central).Request();
@@ -43,12 +54,7 @@ namespace Amt2k.Protocol
                     var accessData = await TryToExchangeInfo(readMem.ReadEEPROM(RegionToRead.USERS_ACCESS, 48));
                     passwords.UsersPasswords = Interpreter.ReadUsersAccess(accessData, Central.Model);
 
-                    var usersData = await TryToExchangeInfo(readMem.ReadEEPROM(RegionToRead.USERS_PASSWORDS, NumberOfUsers * 3));
-                    var usersPasswords = Interpreter.ReadPasswords(usersData, NumberOfUsers, NumberOfDigits);
-                    for (var i = 0; i < NumberOfUsers; i++)
-                    {
-                        passwords.UsersPasswords[i].UserInfo.Insert(0, new Item(ItemKeys.Password, usersPasswords[i], ItemType.Text));
-                    }
+                    AddUsersPasswords(passwords, await TryToExchangeInfo(readMem.ReadEEPROM(RegionToRead.USERS_PASSWORDS, NumberOfUsers * 3)));
 
                     passwords.MasterPassword.Value = Interpreter.ReadOnePassword(await TryToExchangeInfo(readMem.ReadEEPROM(RegionToRead.MASTER_PASSWORD, 3)), NumberOfDigits);
                     passwords.Coercion.Value = Interpreter.ReadOnePassword(await TryToExchangeInfo(readMem.ReadEEPROM(RegionToRead.COERCION_PASSWORD, 3)), NumberOfDigits);
@@ -80,6 +86,15 @@ namespace Amt2k.Protocol
             }
 
             return null;
+        }
+
+        private void AddUsersPasswords(PasswordWrapper passwords, byte[] usersData)
+        {
+            var usersPasswords = Interpreter.ReadPasswords(usersData, NumberOfUsers, NumberOfDigits);
+            for (var i = 0; i < NumberOfUsers; i++)
+            {
+                passwords.UsersPasswords[i].UserInfo.Insert(0, new Item(ItemKeys.Password, usersPasswords[i], ItemType.Text));
+            }
         }
 
         public async Task Update(PasswordWrapper passwordModel)

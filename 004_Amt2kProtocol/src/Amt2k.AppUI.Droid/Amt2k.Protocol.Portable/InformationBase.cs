@@ -30,6 +30,15 @@ namespace Amt2k.Protocol
             _errors = new Errors();
         }
 
+        // Demo mode: the sample panel's answer of that many data bytes, all zero (by default to an EEPROM read), as the readers take it.
+        public static byte[] SampleAnswer(int length, CommandTypes command = CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER)
+        {
+            var answer = new byte[4 + length + 2];
+            answer[1] = 0xE7;
+            answer[3] = (byte)command;
+            return answer;
+        }
+
         public async Task<byte[]> TryToExchangeInfo(Packet packet)
         {
             if (!isBusy)

@@ -270,9 +270,26 @@ namespace Amt2k.Protocol
             }
             else
             {                
-                var json = "{\"PhoneNumbers\":[],\"MonitoringAccounts\":[],\"PeriodicalTest\":[{\"Id\":null,\"Value\":\"24\",\"Key\":\"PERIODICALTEST_TIMEINTERVAL\",\"Name\":\"Intervalo de tempo (horas)\",\"TargetType\":\"Text\",\"HasValue\":true}],\"RemoteAccess\":[],\"General\":[],\"Smartphone\":{\"Id\":null,\"Value\":\"\",\"Key\":\"COMMUNICATION_SMARTPHONECOMMUNICATION\",\"Name\":\"Habilitar comunicação com smartphone (Android e iOS)\",\"TargetType\":\"Flag\",\"HasValue\":false},\"ReportageMode\":{\"Id\":null,\"Value\":\"\",\"Key\":\"COMMUNICATION_REPORTAGEMODE\",\"Name\":\"\",\"TargetType\":\"RadioButton\",\"HasValue\":false},\"MonitoringProtocol1\":{\"Id\":null,\"Value\":\"\",\"Key\":\"COMMUNICATION_MONITORINGPROTOCOL1\",\"Name\":\"\",\"TargetType\":\"RadioButton\",\"HasValue\":false},\"MonitoringProtocol2\":{\"Id\":null,\"Value\":\"\",\"Key\":\"COMMUNICATION_MONITORINGPROTOCOL2\",\"Name\":\"\",\"TargetType\":\"RadioButton\",\"HasValue\":false}}";
-
-                wrapperComunication = Newtonsoft.Json.JsonConvert.DeserializeObject<CommunicationWrapper>(json);
+                // Demo mode: the sample AMT 2018 E/EG, each region read from zeros as above (its periodical test at 00:00).
+                var flags = SampleAnswer(1);
+                wrapperComunication = new CommunicationWrapper { PhoneNumbers = Interpreter.ReadPhoneNumbers(SampleAnswer(80)), MonitoringAccounts = Interpreter.ReadAccounts(SampleAnswer(8), "AMT 2018 E/EG") };
+                wrapperComunication.RemoteAccess.Add(new Item(ItemKeys.REMOTEACCESS_RINGSTOANSWERCALL, Interpreter.ReadByteToString(flags, 4), ItemType.Text));
+                wrapperComunication.RemoteAccess.Add(new Item(ItemKeys.REMOTEACCESS_ENABLEPROGRAMAUTOMATION, Interpreter.ReadBitAsString(flags, 4, 0), ItemType.Flag));
+                wrapperComunication.RemoteAccess.Add(new Item(ItemKeys.REMOTEACCESS_ENABLEEXECUTEPGMFUNCTIONS, Interpreter.ReadBitAsString(flags, 4, 1), ItemType.Flag));
+                wrapperComunication.PeriodicalTest.Add(new Item(ItemKeys.PERIODICALTEST_TIMEINTERVAL, Interpreter.ReadByteToString(flags, 4), ItemType.Text));
+                wrapperComunication.PeriodicalTest.Add(new Item(ItemKeys.PERIODICALTEST_ISTIMEBASED, "true", ItemType.Flag));
+                wrapperComunication.PeriodicalTest.Add(new Item(ItemKeys.PERIODICALTEST_TIME, Interpreter.ReadPeriodicalTestTime(SampleAnswer(2)), ItemType.Text));
+                wrapperComunication.PeriodicalTest.Add(new Item(ItemKeys.PERIODICALTEST_ALLOWINGZONEON, Interpreter.ReadBitAsString(flags, 4, 6), ItemType.Flag));
+                wrapperComunication.General.Add(new Item(ItemKeys.COMUNICATION_DTMFSIGNALAMPLITUDE, Interpreter.ReadByteToString(flags, 4), ItemType.Text));
+                wrapperComunication.General.Add(new Item(ItemKeys.COMUNICATION_DIALINGATTEMPTS, Interpreter.ReadByteToString(flags, 4), ItemType.Text));
+                var lines = new[] { ItemKeys.COMUNICATION_PULSEPRIORITYLINE1, ItemKeys.COMUNICATION_PULSEPRIORITYLINE2, ItemKeys.COMUNICATION_PULSEPRIORITYLINE3, ItemKeys.COMUNICATION_PULSEPRIORITYLINE4 };
+                for (var line = 0; line < lines.Length; line++)
+                {
+                    wrapperComunication.General.Add(new Item(lines[line], Interpreter.ReadBitAsString(flags, 4, 2 + line), ItemType.Flag));
+                }
+                wrapperComunication.General.Add(new Item(ItemKeys.COMMUNICATION_ACFAILREPORTDELAY, Interpreter.ReadByteToString(flags, 4), ItemType.Text));
+                wrapperComunication.Smartphone.Value = Interpreter.ReadBitAsString(flags, 4, 4);
+                wrapperComunication.ReportageMode.Value = wrapperComunication.MonitoringProtocol1.Value = wrapperComunication.MonitoringProtocol2.Value = Interpreter.ReadByteToString(flags, 4);
 
                 await Task.Delay(500);
             }

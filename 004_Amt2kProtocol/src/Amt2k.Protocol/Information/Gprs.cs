@@ -106,9 +106,10 @@ namespace Amt2k.Protocol
             }
             else
             {
-                var gprsWrapper = @"null";
-
-                retorno = JsonConvert.DeserializeObject<GprsWrapper>(gprsWrapper);
+                // Demo mode: the GPRS settings and SIM cards 1 and 2 of the sample AMT 2018 E/EG, read from zeros.
+                retorno = Interpreter.ReadGprsWrapper(SampleAnswer(159));
+                retorno.SimCard1.AddRange(Interpreter.ReadSimCardInfo(SampleAnswer(70)));
+                retorno.SimCard2.AddRange(Interpreter.ReadSimCardInfo(SampleAnswer(70)));
                 await Task.Delay(500);
             }
 

@@ -123,9 +123,15 @@ namespace Amt2k.Protocol
             }
             else
             {
-                var ipMonitoringWrapper = @"null";
-
-                retorno = JsonConvert.DeserializeObject<IpMonitoringWrapper>(ipMonitoringWrapper);
+                // Demo mode: the servers, the priority and the servers' IP, GPRS and 3G flags of the sample AMT 2018 E/EG 6.3, read from zeros.
+                var flags = SampleAnswer(1);
+                retorno = Interpreter.ReadIpMonitoringWrapper(SampleAnswer(92));
+                retorno.CommunicationPriority.Value = Interpreter.ReadByteToString(flags, 4);
+                foreach (var (key, bit) in new[] { (ItemKeys.Habilitacao, 0), (ItemKeys.HabilitacaoGprs, 2), (ItemKeys.Habilitacao3G, 6) })
+                {
+                    retorno.Server1.Add(new Item(key, Interpreter.ReadBitAsString(flags, 4, bit), ItemType.Boolean));
+                    retorno.Server2.Add(new Item(key, Interpreter.ReadBitAsString(flags, 4, bit + 1), ItemType.Boolean));
+                }
                 await Task.Delay(500);
             }
 

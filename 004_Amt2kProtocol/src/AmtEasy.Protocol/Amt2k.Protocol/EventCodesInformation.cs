@@ -72,8 +72,8 @@ namespace Amt2k.Protocol
             }
             else
             {
-                var sample = "null";
-                retorno = JsonConvert.DeserializeObject<EventCodesWrapper>(sample);
+                // Demo mode: the event codes of the sample AMT 2018 E/EG, read from zeros.
+                retorno = Interpreter.ReadEventCodesWrapper(SampleAnswer(187));
                 await Task.Delay(500);
             }
 

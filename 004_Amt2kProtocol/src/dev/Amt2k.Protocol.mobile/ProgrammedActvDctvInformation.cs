@@ -78,8 +78,8 @@ namespace Amt2k.Protocol
             }
             else
             {
-                const string data = "null";
-                var retorno = Newtonsoft.Json.JsonConvert.DeserializeObject<ProgrammedActvDctvWrapper>(data);
+                // Demo mode: the programmed activation of the sample AMT 2018 E/EG, read from zeros.
+                var retorno = Interpreter.ReadPrgmdActvDctvWrapper(SampleAnswer(55));
                 await Task.Delay(500);
                 return retorno;
             }

@@ -13,6 +13,18 @@ namespace Amt2k.Protocol
 
         public async Task<ZonesWrapper> Request()
         {
+            if (Central.IsFakeConnection)
+            {
+                // Demo mode: the zones of the sample AMT 2018 E/EG, read from its zeroed answers.
+                await Task.Delay(500);
+                return new ZonesWrapper
+                {
+                    Zones = Interpreter.ReadZonesWrapper(SampleAnswer(120), SampleAnswer(8), Central.NumberOfZones),
+                    WarningsToCancelZone = new Item(ItemKeys.WarningsToCancelZone, Interpreter.ReadByteToString(SampleAnswer(1), 4), ItemType.Enumerable),
+                    SmartZoneTime = new Item(ItemKeys.SmartZoneTime, Interpreter.ReadByteToString(SampleAnswer(1), 4), ItemType.Enumerable)
+                };
+            }
+
             if (Central.Model == "AMT 8000" || Central.Model == "ANM 24 NET")
             {
                 return await new ZonesInformationAmt8000(Central).Request();
