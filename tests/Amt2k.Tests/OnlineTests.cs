@@ -66,8 +66,13 @@ namespace Amt2k.Tests
 				Assert.True(await online.EnablePartition(partition));
 				Assert.Equal(armed, Armed(await online.Request(), central.IsAmt8000));
 			}
-			Assert.True(await online.DisableAlarm());
-			Assert.False(Armed(await online.Request(), central.IsAmt8000));
+			Assert.True(await online.EnablePartition(PartitionType.All));   // Completo, off with one partition armed: arms all
+			Assert.True(panel.State.Partitions[1]);
+			for (int i = 0; i < 2; i++)   // Desligar sirene disarms, and leaves a disarmed panel disarmed
+			{
+				Assert.True(await online.DisableAlarm());
+				Assert.False(Armed(await online.Request(), central.IsAmt8000));
+			}
 		});
 
 		[Theory]

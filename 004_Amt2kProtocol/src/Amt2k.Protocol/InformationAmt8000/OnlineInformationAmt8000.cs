@@ -17,7 +17,9 @@ namespace Amt2k.Protocol
 
         public async Task<bool> DisableAlarm()
         {
-            return await EnablePartition(PartitionType.System);
+            // Desligar sirene disarms the whole panel (as the AMT 2018 family's does); it never arms it
+            var disarm = new Packet(CommandTypesAmt8000.CMD_EXEC_ARMA_DESARMA_CENTRAL_ALARME, new byte[] { 0xFF, 0x00 }, Central.IsRemoteConnection);
+            return InterpreterAmt8000.VerifyExpectedPacket(await TryToExchangeInfo(disarm), CommandTypesAmt8000.CMD_ACK);
         }
 
         public async Task<OnlineWrapper> RequestBootloader()
@@ -399,7 +401,7 @@ namespace Amt2k.Protocol
                             var notPartical = (!Convert.ToBoolean(datas[8] & 0x40) && (Convert.ToBoolean(datas[8] & 0x20)));
 
                             _partitioning = notPartical;
-                            statusPartition = Convert.ToBoolean(datas[8] & 0x20);
+                            statusPartition = statusGeral;
                         }
                         else
                         {
