@@ -33,6 +33,15 @@ namespace Amt2k.Tests
                 phone.WaitFor<AboutViewModel>();
                 phone.Back();
                 phone.WaitFor<LoginViewModel>();
+                // Back while initializing stops the sync and shows Login; the Menu does not open later
+                foreach (var (property, value) in new[] { ("IpAddress", "127.0.0.1"), ("PortAddress", phone.Panel.Port.ToString()), ("Password", "123456") })
+                    phone.Set(property, value);
+                phone.Do("ClickloginCommand");
+                Until(() => phone.ViewModel is InitializingViewModel);
+                phone.Back();
+                phone.WaitFor<LoginViewModel>();
+                Thread.Sleep(3000);
+                Assert.IsType<LoginViewModel>(phone.ViewModel);
                 phone.Set("RememberFlag", true);
                 phone.Login();
                 port = phone.Panel.Port.ToString();

@@ -15,5 +15,10 @@ namespace Amt2k.Droid.Views
 
             ShowActionBar(false, true);
         }
+
+        public override void OnBackPressed()
+        {
+            ViewModel.StopState();
+        }
     }
 }
