@@ -54,7 +54,7 @@ namespace Amt2k.Tests
 		// The update runs to its end, the app reconnects and reads the panel again: Online → Firmware shows the new version.
 		[Theory]
 		[InlineData("AMT 8000", 1, "[success] Central atualizada com sucesso!", "2.1.0")]
-		[InlineData("ANM 24 NET", 2, "[loading done] Finalizando atualização...", "1.5")]
+		[InlineData("ANM 24 NET", 2, "[success] Central atualizada com sucesso!", "1.5")]
 		public void UpdatesToTheEndAndShowsTheNewVersion(string model, int confirms, string done, string version)
 		{
 			using var phone = Start(model, confirms);

@@ -379,6 +379,7 @@ namespace Amt2k.Core.ViewModels
 
                             if (answer)
                             {
+                                data = await LoadData();
                                 if (data.Count == 3)
                                 {
                                     var newVersion = data.Find(x => x.Key == ItemKeys.LastVersion);
