@@ -37,6 +37,7 @@ namespace PanelSimulator
 			{ CommandTypesAmt8000.CMD_READ_TEMPO_SIRENE, (1, 5) },
 			{ CommandTypesAmt8000.CMD_READ_TEMPO_ENTRADA, (16, 30) },
 			{ CommandTypesAmt8000.CMD_READ_TEMPO_SAIDA, (16, 30) },
+			{ CommandTypesAmt8000.CMD_READ_GENERAL_24_NET_CONFIG, (2, 0) },
 		};
 
 		static (int Command, byte[] Payload)? Settings(PanelState state, int command, byte[] payload)
@@ -59,6 +60,14 @@ namespace PanelSimulator
 
 				case CommandTypesAmt8000.CMD_READ_HORA_CENTRAL_ALARME:
 					return (command, new[] { payload[0], PanelState.Bcd(now.Hour), PanelState.Bcd(now.Minute), PanelState.Bcd(now.Second) });
+
+				case CommandTypesAmt8000.CMD_WRITE_GENERAL_24_NET_CONFIG:
+					// ANM 24 NET: [00] [b0 tamper, b1 partitions] [time sync], kept for the read (0x6001 [00])
+					state.Parameters[((int)CommandTypesAmt8000.CMD_READ_GENERAL_24_NET_CONFIG, payload[0])] = payload.Skip(1).ToArray();
+					return Ack();
+
+				case CommandTypesAmt8000.CMD_READ_GENERAL_24_NET_CONFIG when state.Parameters.TryGetValue((command, payload[0]), out var config):
+					return (command, new[] { payload[0] }.Concat(config).ToArray());
 
 				case CommandTypesAmt8000.CMD_WRITE_C_ID_EVENTOS_SISTEMA_RESTAURACAO:
 				{

@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
+using Amt2k.Core.Services;
 using Amt2k.Core.ViewModels;
+using Amt2k.Protocol;
+using Amt2k.Protocol.Models;
 using Xunit;
 
 namespace Amt2k.Tests
@@ -9,9 +12,11 @@ namespace Amt2k.Tests
     [Collection("PanelExchange")]
     public class GeneralTests
     {
-        static Phone Open(string model)
+        static Phone Open(string model) => Open(new Phone(model));
+
+        static Phone Open(Phone phone)
         {
-            var phone = new Phone(model).Login();
+            phone.Login();
             phone.Tap("Configurar Central");
             phone.WaitFor<ConfigurationViewModel>();
             phone.Tap("Geral");
@@ -83,6 +88,23 @@ namespace Amt2k.Tests
                 var e = state.Eeprom;
                 Assert.Equal(new[] { 40, 7, 23, 45, 20, 0x20 }, new[] { e[0x22C], e[0x22B], e[0x220], e[0x221], e[0x222], e[0x2A3] & 0x20 });
             }
+        }
+
+        // ANM 24 NET: Configurações gerais shows the panel's tamper and partitions options (0x6001), and the options as the
+        // app writes them (0x5001) are the panel's next answer.
+        [Fact]
+        public void ShowsAndWritesTheAnm24NetOptions()
+        {
+            using var phone = new Phone("ANM 24 NET");
+            phone.Panel.State.Parameters[(0x6001, 0)] = new byte[] { 0x02, 0x05 };   // partitions, time sync 5
+            Open(phone);
+            Edit(phone, "Configurações gerais");
+            string Value(ItemKeysAmt8000 key) => phone.Cells.OfType<CellViewModel>().First(c => c.CurrentItemModel?.Key == (ItemKeys)key).ItemValue;
+            Assert.Equal(("false", "true"), (Value(ItemKeysAmt8000.AppliesTamper), Value(ItemKeysAmt8000.HasPartitions)));
+            var general = Cirrious.CrossCore.Mvx.Resolve<IGeneralService>();
+            general.GeneralWrapper.GeneralConfig.Items.Find(i => i.Key == (ItemKeys)ItemKeysAmt8000.AppliesTamper).Value = "True";
+            general.UpdateAsync().Wait();
+            Assert.Equal(new byte[] { 0x03, 0x05 }, phone.Panel.State.Parameters[(0x6001, 0)]);
         }
 
         // DateSet sets the panel's clock; the screens read it back from the panel (AMT 8000: also Online → Data/Hora).
