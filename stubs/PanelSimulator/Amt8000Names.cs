@@ -1,6 +1,6 @@
 // Stand-in for the alarm panel (see Program.cs): the zone and user names of the AMT 8000 / ANM 24 NET, kept one per
-// index, as MessagesInformationAmt8000 writes and reads them. The other names (panel, keypad message, partitions, PGMs,
-// keypads, sirens) go through the parameter store of Amt8000Panel.
+// index, as MessagesInformationAmt8000 writes and reads them, and the 16 names of the partitions, PGMs, keypads and sirens
+// read at their full length. The others (panel, keypad message) and those lists' writes go through the parameter store.
 using System.Collections.Generic;
 using System.Linq;
 using Amt2k.Protocol;
@@ -30,6 +30,13 @@ namespace PanelSimulator
 					foreach (var index in payload)
 						names.AddRange(new[] { index }.Concat(state.Parameters.TryGetValue((command, index), out var name) ? name : new byte[NameLength]));
 					return (command, names.ToArray());
+
+				case CommandTypesAmt8000.CMD_READ_MENSAGENS_PARTICOES:
+				case CommandTypesAmt8000.CMD_READ_MENSAGENS_SAIDA_PGM:
+				case CommandTypesAmt8000.CMD_READ_MENSAGENS_TECLADOS:
+				case CommandTypesAmt8000.CMD_READ_MENSAGENS_SIRENES:
+					// [FF] → [FF, 16 names of 14 chars] as written (0x2xE0 [FF, names]), NUL before that
+					return (command, new[] { payload[0] }.Concat(state.Parameters.TryGetValue((command, payload[0]), out var list) ? list : new byte[16 * NameLength]).ToArray());
 			}
 			return null;
 		}

@@ -84,6 +84,8 @@ namespace Amt2k.Tests
                 Save(phone, screen, cell, name);
             Reopen(phone);
             Assert.Equal(names.Select(n => n.Item3), names.Select(n => Read(phone, n.Item1, n.Item2)));
+            if (model == "AMT 8000")
+                Assert.Equal("", Read(phone, 3, 4));   // the 5th partition name, never typed (read and saved with the others)
             Assert.DoesNotContain("[error]", phone.Output);
         }
 
