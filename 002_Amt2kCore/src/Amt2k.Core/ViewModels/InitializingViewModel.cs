@@ -54,9 +54,9 @@ namespace Amt2k.Core.ViewModels
 
 		private bool _isSuccessfullyFinished = false;
 		private async void GoToApp(object sender, EventArgs e) {
+			await Task.Delay(1000);
 			if (!_centralSyncService.IsCancelled) {
 				_centralService.CentralModel.modeBootloader = _centralSyncService.IsBootloader;
-				await Task.Delay(1000);
 				ShowViewModel<MenuViewModel> ();
 				_isSuccessfullyFinished = true;
 				Close (this);
