@@ -101,9 +101,9 @@ namespace Amt2k.Tests
             Edit(phone, "Configurações gerais");
             string Value(ItemKeysAmt8000 key) => phone.Cells.OfType<CellViewModel>().First(c => c.CurrentItemModel?.Key == (ItemKeys)key).ItemValue;
             Assert.Equal(("false", "true"), (Value(ItemKeysAmt8000.AppliesTamper), Value(ItemKeysAmt8000.HasPartitions)));
-            var general = Cirrious.CrossCore.Mvx.Resolve<IGeneralService>();
-            general.GeneralWrapper.GeneralConfig.Items.Find(i => i.Key == (ItemKeys)ItemKeysAmt8000.AppliesTamper).Value = "True";
-            general.UpdateAsync().Wait();
+            // tamper tapped and saved: the time sync, which the screen shows no cell for, is written back as read
+            phone.Tap(phone.Cells.OfType<CellViewModel>().First(c => c.CurrentItemModel?.Key == (ItemKeys)ItemKeysAmt8000.AppliesTamper));
+            ZonesTests.Save(phone);
             Assert.Equal(new byte[] { 0x03, 0x05 }, phone.Panel.State.Parameters[(0x6001, 0)]);
         }
 

@@ -217,6 +217,8 @@ namespace Amt2k.Core.ViewModels
                         items.Add(i);
                     }
                 }
+                // an item the screen shows no cell for (the ANM 24 NET time sync) is written back as it was read
+                items.AddRange(_generalService.GeneralWrapper.GeneralConfig.Items.Where(i => i.TargetType == ItemType.Radio && items.All(x => x.Key != i.Key)));
                 _generalService.GeneralWrapper.GeneralConfig.Items = items;
                 await _generalService.UpdateAsync();
                 await ReloadData();
