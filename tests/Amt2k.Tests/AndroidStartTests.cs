@@ -58,6 +58,8 @@ namespace Amt2k.Tests
                 phone.Tap(cell);
                 var section = phone.WaitFor<BaseViewModel>(v => v != configuration);
                 Assert.Equal(section.Title, phone.Manager.Top.Title);
+                // each cell shows its name (a separator may have none), not blank nor only its number
+                Assert.All(phone.Cells.OfType<CellViewModel>().Where(c => !c.CellIsGap), c => Assert.True((c.CellDisplayText ?? c.CurrentItemModel?.Name ?? "").Any(char.IsLetter), section.Title));
                 phone.Back();
                 phone.WaitFor<ConfigurationViewModel>();
             }

@@ -2019,7 +2019,7 @@ namespace Amt2k.Protocol
             bytes[x] = this.InsertBitIntoByte(bytes[x], 1, Convert.ToBoolean(passwords.changedUser.Find(x1 => x1.Key == ItemKeys.USER_INFO_PGM_1).Value));
             bytes[x] = this.InsertBitIntoByte(bytes[x], 2, Convert.ToBoolean(passwords.changedUser.Find(x1 => x1.Key == ItemKeys.USER_INFO_PGM_2).Value));
             bytes[x] = this.InsertBitIntoByte(bytes[x], 3, Convert.ToBoolean(passwords.changedUser.Find(x1 => x1.Key == ItemKeys.USER_INFO_PGM_3).Value));
-            bytes[x] = this.InsertBitIntoByte(bytes[x], 4, Convert.ToBoolean(passwords.changedUser.Find(x1 => x1.Key == ItemKeys.USER_INFO_PGM_3).Value));
+            bytes[x] = this.InsertBitIntoByte(bytes[x], 4, Convert.ToBoolean(passwords.changedUser.Find(x1 => x1.Key == ItemKeys.PasswordCancelsLoadAndTelephone).Value));
             bytes[x] = this.InsertBitIntoByte(bytes[x], 5, Convert.ToBoolean(passwords.changedUser.Find(x1 => x1.Key == ItemKeys.USER_INFO_PGM_5).Value));
 
             return bytes;

@@ -1490,6 +1490,96 @@ namespace Amt2k.Protocol.Models
                 case ItemKeys.INFO_SENSOR_AMT8000:
                     result = "Informações sensor";
                     break;
+                case ItemKeys.REMOTEACCESS_ENABLEPROGRAMAUTOMATION:
+                    result = "Habilitar programação remota";
+                    break;
+                case ItemKeys.REMOTEACCESS_ENABLEEXECUTEPGMFUNCTIONS:
+                    result = "Habilitar acionamento de PGM remoto";
+                    break;
+                case ItemKeys.PERIODICALTEST_ALLOWINGZONEON:
+                    result = "Teste periódico com zona disparada";
+                    break;
+                case ItemKeys.COMUNICATION_PULSEPRIORITYLINE1:
+                    result = "Discagem por pulso no telefone 1";
+                    break;
+                case ItemKeys.COMUNICATION_PULSEPRIORITYLINE2:
+                    result = "Discagem por pulso no telefone 2";
+                    break;
+                case ItemKeys.COMUNICATION_PULSEPRIORITYLINE3:
+                    result = "Discagem por pulso no telefone 3";
+                    break;
+                case ItemKeys.COMUNICATION_PULSEPRIORITYLINE4:
+                    result = "Discagem por pulso no telefone 4";
+                    break;
+                case ItemKeys.COMMUNICATOR_GENERAL_INTRUSION:
+                    result = "Reportar eventos de intrusão";
+                    break;
+                case ItemKeys.COMMUNICATOR_GENERAL_NEW_PROGRAM_ENTRY:
+                    result = "Reportar entrada no modo de programação";
+                    break;
+                case ItemKeys.COMMUNICATOR_GENERAL_NEW_EXIT_PROGRAM:
+                    result = "Reportar saída do modo de programação";
+                    break;
+                case ItemKeys.COMMUNICATOR_PERIODICAL_TEST_ENABLE:
+                    result = "Habilitar teste periódico";
+                    break;
+                case ItemKeys.Habilitacao:
+                    result = "Habilitar envio de eventos por Ethernet";
+                    break;
+                case ItemKeys.HabilitacaoGprs:
+                    result = "Habilitar envio de eventos por GPRS";
+                    break;
+                case ItemKeys.Habilitacao3G:
+                    result = "Habilitar envio de eventos por 3G";
+                    break;
+                case ItemKeys.IP_MONITORING_TEST_SERVER:
+                    result = "Habilitar envio de eventos por Ethernet";
+                    break;
+                case ItemKeys.IP_MONITORING_BROADBAND:
+                    result = "Habilitar envio de eventos por GPRS";
+                    break;
+                case ItemKeys.GPRS_CONFIGURATION_SIM_CARD_LOGIN:
+                    result = "Login";
+                    break;
+                case ItemKeys.GPRS_CONFIGURATION_SIM_CARD_PASSWORD:
+                    result = "Senha";
+                    break;
+                case ItemKeys.GPRS_CONFIGURATION_SIM_CARD_APN:
+                    result = "APN";
+                    break;
+                case ItemKeys.GPRS_CONFIGURATION_SIM_CARD_PIN:
+                    result = "PIN";
+                    break;
+                case ItemKeys.HabilitaSmsGprsSistema:
+                    result = "Problemas no sistema";
+                    break;
+                case ItemKeys.SMS_CONFIGURATION_ACTIVATE_SSL:
+                    result = "Celular 1";
+                    break;
+                case ItemKeys.SMS_CONFIGURATION_ACTIVATE_SUPERVISION:
+                    result = "Celular 2";
+                    break;
+                case ItemKeys.SMS_CONFIGURATION_ACTIVATE_AUTO_TEST:
+                    result = "Celular 3";
+                    break;
+                case ItemKeys.SMS_CONFIGURATION_ACTIVATE_MONITORING:
+                    result = "Celular 4";
+                    break;
+                case ItemKeys.UserNecessaryPassword:
+                    result = "Senha desnecessária";
+                    break;
+                case ItemKeys.sensor1_Tamper:
+                    result = "Status bateria ";
+                    break;
+                case ItemKeys.USER_INFO_INTERNAL_SIREN:
+                    result = "Sirene interna";
+                    break;
+                case ItemKeys.PasswordCancelsLoadAndTelephone:
+                    result = "PGM 4";
+                    break;
+                case ItemKeys.EventUserId:
+                    result = "Usuário:";
+                    break;
             }
 
             return result;
