@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Amt2k.Core.Services;
 using Amt2k.Core.ViewModels;
 using Amt2k.Protocol;
 using Amt2k.Protocol.Models;

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Amt2k.Protocol.Models;
-using Newtonsoft.Json;
 
 namespace Amt2k.Protocol
 {

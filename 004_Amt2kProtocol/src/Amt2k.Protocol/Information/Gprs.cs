@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Amt2k.Protocol.Models;
-using Newtonsoft.Json;
 using System.Threading.Tasks;
 
 namespace Amt2k.Protocol

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Amt2k.Protocol.Models;
-using Newtonsoft.Json;
 
 namespace Amt2k.Protocol
 {

@@ -1,7 +1,6 @@
 using System;
 using Amt2k.Protocol.Models;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 
 namespace Amt2k.Protocol
 {

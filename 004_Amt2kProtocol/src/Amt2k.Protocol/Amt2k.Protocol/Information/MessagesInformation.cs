@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Amt2k.Protocol.Models;
-using Newtonsoft.Json;
 
 namespace Amt2k.Protocol
 {
