@@ -60,13 +60,13 @@ namespace Amt2k.Tests
             }
             else
             {
-                Edit(phone, "Temporizações", ("0", "40"), ("2", "7"));
+                Edit(phone, "Temporizações", ("0", "40"), ("3", "7"));
                 Edit(phone, "Auto-ativação", ("TimeValue", "23:45"), ("InativityValue", "20"), ("tap", "0"));
             }
 
             Edit(phone, "Temporizações");
             Assert.Equal(amt8000 ? new[] { "Tempo entrada 2 (segundos)=45", "Tempo saída 2 (segundos)=0" } : new[] { "Tempo entrada A (segundos)=40", "Tempo sirene (minutos)=7" },
-                (amt8000 ? new[] { 3, 20 } : new[] { 0, 2 }).Select(i => phone.Cell(i).CellDisplayText + "=" + phone.Cell(i).ItemValue));
+                (amt8000 ? new[] { 3, 20 } : new[] { 0, 3 }).Select(i => phone.Cell(i).CellDisplayText + "=" + phone.Cell(i).ItemValue));
             var autoActivation = Edit(phone, "Auto-ativação");
             Assert.Equal(amt8000 ? "15" : "20", Property(autoActivation, "InativityValue"));
             var state = phone.Panel.State;
@@ -86,6 +86,29 @@ namespace Amt2k.Tests
                 // entry A, siren (0x022B), auto-activation hour and minute, inactivity, auto-activation of partition A (bit 5)
                 var e = state.Eeprom;
                 Assert.Equal(new[] { 40, 7, 23, 45, 20, 0x20 }, new[] { e[0x22C], e[0x22B], e[0x220], e[0x221], e[0x222], e[0x2A3] & 0x20 });
+            }
+        }
+
+        // AMT 4010 Smart: its own options, the bus AB devices, the siren current and the timings (siren after a gap, as the
+        // screen validates it) are written to the panel and read back; every cell of those screens has its name.
+        [Fact]
+        public void SavesTheAmt4010SmartOptions()
+        {
+            using var phone = Open("AMT 4010 Smart");
+            Edit(phone, "Configurações gerais", ("tap", "DTMF mestre"), ("10", "1"));
+            Edit(phone, "Bloqueios", ("tap", "10"));
+            Edit(phone, "Dispositivos do barramento AB (485)", ("tap", "XAR 4000 Smart 4"));
+            Edit(phone, "Temporizações", ("3", "45"), ("5", "7"));
+            Edit(phone, "Seleção da corrente das saídas auxiliar e sirene ", ("tap", "3"));
+            // electrifier sensitivity (0x2A6 b4), DTMF (0x2A8 b6), bus AB (0x2AA b7), remote control blockade (0x2AB b0),
+            // entry D, siren time, siren current
+            var e = phone.Panel.State.Eeprom;
+            Assert.Equal(new[] { 0x10, 0x40, 0x80, 1, 45, 7, 3 }, new[] { e[0x2A6] & 0x10, e[0x2A8] & 0x40, e[0x2AA], e[0x2AB] & 1, e[0x216B], e[0x22B], e[0x2C0] });
+            foreach (var (editor, cell, value) in new[] { ("Configurações gerais", 10, "1"), ("Bloqueios", 10, "true"), ("Dispositivos do barramento AB (485)", 7, "true"), ("Temporizações", 5, "7") })
+            {
+                Edit(phone, editor);
+                Assert.Equal(value, phone.Cell(cell).ItemValue);
+                Assert.All(phone.Cells.OfType<CellViewModel>().Where(c => c.CurrentItemModel != null), c => Assert.NotEmpty(c.CellDisplayText));
             }
         }
 

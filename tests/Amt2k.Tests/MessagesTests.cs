@@ -76,6 +76,7 @@ namespace Amt2k.Tests
         [InlineData("AMT 8000")]
         [InlineData("ANM 24 NET")]
         [InlineData("AMT 2018 E/EG")]
+        [InlineData("AMT 4010 Smart")]
         public void NamesAreSavedAndReadBackFromThePanel(string model)
         {
             using var phone = Start(model);
@@ -86,6 +87,11 @@ namespace Amt2k.Tests
             Assert.Equal(names.Select(n => n.Item3), names.Select(n => Read(phone, n.Item1, n.Item2)));
             if (model == "AMT 8000")
                 Assert.Equal("", Read(phone, 3, 4));   // the 5th partition name, never typed (read and saved with the others)
+            if (model == "AMT 4010 Smart")
+            {
+                phone.Tap(2);
+                Assert.Equal(62, Settle<BaseCellViewModel>(phone).CellsVMs.Count);   // after three saves, as many users as read
+            }
             Assert.DoesNotContain("[error]", phone.Output);
         }
 

@@ -69,7 +69,7 @@ namespace Amt2k.Tests
 
 			phone.Tap("Configuração Wifi");
 			phone.WaitFor<WifiConfigViewModel>();
-			Assert.Equal("Loja 5G", phone.Cell(0).ItemValue);
+			Assert.Equal(("Loja 5G", "Habilitar / Desativar"), (phone.Cell(0).ItemValue, phone.Cell(2).CellDisplayText));
 			phone.Tap(4);
 			Save(phone);
 			Assert.Equal(new[] { "false", "true", "false" }, new[] { 3, 4, 5 }.Select(i => phone.Cell(i).ItemValue));

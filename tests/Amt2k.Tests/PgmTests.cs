@@ -52,6 +52,7 @@ namespace Amt2k.Tests
         [Theory]
         [InlineData("AMT 8000")]
         [InlineData("AMT 2018 E/EG")]
+        [InlineData("AMT 4010 Smart")]
         public void SavesModeAndEventOfAPgmAndReadsThemBack(string model)
         {
             using var phone = OpenPgm2(model, "Modo");
@@ -61,6 +62,15 @@ namespace Amt2k.Tests
             Assert.Contains("[success] Salvo com sucesso.", Save(phone, "3", "[success]"));
             var state = phone.Panel.State;
             Assert.Equal(new byte[] { 2, 3 }, state.IsAmt8000 ? state.Parameters[(0x35A0, 0xFF)][2..4] : new[] { (byte)(state.Eeprom[0x235] >> 4), (byte)(state.Eeprom[0x235] & 15) });
+            if (model == "AMT 4010 Smart")
+            {
+                // and its partitions (a bit each, PGM 2 at 0x22F1)
+                phone.Back();
+                Assert.Contains("[success] Salvo com sucesso.", Save(Open(phone, "Partições"), "1", "[success]"));
+                Assert.Equal(2, state.Eeprom[0x22F1]);
+                phone.Back();
+                Assert.Equal("true", Open(phone, "Partições").Cell(1).ItemValue);
+            }
             phone.Back();
             Assert.Equal("true", Open(phone, "Modo").Cell(2).ItemValue);
         }

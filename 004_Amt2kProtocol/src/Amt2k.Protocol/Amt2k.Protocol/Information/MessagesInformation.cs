@@ -388,9 +388,10 @@ namespace Amt2k.Protocol
 
                 i = 3072;
                 offset = 0;
-                messagesModel.UsersNames.Add(new Item { Key = ItemKeys.MESSAGES_DEFAULT, Value = "", TargetType = ItemType.Text });
-                messagesModel.UsersNames.Add(new Item { Key = ItemKeys.MESSAGES_DEFAULT, Value = "", TargetType = ItemType.Text });
-                List<byte[]> msgUsersMontado = WriteInformationBuilder.WriteMessages(messagesModel.UsersNames, Central.Model);
+                var usersNames = new List<Item>(messagesModel.UsersNames);  // padded as written, not the list the screen keeps
+                usersNames.Add(new Item { Key = ItemKeys.MESSAGES_DEFAULT, Value = "", TargetType = ItemType.Text });
+                usersNames.Add(new Item { Key = ItemKeys.MESSAGES_DEFAULT, Value = "", TargetType = ItemType.Text });
+                List<byte[]> msgUsersMontado = WriteInformationBuilder.WriteMessages(usersNames, Central.Model);
                 foreach (byte[] msg in msgUsersMontado)
                 {
                     RegionToRead addressUsers = (RegionToRead)(ushort)(i + offset);

@@ -1301,6 +1301,39 @@ namespace Amt2k.Protocol.Models
                 case ItemKeys.PhoneFailThree:
                     result = "Falha de telefone 3";
                     break;
+                case ItemKeys.IdenContactsIdFail:
+                    result = "Falha de identificação Contact ID";
+                    break;
+                case ItemKeys.IdenCallsIdFail:
+                    result = "Falha de identificação de chamadas";
+                    break;
+                case ItemKeys.DtmfMasterConfig:
+                    result = "DTMF mestre";
+                    break;
+                case ItemKeys.SelectChannelForComplus:
+                    result = "Seleção de canal para Complus";
+                    break;
+                case ItemKeys.PhoneDisableForIdFail:
+                    result = "Desabilita telefone na falha de identificação";
+                    break;
+                case ItemKeys.GENERAL_CONFIG_SMART_OPTION:
+                    result = "Sensibilidade do eletrificador";
+                    break;
+                case ItemKeys.BlockadeDai:
+                    result = "Bloqueio DAI";
+                    break;
+                case ItemKeys.LockSetupIp:
+                    result = "Bloqueio de configuração IP";
+                    break;
+                case ItemKeys.PgmTestComFail:
+                    result = "PGM no teste de falha de comunicação";
+                    break;
+                case ItemKeys.AutoActivationDai:
+                    result = "Auto-ativação DAI";
+                    break;
+                case ItemKeys.S8Config:
+                    result = "Função S8";
+                    break;
                 case ItemKeys.DeactivationKeyboard:
                     result = "Desativação pelo teclado";
                     break;
@@ -1424,6 +1457,12 @@ namespace Amt2k.Protocol.Models
                 case ItemKeys.PartitionDeactivation:
                     result = "Desativação de partição";
                     break;
+                case ItemKeys.OPENING_EVENTS_BYPASS_ZONE_BY_PASSWORD:
+                    result = "Bypass de zona por senha";
+                    break;
+                case ItemKeys.OPENING_EVENTS_UNBYPASS_ZONE_BY_PASSWORD:
+                    result = "Retirada de bypass de zona por senha";
+                    break;
                 case ItemKeys.ActivationKeyboard:
                     result = "Ativação pelo teclado";
                     break;
@@ -1498,6 +1537,12 @@ namespace Amt2k.Protocol.Models
                     break;
                 case ItemKeys.ActivationByRemote:
                     result = "Ativação por controle remoto";
+                    break;
+                case ItemKeys.CLOSSING_EVENTS_DISARMING_UNDER_COERCION:
+                    result = "Desativação sob coação";
+                    break;
+                case ItemKeys.CLOSSING_EVENTS_AUTO_ARMING:
+                    result = "Auto-ativação";
                     break;
                 case ItemKeys.OpcaoGeral_PermitirSupervisaoComSenha:
                     result = "Detecção de jamming de RF";
