@@ -77,6 +77,45 @@ namespace Amt2k.Tests
             Assert.Equal(state.IsAmt8000 ? 0 : 60, e[0x233]);
         }
 
+        // AMT 4010 Smart: the Entrada Liga options (zone at 0x21FA, bits at 0x223B) and Zona 2 with its named PGM blocks.
+        [Fact]
+        public void Amt4010SavesTheLeagueEntryAndAZoneAndReadsThemBack()
+        {
+            using var phone = OpenZones("AMT 4010 Smart");
+            phone.Tap("Configurações");
+            phone.WaitFor<ZonesConfigViewModel>();
+            phone.SetCell(1, "10");
+            phone.SetCell(10, "12");
+            phone.Tap("Partição B");
+            Save(phone);
+            phone.Back();
+            phone.WaitFor<ZonesViewModel>();
+            phone.Tap("Configurações");
+            phone.WaitFor<ZonesConfigViewModel>();
+            Assert.Equal(new[] { "12", "true", "false" }, new[] { phone.Cell(10), phone.Cell("Partição B"), phone.Cell("Partição A") }.Select(c => c.ItemValue));
+            phone.Back();
+            phone.WaitFor<ZonesViewModel>();
+
+            phone.Tap("Zonas");
+            phone.WaitFor<ZonesListViewModel>();
+            phone.Tap(1);
+            phone.WaitFor<ZonesGenericZoneViewModel>();
+            Assert.Equal(Enumerable.Range(1, 8).Select(n => "Bloco " + n), Enumerable.Range(24, 8).Select(i => phone.Cell(i).CellDisplayText));
+            foreach (var cell in new[] { "Ativa", "Partição B", "Temporizada" })
+                phone.Tap(cell);
+            Save(phone);
+            phone.Back();
+            phone.WaitFor<ZonesListViewModel>();
+            phone.Tap(1);
+            phone.WaitFor<ZonesGenericZoneViewModel>();
+            var on = phone.Cells.OfType<CellViewModel>().Where(c => c.CellIsDisplayItem && c.ItemValue == "true").Select(c => c.CellDisplayText);
+            Assert.Equal(new[] { "Ativa", "Partição B", "Temporizada" }, on.OrderBy(t => t));
+
+            // what the panel holds: Entrada Liga zone 12 in partition B; zone 2 (bit 1) active, timed, in partition B
+            var e = phone.Panel.State.Eeprom;
+            Assert.Equal(new[] { 12, 2, 2, 2, 2 }, new[] { e[0x21FA], e[0x223B], e[0x140] & 2, e[0x148] & 2, e[0x108] & 2 });
+        }
+
         // The common options' own rules refuse a value, and nothing is written.
         [Theory]
         [InlineData("AMT 8000", 0, "12", "O número de disparos deve ser menor ou igual a 9!")]

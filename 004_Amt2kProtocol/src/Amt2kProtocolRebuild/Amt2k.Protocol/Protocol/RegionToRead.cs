@@ -43,6 +43,7 @@ namespace Amt2k.Protocol
         FIRE_ZONES = 0x0170, //368 - 375
         ZONE_ELCTRICAL_FENCE = 0x22E0, //8928
         ZONE_LEAGUE_ENTRY = 0x21FA, //8698
+        ZONE_LEAGUE_ENTRY_OPTIONS = 0x223B, //8763, the byte after PGM_BLOCK_8 (0x21FB, next to the zone, is PGM_BLOCK_1)
 
         #endregion Zones Regions
 

@@ -74,6 +74,19 @@ namespace Amt2k.Protocol
                         if (!Interpreter.VerifyExpectedPacket(pgmBlockData, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
                             _anErrorOccurred = true;
                         zonesInformation = Interpreter.ReadZonesPgmBlock(pgmBlockData, zonesInformation);
+
+                        // Entrada liga: the zone in one byte; partitions A-D, activation and deactivation in bits 0-5 of another.
+                        var leagueData = await TryToExchangeInfo(readMem.ReadEEPROM(RegionToRead.ZONE_LEAGUE_ENTRY, 1));
+                        zonesInformation.ZoneLeagueEntry = new Item(ItemKeys.ZONES_ZONELEAGUEENTRY, Interpreter.ReadByteToString(leagueData, 4), ItemType.Enumerable);
+                        if (zonesInformation.ZoneLeagueEntry.Value == null)
+                            _anErrorOccurred = true;
+                        var leagueOptions = await TryToExchangeInfo(readMem.ReadEEPROM(RegionToRead.ZONE_LEAGUE_ENTRY_OPTIONS, 1));
+                        zonesInformation.PartitionALeagueEntry = new Item(ItemKeys.ZONES_PARTITIONALEAGUEENTRY, Interpreter.ReadBitAsString(leagueOptions, 4, 0), ItemType.CheckedOrNot);
+                        zonesInformation.PartitionBLeagueEntry = new Item(ItemKeys.ZONES_PARTITIONBLEAGUEENTRY, Interpreter.ReadBitAsString(leagueOptions, 4, 1), ItemType.CheckedOrNot);
+                        zonesInformation.PartitionCLeagueEntry = new Item(ItemKeys.ZONES_PARTITIONCLEAGUEENTRY, Interpreter.ReadBitAsString(leagueOptions, 4, 2), ItemType.CheckedOrNot);
+                        zonesInformation.PartitionDLeagueEntry = new Item(ItemKeys.ZONES_PARTITIONDLEAGUEENTRY, Interpreter.ReadBitAsString(leagueOptions, 4, 3), ItemType.CheckedOrNot);
+                        zonesInformation.AtvLeagueEntry = new Item(ItemKeys.ZONES_ATVLEAGUEENTRY, Interpreter.ReadBitAsString(leagueOptions, 4, 4), ItemType.CheckedOrNot);
+                        zonesInformation.DtvLeagueEntry = new Item(ItemKeys.ZONES_DTVLEAGUEENTRY, Interpreter.ReadBitAsString(leagueOptions, 4, 5), ItemType.CheckedOrNot);
                     }
 
                     if (!_anErrorOccurred)
@@ -121,6 +134,13 @@ namespace Amt2k.Protocol
             {
                 await Write(memory, RegionToRead.ZONE_ELCTRICAL_FENCE, WriteInformationBuilder.WriteZonesTypes4010(zonesWrapper));
                 await Write(memory, RegionToRead.PGM_BLOCK_1, WriteInformationBuilder.WriteZonesPgmBlocksAmt4010(zonesWrapper));
+
+                byte leagueOptions = 0;
+                var leagueEntry = new[] { zonesWrapper.PartitionALeagueEntry, zonesWrapper.PartitionBLeagueEntry, zonesWrapper.PartitionCLeagueEntry, zonesWrapper.PartitionDLeagueEntry, zonesWrapper.AtvLeagueEntry, zonesWrapper.DtvLeagueEntry };
+                for (int i = 0; i < leagueEntry.Length; i++)
+                    leagueOptions = WriteInformationBuilder.InsertBitIntoByte(leagueOptions, i, Convert.ToBoolean(leagueEntry[i].Value));
+                await Write(memory, RegionToRead.ZONE_LEAGUE_ENTRY, new[] { Convert.ToByte(zonesWrapper.ZoneLeagueEntry.Value) });
+                await Write(memory, RegionToRead.ZONE_LEAGUE_ENTRY_OPTIONS, new[] { leagueOptions });
             }
 
             if (_anErrorOccurred)
