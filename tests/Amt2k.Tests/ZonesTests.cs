@@ -31,6 +31,23 @@ namespace Amt2k.Tests
             return phone;
         }
 
+        // From Zonas, taps those cells of Zona 2 and saves; the cells that are on once it is opened again, in order.
+        static string[] SaveZone2(Phone phone, params string[] cells)
+        {
+            phone.Tap("Zonas");
+            phone.WaitFor<ZonesListViewModel>();
+            phone.Tap(1);
+            phone.WaitFor<ZonesGenericZoneViewModel>();
+            foreach (var cell in cells)
+                phone.Tap(cell);
+            Save(phone);
+            phone.Back();
+            phone.WaitFor<ZonesListViewModel>();
+            phone.Tap(1);
+            phone.WaitFor<ZonesGenericZoneViewModel>();
+            return phone.Cells.OfType<CellViewModel>().Where(c => c.CellIsDisplayItem && c.ItemValue == "true").Select(c => c.CellDisplayText).OrderBy(t => t).ToArray();
+        }
+
         [Theory]
         [InlineData("AMT 8000", "Partição 2")]
         [InlineData("AMT 2018 E/EG", "Partição B")]
@@ -53,19 +70,7 @@ namespace Amt2k.Tests
             phone.Back();
             phone.WaitFor<ZonesViewModel>();
 
-            phone.Tap("Zonas");
-            phone.WaitFor<ZonesListViewModel>();
-            phone.Tap(1);
-            phone.WaitFor<ZonesGenericZoneViewModel>();
-            foreach (var cell in new[] { "Temporizada", partition, "Rápida" })
-                phone.Tap(cell);
-            Save(phone);
-            phone.Back();
-            phone.WaitFor<ZonesListViewModel>();
-            phone.Tap(1);
-            phone.WaitFor<ZonesGenericZoneViewModel>();
-            var on = phone.Cells.OfType<CellViewModel>().Where(c => c.CellIsDisplayItem && c.ItemValue == "true").Select(c => c.CellDisplayText);
-            Assert.Equal(new[] { "Rápida", "Temporizada", partition }.OrderBy(t => t), on.OrderBy(t => t));
+            Assert.Equal(new[] { "Rápida", "Temporizada", partition }.OrderBy(t => t), SaveZone2(phone, "Temporizada", partition, "Rápida"));
 
             // what the panel holds: zone 2 (bit 1 / second byte) timed, in partition 2 (B), fast; 3 warnings to cancel a zone
             var state = phone.Panel.State;
@@ -96,20 +101,8 @@ namespace Amt2k.Tests
             phone.Back();
             phone.WaitFor<ZonesViewModel>();
 
-            phone.Tap("Zonas");
-            phone.WaitFor<ZonesListViewModel>();
-            phone.Tap(1);
-            phone.WaitFor<ZonesGenericZoneViewModel>();
+            Assert.Equal(new[] { "Ativa", "Partição B", "Temporizada" }, SaveZone2(phone, "Ativa", "Partição B", "Temporizada"));
             Assert.Equal(Enumerable.Range(1, 8).Select(n => "Bloco " + n), Enumerable.Range(24, 8).Select(i => phone.Cell(i).CellDisplayText));
-            foreach (var cell in new[] { "Ativa", "Partição B", "Temporizada" })
-                phone.Tap(cell);
-            Save(phone);
-            phone.Back();
-            phone.WaitFor<ZonesListViewModel>();
-            phone.Tap(1);
-            phone.WaitFor<ZonesGenericZoneViewModel>();
-            var on = phone.Cells.OfType<CellViewModel>().Where(c => c.CellIsDisplayItem && c.ItemValue == "true").Select(c => c.CellDisplayText);
-            Assert.Equal(new[] { "Ativa", "Partição B", "Temporizada" }, on.OrderBy(t => t));
 
             // what the panel holds: Entrada Liga zone 12 in partition B; zone 2 (bit 1) active, timed, in partition B
             var e = phone.Panel.State.Eeprom;
