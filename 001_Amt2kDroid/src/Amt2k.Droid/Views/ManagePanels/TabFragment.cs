@@ -55,7 +55,7 @@ namespace Amt2k.Droid.Views.ManagePanels
 
             view = this.BindingInflate(Resource.Layout.hard_drives_list_fragment, null);
 
-            inflater.Inflate(Resource.Layout.hard_drives_list_fragment, container, true);
+            inflater.Inflate(Resource.Layout.hard_drives_list_fragment, container, false);
 
             sort = ((Activity)this.Activity).FindViewById<ImageButton>(Resource.Id.sort);
             gridView = view.FindViewById<MvxRecyclerView>(Resource.Id.rv_hd);
@@ -153,7 +153,7 @@ namespace Amt2k.Droid.Views.ManagePanels
 
             view = this.BindingInflate(Resource.Layout.hard_drives_list_fragment, null);
 
-            inflater.Inflate(Resource.Layout.hard_drives_list_fragment, container, true);
+            inflater.Inflate(Resource.Layout.hard_drives_list_fragment, container, false);
 
             sort = ((Activity)this.Activity).FindViewById<ImageButton>(Resource.Id.sort);
             gridView = view.FindViewById<MvxRecyclerView>(Resource.Id.rv_hd);
