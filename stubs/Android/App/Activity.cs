@@ -49,6 +49,7 @@ namespace Android.App
 
         internal bool NoHistory { get; private set; }
         internal bool Resumed { get; set; }
+        internal bool Stopped { get; set; }
         internal Menu OptionsMenu { get; set; }
 
         // What Android's Activity.attach does: the activity gets its context, intent and the label of its manifest entry as title.
@@ -110,6 +111,10 @@ namespace Android.App
         {
         }
 
+        protected virtual void OnStop()
+        {
+        }
+
         protected virtual void OnRestart()
         {
         }
@@ -131,6 +136,11 @@ namespace Android.App
         internal void PerformPause()
         {
             OnPause();
+        }
+
+        internal void PerformStop()
+        {
+            OnStop();
         }
 
         internal void PerformRestart()

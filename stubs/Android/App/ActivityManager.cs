@@ -1,6 +1,6 @@
 // Stand-in for what Android itself does for an app: the launcher that starts the activity marked MainLauncher, and the
 // activity manager that creates the activity an Intent names and runs the lifecycle of the task's back stack
-// (OnCreate, OnResume, OnPause, OnRestart, OnDestroy; back key; NoHistory), one step at a time on the main thread.
+// (OnCreate, OnResume, OnPause, OnStop, OnRestart, OnDestroy; back key; NoHistory), one step at a time on the main thread.
 // Also Android.App.Application, the app's context.
 using System;
 using System.Collections.Generic;
@@ -151,6 +151,8 @@ namespace Android.App
                 activity.Window.DecorView.DispatchApplyWindowInsets(new WindowInsets(0, 0, 0, 0));
             }
 
+            if (below != null)
+                Stop(below);
             if (below != null && below.NoHistory && !below.IsFinishing)
                 below.Finish();
         }
@@ -161,15 +163,25 @@ namespace Android.App
                 return;
             var wasTop = activity == _stack.Last();
             Pause(activity);
+            Stop(activity);
             _stack.Remove(activity);
             activity.PerformDestroy();
 
             var next = _stack.LastOrDefault();
             if (wasTop && next != null && !next.IsFinishing)
             {
+                next.Stopped = false;
                 next.PerformRestart();
                 Resume(next);
             }
+        }
+
+        private void Stop(Activity activity)
+        {
+            if (activity.Stopped)
+                return;
+            activity.Stopped = true;
+            activity.PerformStop();
         }
 
         private void Resume(Activity activity)

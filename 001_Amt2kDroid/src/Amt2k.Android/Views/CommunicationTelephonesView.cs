@@ -22,11 +22,11 @@ namespace Amt2k.Droid.Views
 			this.Window.SetSoftInputMode(SoftInput.AdjustPan);
         }
 
-        protected override void OnPause()
+        protected override void OnStop()
         {
             ViewModel.CancelPeriodicTaskCommand.Execute(null);
 
-            base.OnPause();
+            base.OnStop();
         }
 
         protected override void OnRestart()

@@ -29,10 +29,10 @@ namespace Amt2k.Droid.Views
             this.start();
         }
 
-        protected override void OnPause()
+        protected override void OnStop()
         {
             ViewModel.CancelPeriodicTaskCommand.Execute(null);
-            base.OnPause();
+            base.OnStop();
         }
 
 

@@ -25,10 +25,10 @@ namespace Amt2k.Droid.Views
             FindViewById<RelativeLayout>(Resource.Id.relativeLayout1).Visibility = ViewStates.Gone;
         }
 
-        protected override void OnPause()
+        protected override void OnStop()
         {
             ViewModel.CancelPeriodicTaskCommand.Execute(null);
-            base.OnPause();
+            base.OnStop();
         }
 
 

@@ -26,10 +26,10 @@ namespace Amt2k.Droid.Views
 
         }
 
-        protected override void OnPause()
+        protected override void OnStop()
         {
             ViewModel.CancelPeriodicTaskCommand.Execute(null);
-            base.OnPause();
+            base.OnStop();
         }
 
 
