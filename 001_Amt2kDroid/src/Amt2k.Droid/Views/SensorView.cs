@@ -17,10 +17,10 @@ namespace Amt2k.Droid.Views
             ShowActionBar(false, true);
         }
 
-        protected override void OnPause()
+        protected override void OnStop()
         {
             ViewModel.CancelPeriodicTaskCommand.Execute(null);
-            base.OnPause();
+            base.OnStop();
         }
 
         protected override void OnRestart()
