@@ -162,7 +162,7 @@ public class CameraConfigurationView : BaseView<CameraConfigurationViewModel>
     protected override void OnStop()
     {
         base.OnStop();
-        INetSDK.StopSearchDevices(0);
+        INetSDK.StopSearchDevices(lDevSearchHandle);
         _cancellationTokenSource?.Dispose();
     }
     protected override void OnPause()
@@ -180,17 +180,23 @@ public class CameraConfigurationView : BaseView<CameraConfigurationViewModel>
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        INetSDK.StopSearchDevices(0);
+        INetSDK.StopSearchDevices(lDevSearchHandle);
         _cancellationTokenSource?.Dispose();
     }
 
     private void Timer_Elapsed(object sender, ElapsedEventArgs e)
     {
-        _cancellationTokenSource?.Cancel();
+        try
+        {
+            _cancellationTokenSource?.Cancel();
+        }
+        catch (System.ObjectDisposedException)
+        {
+        }
         var models = ViewModel.CellsVMs.ToList();
         models.RemoveAll(el => el.CurrentItemModel != null && el.CurrentItemModel.TargetType == ItemType.List);
         ViewModel.CellsVMs = new (models);
-        INetSDK.StopSearchDevices(0);
+        INetSDK.StopSearchDevices(lDevSearchHandle);
         _isSearching = false;
     }
 }
