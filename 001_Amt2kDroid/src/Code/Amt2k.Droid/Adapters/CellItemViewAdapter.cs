@@ -34,6 +34,7 @@ namespace Amt2k.Droid
                 var image = view.FindViewById<ImageButton>(Resource.Id.id_qr_button);
                 if (image == null)
                     return view;
+                image.Click -= CellItemImageButton_Click;
                 image.Click += CellItemImageButton_Click;
 
 
@@ -47,6 +48,7 @@ namespace Amt2k.Droid
 
 
                 var eye = view.FindViewById<ImageButton>(Resource.Id.id_eye_button);
+                eye.Click -= EyeButton_Click;
                 eye.Click += EyeButton_Click;
                 view.FindViewById<EditText>(Resource.Id.id_text_cell).TransformationMethod = new PasswordTransformationMethod();
 
