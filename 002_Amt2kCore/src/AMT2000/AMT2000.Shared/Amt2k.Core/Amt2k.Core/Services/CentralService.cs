@@ -108,14 +108,20 @@ namespace Amt2k.Core.Services
 					if (!isBusy) 
 					{
 						isBusy = true;
-						connected = await _dataService.CentralInformation.SendRefresh ();
-						cont++;
-						while (isBusy && (cont < 3 && !connected)) 
+						try
 						{
 							connected = await _dataService.CentralInformation.SendRefresh ();
 							cont++;
+							while (isBusy && (cont < 3 && !connected)) 
+							{
+								connected = await _dataService.CentralInformation.SendRefresh ();
+								cont++;
+							}
 						}
-						isBusy = false;
+						finally
+						{
+							isBusy = false;
+						}
 					}
 				    return connected;
 				}
