@@ -82,9 +82,9 @@ namespace Amt2k.Core.Services
 
 		public void ResetSubscriptions ()
 		{
-			this.Finished = null;
-			this.ProgressUpdate = null;
-			this.Finished = null;
+			this.Finished = (c, e) => {};
+			this.ProgressUpdate = (c, e) => {};
+			this.Finished = (c, e) => {};
 		}
 
 		public async void StartSync ()
