@@ -89,6 +89,7 @@ namespace Amt2k.Core.Services
 			catch (Exception ex)
 			{
 				Mvx.Trace (ex.Message);
+				throw;
 			}
 		}
 	}
