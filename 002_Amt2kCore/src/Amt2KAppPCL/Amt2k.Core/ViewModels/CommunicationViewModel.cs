@@ -624,7 +624,7 @@ namespace Amt2k.Core.ViewModels
 
             if (!ValidationHelpers.IsValidOneByte(cells[0].ItemValue)) sb.AppendLine("O intervalo de tempo deve ser no máximo 255!");
 
-            if (cells.Count > 1)
+            if (cells.Count > 2)
                 if (!ValidationHelpers.IsValidHour(cells[2].ItemValue)) sb.AppendLine("A hora informada não é válida, deve seguir o seguinte exemplo: 10:25!");
 
             if (sb.Length > 0)
@@ -714,10 +714,10 @@ namespace Amt2k.Core.ViewModels
             {
                 List<Item> items = CellsVMs.Select(i => i.CurrentItemModel).ToList();
 
-                if (firmware[0].Value == "AMT 1016 NET" || firmware[0].Value == "AMT 2016 E3G")
+                if (firmware[0].Value == "AMT 1016 NET")
                 {
                     List<Amt2k.Protocol.Models.Item>  item176 = await LoadData();
-                    items.Insert(3, item176[3]);
+                    if (item176.Count > items.Count) items.Insert(3, item176[3]);
                 }
 
                 _communicationService.CommunicationWrapper.PeriodicalTest = items;
