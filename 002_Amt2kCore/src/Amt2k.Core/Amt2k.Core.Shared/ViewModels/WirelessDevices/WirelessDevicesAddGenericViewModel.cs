@@ -456,6 +456,8 @@ namespace Amt2k.Core
             catch (Exception e)
             {
                 Mvx.Trace(e.Message);
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.ShowError("Não foi possível cadastrar o dispositivo");
             }
         }
     }
