@@ -427,7 +427,7 @@ namespace Amt2k.Core.ViewModels
 
                             }
                         }
-                        else
+                        else if (answer)
                         {
                             UserDialogs.Instance.ShowLoading("Finalizando atualização...");
                             await _centralService.DisconnectUpdateAnm24Net(false);
@@ -484,6 +484,11 @@ namespace Amt2k.Core.ViewModels
             else if(model.Value == "AMT 8000")
             {
                 var wipeDownloadFirmware = await _remoteUpdateService.StartDownloadFirmwareAmt8000();
+                if (!wipeDownloadFirmware)
+                {
+                    UserDialogs.Instance.HideLoading();
+                    UserDialogs.Instance.ShowError("Não foi possível iniciar atualização. Por favor, tente novamente.", 5000);
+                }
                 if(wipeDownloadFirmware){
                     var progressDownload = UserDialogs.Instance.Progress("Baixando Atualização...");
 
@@ -584,6 +589,8 @@ namespace Amt2k.Core.ViewModels
                     else
                     {
                         var message = "";
+                        progressDownload.Hide();
+                        UserDialogs.Instance.HideLoading();
                         switch (status)
                         {
                             case ERRO_FIMRWARE_CORROMPIDO_AMT8000:
