@@ -134,6 +134,7 @@ namespace Amt2k.Core.ViewModels
 			catch(Exception ex)
 			{
 				Mvx.Trace(ex.Message);
+				UserDialogs.Instance.ShowError("Não foi possível salvar as alterações!", 5000);
 			}
 		}
 	}
