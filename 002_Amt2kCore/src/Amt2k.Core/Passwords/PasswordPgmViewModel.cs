@@ -156,6 +156,7 @@ namespace Amt2k.Core.ViewModels
             catch (Exception e)
             {
                 Cirrious.CrossCore.Mvx.Trace(e.Message);
+                UserDialogs.Instance.ShowError(e.Message, 5000);
             }
 
         }
