@@ -174,6 +174,7 @@ namespace Amt2k.Core.Services
             _eventsInformation = null;
             _eventCodesInformation = null;
             _communicationInformation = null;
+            _eventsPushInformationAmt8000 = null;
             _remoteUpdateInformation = null;
             _passwordInformation = null;
             _pgmInformation = null;
