@@ -77,6 +77,7 @@ namespace Amt2k.Core.Services
 			catch (Exception ex)
 			{
 				Mvx.Trace (ex.Message);
+				throw;
 			}
 		}
 	}
