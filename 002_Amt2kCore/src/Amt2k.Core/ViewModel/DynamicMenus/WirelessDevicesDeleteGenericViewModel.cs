@@ -424,6 +424,8 @@ namespace Amt2k.Core
       catch (Exception ex)
       {
         Mvx.Trace(ex.Message);
+        UserDialogs.Instance.HideLoading();
+        UserDialogs.Instance.ShowError("Não foi possível remover o dispositivo, tente novamente mais tarde!", 2000);
       }
     }
   }
