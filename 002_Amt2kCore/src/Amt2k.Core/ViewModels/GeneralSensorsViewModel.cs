@@ -83,7 +83,7 @@ namespace Amt2k.Core.ViewModels
 
             foreach (var item in items)
             {
-                if (firmware[0].Value == "AMT 1016 NET" && firmware[0].Value == "AMT 1016 NET" && item.Key == ItemKeys.PanelSensors)
+                if ((firmware[0].Value == "AMT 1016 NET" || firmware[0].Value == "AMT 2016 E3G") && item.Key == ItemKeys.PanelSensors)
                     continue;
                 
                 cells.Add(new CellViewModel(item)
@@ -139,7 +139,7 @@ namespace Amt2k.Core.ViewModels
                 if (firmware[0].Value == "AMT 1016 NET" || firmware[0].Value == "AMT 2016 E3G")
                 {
                     var readData = await LoadData();
-                    items.Insert(2, readData[2]);
+                    if (readData.Count > items.Count) items.Insert(2, readData[2]);
                 }
 
                 _generalService.GeneralWrapper.Sensors.Items = items;
