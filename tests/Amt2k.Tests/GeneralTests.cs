@@ -60,6 +60,9 @@ namespace Amt2k.Tests
             }
             else
             {
+                // the five-cell screen validates its siren time too
+                Edit(phone, "Temporizações", ("3", "150"));
+                Assert.Contains("[error] O tempo de sirene deve ser numérico, maior que 0 e menor que 100!", phone.Output);
                 Edit(phone, "Temporizações", ("0", "40"), ("3", "7"));
                 Edit(phone, "Auto-ativação", ("TimeValue", "23:45"), ("InativityValue", "20"), ("tap", "0"));
             }

@@ -85,7 +85,7 @@ namespace Amt2k.Core.ViewModels
 
             if (firmware[0].Value != "AMT 8000")
             {
-                if (cells.Count() > 5)
+                if (cells.Count() > 4)
                 {
                     int inputC_position = 3, outputPosition = 4;
 
@@ -256,6 +256,7 @@ namespace Amt2k.Core.ViewModels
             catch (Exception e)
             {
                 Mvx.Trace(e.Message);
+                UserDialogs.Instance.ShowError(e.Message, 5000);
             }
         }
     }
