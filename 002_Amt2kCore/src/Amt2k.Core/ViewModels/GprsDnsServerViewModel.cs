@@ -170,6 +170,7 @@ namespace Amt2k.Core.ViewModels
             catch (Exception ex)
             {
                 Mvx.Trace(ex.Message);
+                UserDialogs.Instance.ShowError("Não foi possível salvar os servidores DNS.\n" + ex.Message, 5000);
             }
         }
     }
