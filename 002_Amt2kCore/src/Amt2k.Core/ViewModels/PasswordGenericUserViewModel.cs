@@ -224,6 +224,7 @@ namespace Amt2k.Core.ViewModels
 			catch(Exception ex)
 			{
 				Mvx.Trace(ex.Message);
+				DataService.Instance.OnlineInformation.Central.ProtocolErrors.ErrorList.Add(ex.Message);
 			}
 		}
 	}
