@@ -76,9 +76,8 @@ namespace Amt2k.Core.ViewModels
 							// dismiss da dialog
 							UserDialogs.Instance.HideLoading();
 					}
-					
+					this.IsBusy = false;
 				});
-				this.IsBusy = false;
 			}
 			catch (Exception ex) 
 			{
@@ -193,6 +192,7 @@ namespace Amt2k.Core.ViewModels
                     if (item.Value == "2" && _pgmService.Wrapper.PGMs[pgmId - 1].OperationMode.Value == "0") 
                     {
                         UserDialogs.Instance.ShowError("Configuração inválida!", 2000 );
+                        return;
                     } 
                     else 
                     {
