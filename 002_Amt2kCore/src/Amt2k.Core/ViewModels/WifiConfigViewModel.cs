@@ -207,6 +207,7 @@ namespace Amt2k.Core.ViewModels
             catch (Exception ex)
             {
                 Mvx.Trace(ex.Message);
+                UserDialogs.Instance.ShowError("Não foi possível salvar as alterações!\n" + ex.Message, 5000);
             }
         }
     }
