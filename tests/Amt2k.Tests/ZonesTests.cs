@@ -90,6 +90,10 @@ namespace Amt2k.Tests
             phone.Tap("Configurações");
             phone.WaitFor<ZonesConfigViewModel>();
             phone.SetCell(1, "10");
+            // an emptied zone is refused by the screen's own rule
+            phone.SetCell(10, "");
+            Save(phone);
+            Assert.Contains("[error] O valor da entrada liga de zona é inválido!", phone.Output);
             phone.SetCell(10, "12");
             phone.Tap("Partição B");
             Save(phone);

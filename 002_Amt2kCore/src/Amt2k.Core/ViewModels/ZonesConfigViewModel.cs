@@ -123,8 +123,12 @@ namespace Amt2k.Core.ViewModels
             }
             if (firmware[0].Value == "AMT 1016 NET" || firmware[0].Value == "AMT 4010 Smart" || firmware[0].Value == "AMT 2016 E3G")
             {
-                var zone = short.Parse(values.Find(y => (int)y.Key == 380).Value);
-                if (zone > 64 && firmware[0].Value == "AMT 4010 Smart")
+                short zone;
+                if (!short.TryParse(values.Find(y => (int)y.Key == 380).Value, out zone))
+                {
+                    stringBuilder.AppendLine("O valor da entrada liga de zona é inválido!");
+                }
+                else if (zone > 64 && firmware[0].Value == "AMT 4010 Smart")
                 {
                     stringBuilder.AppendLine("O valor da entreda liga de zona deve ser maior ou igual a 1 e menor ou igual a 64!");
                 }
@@ -284,6 +288,7 @@ namespace Amt2k.Core.ViewModels
             catch (Exception e)
             {
                 Mvx.Trace(e.Message);
+                UserDialogs.Instance.ShowError("Não foi possível salvar as configurações!", 5000);
             }
         } 
         
