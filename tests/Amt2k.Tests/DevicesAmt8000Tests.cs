@@ -69,6 +69,14 @@ namespace Amt2k.Tests
 				phone.Back();
 				phone.WaitFor<ConfigurationViewModel>();
 			}
+			// a panel already in test mode keeps it when the screen is saved untouched
+			phone.Panel.State.Wireless.TestMode = true;
+			phone.Tap("Modo Teste Sensores");
+			phone.WaitFor<ModeTestViewModel>(v => phone.Cells.Length > 0 && phone.Cell(0).ItemValue == "true");
+			var said = phone.Output.Length;
+			phone.Do("SaveChangesCommand");
+			Until(() => phone.Output.IndexOf("com Sucesso", said) >= 0);
+			Assert.True(phone.Panel.State.Wireless.TestMode);
 		}
 
 		// Asked (2), the panel answers the test mode last set (1 on, 0 off).

@@ -49,6 +49,7 @@ namespace Amt2k.Core.ViewModels
                         opcaoModeTest = 0;
                 })
             };
+            opcaoModeTest = vm.ItemValue == "true" ? 1 : 0;
             cells.Add(vm);
 
             return cells.ToObservableCollection();
