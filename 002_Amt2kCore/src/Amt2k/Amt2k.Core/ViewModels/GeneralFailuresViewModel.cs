@@ -133,7 +133,8 @@ namespace Amt2k.Core.ViewModels
                 if (firmware[0].Value == "AMT 1016 NET" || firmware[0].Value == "AMT 2016 E3G") //AMT1016NET
                 {
                     var _items = await LoadData();
-                    items.Insert(3, _items[3]);
+                    if (_items.Count > items.Count)
+                        items.Insert(3, _items[3]);
                 }
                 _generalService.GeneralWrapper.Fails.Items = items;
                 await _generalService.UpdateAsync();
