@@ -178,6 +178,7 @@ namespace Amt2k.Core.ViewModels
 				if(firmware[0].Value == "ANM 24 NET"){
 					if(item.Value == "0" && _pgmService.Wrapper.PGMs[pgmId-1].ActivationEvent.Value == "2"){
 						UserDialogs.Instance.ShowError("Configuração inválida!",2000);
+						return;
 						} else {
 						_pgmService.Wrapper.PGMs[pgmId-1].OperationMode.Value = item.Value;
 						}
