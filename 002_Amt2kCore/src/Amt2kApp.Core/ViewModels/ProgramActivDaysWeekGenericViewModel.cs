@@ -182,6 +182,7 @@ namespace Amt2k.Core.ViewModels
 			}catch(Exception e)
 			{
 				Mvx.Trace(e.Message);
+				UserDialogs.Instance.ShowError("Não foi possível salvar as alterações.\n" + e.Message, 5000);
 			}
 		}
 	}
