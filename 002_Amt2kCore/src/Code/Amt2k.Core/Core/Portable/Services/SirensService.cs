@@ -81,6 +81,7 @@ namespace Amt2k.Core
             {
                 // Debug
                 Mvx.Trace(ex.Message);
+                throw;
             }
         }
 	}
