@@ -285,6 +285,7 @@ namespace Amt2k.Core
                 var deviceSelected = items.Find(x => x.Value == "true");
                 if(deviceSelected == null)
                 {
+                    UserDialogs.Instance.HideLoading();
                     UserDialogs.Instance.ShowError("Nenhum índice selecionado!");
                     return;
                 }
@@ -358,6 +359,8 @@ namespace Amt2k.Core
             catch (Exception ex)
             {
                 Mvx.Trace(ex.Message);
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.ShowError(ex.Message);
             }
         }
         #endregion
