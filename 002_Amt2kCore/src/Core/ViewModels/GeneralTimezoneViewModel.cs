@@ -174,6 +174,7 @@ namespace Amt2k.Core.ViewModels
             catch (Exception ex)
             {
                 Mvx.Trace(ex.Message);
+                UserDialogs.Instance.ShowError("Não foi possível salvar as configurações de fuso horário.", 5000);
             }
         }
     }
