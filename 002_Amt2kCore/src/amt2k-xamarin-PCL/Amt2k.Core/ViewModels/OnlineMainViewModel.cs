@@ -251,6 +251,7 @@ namespace Amt2k.Core.ViewModels
 			{
 				await UserDialogs.Instance.AlertAsync("O aplicativo não possui suporte para esse modelo. Suporta somente os modelos: AMT 4010 Smart, AMT 2018 E, AMT 2018 EG, AMT 1016 NET, AMT 2016 E3G, AMT 2018 E3G e AMT 2118 EG", "Atenção!");
 				await ExecuteLogoutCommand();
+				return;
 			}
 
 			var errors = _centralService.Errors();
@@ -260,6 +261,7 @@ namespace Amt2k.Core.ViewModels
 				var allErrors = string.Join(Environment.NewLine, errors.ToArray());
                 await UserDialogs.Instance.AlertAsync("Aconteceram os seguintes erros durante o carregamento de dados: \n" + allErrors + ". \nPor favor, tente novamente.", "Erro!");
 				await ExecuteLogoutCommand();
+				return;
 			}
 
 			await _onlineService.ReadPartitioning();
