@@ -167,7 +167,7 @@ namespace Amt2k.Core.ViewModels
 				await _messagesService.UpdateAsync ();
 
 				if (_centralService.Errors ().Count > 0) {
-					UserDialogs.Instance.ShowError(_centralService.Errors ()[1], 5000);
+					UserDialogs.Instance.ShowError(_centralService.Errors ()[0], 5000);
 				}
 
 				await ReloadData();
