@@ -172,6 +172,7 @@ namespace Amt2k.Core.ViewModels
 				try{
 					Mvx.Resolve<IMvxMainThreadDispatcher>().RequestMainThreadAction(
 					async () =>{
+						try{
 						if(await _centralService.RefreshAsync()){
 							await _onlineService.ReadLiveFeedAsync();
 							await ReloadData();
@@ -184,7 +185,13 @@ namespace Amt2k.Core.ViewModels
 								UserDialogs.Instance.HideLoading();
 							}
 						} 
-						IsBusy = false;
+						}
+						catch(Exception ex){
+							Mvx.Error(ex.Message);
+						}
+						finally{
+							IsBusy = false;
+						}
 					});
 				}
 				catch(Exception ex){
@@ -246,6 +253,7 @@ namespace Amt2k.Core.ViewModels
 			var result = new List<Zone>();
 
 			var wrapper = _onlineService.OnlineWrapper;
+			CentralActivated = false;
 
 			foreach(var item in wrapper.Partitions.PartitionsList)
 			{
