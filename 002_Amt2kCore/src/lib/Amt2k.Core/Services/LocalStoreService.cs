@@ -51,7 +51,7 @@ namespace Amt2k.Core.Services
             try
             {
                 Delete(path);
-                Save(content, path);
+                _fileStore.WriteFile(path, content);
 
                 Mvx.Trace("Updated saved {0} - {1}", path, content);
 
