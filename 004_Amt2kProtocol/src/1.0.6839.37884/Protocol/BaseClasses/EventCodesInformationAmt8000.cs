@@ -27,6 +27,7 @@ namespace Amt2k.Protocol
                             await Central.ConnectAsync();
                     }
 
+                    _anErrorOccurred = false;
                     var eventCodesInfo = new EventCodesWrapper();
 
                     #region CMD_READ_C_ID_ARMAR_ALARME
