@@ -16,6 +16,10 @@ namespace Amt2k.Protocol
 
         private int _timeoutRead = 45000;
 
+        private Task<int> _pendingReceive;
+        private Byte[] _pendingAnswer;
+        private System.IO.Stream _pendingStream;
+
         private ITcpSocketClient _client;
 
         public Command(ITcpSocketClient client)
@@ -55,10 +59,14 @@ namespace Amt2k.Protocol
                 int ReciveCount = 0;
 
 
-                var receiveTask = Task.Run(async () =>
+                if (_pendingReceive == null || _pendingStream != stream)
                 {
-                    ReciveCount = await stream.ReadAsync(answer, 0, _maxBufferLength);
-                });
+                    _pendingStream = stream;
+                    _pendingAnswer = answer;
+                    _pendingReceive = stream.ReadAsync(answer, 0, _maxBufferLength);
+                }
+                answer = _pendingAnswer;
+                var receiveTask = _pendingReceive;
 
 
                 if (await Task.WhenAny(receiveTask, Task.Delay(_timeoutRead)) != receiveTask)
@@ -66,6 +74,8 @@ namespace Amt2k.Protocol
                     //PARA TIMEOUT
                     return null;
                 }
+                _pendingReceive = null;
+                ReciveCount = await receiveTask;
                 stream.Flush();
 
             }
@@ -350,7 +360,13 @@ namespace Amt2k.Protocol
                 int ReciveCount = 0;
                 var receiveTask = Task.Run(async () =>
                 {
-                    ReciveCount = await stream.ReadAsync(answer, 0, size);
+                    while (ReciveCount < size)
+                    {
+                        int read = await stream.ReadAsync(answer, ReciveCount, size - ReciveCount);
+                        if (read == 0)
+                            break;
+                        ReciveCount += read;
+                    }
                 });
                 if (await Task.WhenAny(receiveTask, Task.Delay(_timeoutRead)) != receiveTask)
                 {
