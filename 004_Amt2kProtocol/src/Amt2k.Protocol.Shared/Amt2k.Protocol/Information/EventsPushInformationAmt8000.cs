@@ -32,6 +32,7 @@ namespace Amt2k.Protocol
 
                         }
                     }
+                    _anErrorOccurred = false;
                     var eventsWrapper = new EventPushWrapper();
 
                     var tempBytes = new byte[1];
@@ -159,7 +160,7 @@ namespace Amt2k.Protocol
 
         Task<EventPushWrapper> IInformation<EventPushWrapper>.Request()
         {
-            throw new NotImplementedException();
+            return Request();
         }
 
         public async Task<bool> UpdateSync(EventPushWrapper protocolModel, int index)
