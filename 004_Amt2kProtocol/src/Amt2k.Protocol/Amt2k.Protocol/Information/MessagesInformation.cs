@@ -38,6 +38,8 @@ namespace Amt2k.Protocol
                     {
                         try
                         {
+                            _anErrorOccurred = false;
+
                             if (!Central.IsConnected)
                             {
                                 if (Central.IsRemoteConnection)
@@ -368,6 +370,7 @@ namespace Amt2k.Protocol
                         await Central.ConnectAsyncRemote();
                     }
                 }
+                _anErrorOccurred = false;
                 EEPROM memory = new EEPROM();
 
                 int i = 2048;
