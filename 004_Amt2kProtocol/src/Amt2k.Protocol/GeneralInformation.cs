@@ -432,7 +432,8 @@ namespace Amt2k.Protocol
                     {
                         _anErrorOccurred = true;
                     }
-
+                    else
+                    {
                     byte eepromDataMem = eepromBytess[4];
 
                     byte[] binaryBit = new byte[]
@@ -444,6 +445,7 @@ namespace Amt2k.Protocol
                     Packet eepromWriteBit = mem.WriteEEPROM(RegionToRead.BITS_CONFIG_BYTE_9, binaryBit.Length, binaryBit);
                     byte[] answerBit = await TryToExchangeInfo(eepromWriteBit);
                     if (!mem.CheckWriteAnswer(answerBit, RegionToRead.BITS_CONFIG_BYTE_9)) _anErrorOccurred = true;
+                    }
 
                     // Barramento AB
                     byte[] busABByte = new byte[] { 0 };
