@@ -35,6 +35,7 @@ namespace Amt2k.Protocol
                         try
                         {
                             var wrapper = new CommunicationWrapper();
+                            _anErrorOccurred = false;
 
                             if (!Central.IsConnected)
                             {
@@ -308,6 +309,7 @@ namespace Amt2k.Protocol
             else
             {
                 var wrapper = communicationModel;
+                _anErrorOccurred = false;
 
                 if (!Central.IsConnected)
                 {
