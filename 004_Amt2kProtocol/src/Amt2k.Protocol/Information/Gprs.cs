@@ -40,6 +40,7 @@ namespace Amt2k.Protocol
 
                     while (!downloaded && downloadTries < 3)
                     {
+                        _anErrorOccurred = false;
                         try
                         {
                             //Abre a conexão com a central.
@@ -139,6 +140,7 @@ namespace Amt2k.Protocol
 
 
 
+                _anErrorOccurred = false;
                 EEPROM memory = new EEPROM();
 
                 //GPRS SMS Numbers.
