@@ -40,6 +40,7 @@ namespace Amt2k.Protocol
                     {
                         try
                         {
+                            _anErrorOccurred = false;
                             //Abre a conexão com a central.
                             if (!Central.IsConnected)
                             {
@@ -160,6 +161,7 @@ namespace Amt2k.Protocol
                 }
 
 
+                _anErrorOccurred = false;
                 EEPROM memory = new EEPROM();
 
                 var ipMonitoringData = this.WriteInformationBuilder.WriteIpMonitoringWrapper(ipMonitoringWrapper);
