@@ -38,6 +38,7 @@ namespace Amt2k.Protocol
                                     await Central.ConnectAsync();
                             }
 
+                            _anErrorOccurred = false;
                             var sensorsWrapper = new SensorsWrapper();
                             var data = new byte[1];
                             data[0] = 0xFF;
