@@ -25,7 +25,8 @@ namespace Amt2k.Tests
         }
 
         // Arming through the app and camera zones firing at the panel (17: two blocks of records) fill the log; the
-        // AMT 2018 family shows its whole ring of 256, newest first.
+        // AMT 2018 family shows its whole ring of 256, newest first, and its 34 fires reach past the first block read
+        // (189 bytes), which the 24th event spans.
         [Theory]
         [InlineData("AMT 8000", "Ativação remota", "Disparo de zona do sensor", 18)]
         [InlineData("AMT 2018 E/EG", "Ativação via teclado ou telefone", "Disparo de Zona", 256)]
@@ -33,14 +34,22 @@ namespace Amt2k.Tests
         {
             using var phone = new Phone(model).Login();
             Assert.True(await DataService.Instance.OnlineInformation.EnablePartition(PartitionType.All));
-            for (int zone = 1; zone <= 17; zone++)
-                PanelConsole.Run(phone.Panel.State, "camera " + zone);
+            for (int zone = 1; zone <= (model == "AMT 8000" ? 17 : 34); zone++)
+                PanelConsole.Run(phone.Panel.State, "camera " + ((zone - 1) % 17 + 1));
             var events = Open(phone).Cells.Cast<EventCellViewModel>().Select(c => c.CellDisplayText).ToArray();
             Assert.Equal(count, events.Length);
             Assert.Contains(events, e => e.Contains(armed));
             phone.Tap(Array.FindIndex(events, e => e.Contains(fired + (model == "AMT 8000" ? " 03" : ""))));
             var shown = MessagesTests.Settle<EventsGenericEventViewModel>(phone);
             Assert.Equal((fired, true), (shown.Title, int.Parse(phone.Cell(2).ItemValue) is >= 1 and <= 17));
+            if (model == "AMT 8000")
+                return;
+            var date = phone.Cell(4).ItemValue;
+            phone.Back();
+            MessagesTests.Settle<EventsViewModel>(phone);
+            phone.Tap(23);
+            MessagesTests.Settle<EventsGenericEventViewModel>(phone);
+            Assert.Equal(("06", date), (phone.Cell(2).ItemValue, phone.Cell(4).ItemValue));
         }
 
         // AMT 8000: an event with two photos; the photo asked for is downloaded and its bytes reach the screen, unless

@@ -2218,7 +2218,7 @@ namespace Amt2k.Protocol
                     }
 
                     var rawData = new byte[dataList[i][0] - 0x05];
-                    Array.Copy(dataList[i], 0x4, rawData, 0, dataList[i][0] - 0x07);
+                    Array.Copy(dataList[i], 0x4, rawData, 0, dataList[i][0] - 0x05);
                     Array.Copy(rawData, 0, data, index, rawData.Length);
                     index += rawData.Length;
                 }
