@@ -21,6 +21,7 @@ namespace Amt2k.Protocol
                 try
                 {
                     var passwords = new PasswordWrapper();
+                    _anErrorOccurred = false;
 
                     byte[] data;
                     if (Central.Model != "ANM 24 NET")
