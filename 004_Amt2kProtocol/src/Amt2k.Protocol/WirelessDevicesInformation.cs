@@ -19,6 +19,8 @@ namespace Amt2k.Protocol
             {
                 try
                 {
+                    _anErrorOccurred = false;
+
                     if (!Central.IsConnected)
                     {
                         if (Central.IsRemoteConnection)
@@ -84,6 +86,7 @@ namespace Amt2k.Protocol
                     await Central.ConnectAsyncRemote();
             }
 
+            _anErrorOccurred = false;
             var myMemory = new EEPROM();
             List<Byte[]> wifiDevicesList = base.WriteInformationBuilder.WriteWirelessDevicesWrapper(wifiDevicesModel.RfDevices);
 
