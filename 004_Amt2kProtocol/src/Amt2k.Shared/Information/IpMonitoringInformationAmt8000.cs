@@ -46,6 +46,7 @@ namespace Amt2k.Protocol
                     }
                         
                     var ipMonitoringInfo = new IpMonitoringWrapper();
+                    _anErrorOccurred = false;
 
                     //endereço ip destino
                     byte[] dataToReceive1 = new byte[1];
