@@ -45,6 +45,7 @@ namespace Amt2k.Protocol
                         } 
                     }
                         
+                    _anErrorOccurred = false;
                     var pgmWrapper = new PgmWrapper();
                     int numberOfPgms = 16;
 
