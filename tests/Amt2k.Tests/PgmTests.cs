@@ -96,6 +96,12 @@ namespace Amt2k.Tests
             Open(phone, path[^1]);
             foreach (var edit in edits.Split(';').Select(e => e.Split('=')))
                 Assert.Equal(written == null ? shown[int.Parse(edit[0])] : edit.Length > 1 ? edit[1] : "true", phone.Cell(int.Parse(edit[0])).ItemValue);
+            if (written == "07-09")
+            {
+                // unticked, the holiday is cleared
+                Assert.Contains(said, Save(phone, "1", said));
+                Assert.Equal("00-00", BitConverter.ToString(phone.Panel.State.Parameters[(command, (byte)index)], at, 2));
+            }
         }
     }
 }

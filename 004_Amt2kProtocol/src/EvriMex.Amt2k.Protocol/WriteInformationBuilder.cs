@@ -3,6 +3,7 @@ namespace Amt2k.Protocol
     using System;
     using System.Collections;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Text;
     using Models;
@@ -1678,7 +1679,7 @@ namespace Amt2k.Protocol
         public byte[] WriteSetPgm4To19(int id, string version)
         {
             var bytes = new byte[2];
-            if (Convert.ToDouble(version.Replace(".", ",")) >= 1.5)
+            if (Convert.ToDouble(version, CultureInfo.InvariantCulture) >= 1.5)
             {
                 bytes[0] = Convert.ToByte(id);
             }
@@ -3222,6 +3223,13 @@ namespace Amt2k.Protocol
                 string tempDayMonth = holiday.Items.Find(x => x.Key == ItemKeys.PROGRAMMED_ACTIVATION_AND_DISACTIVATION_HOLIDAYS_DAY_MONTH).Value;
 
                 string tempChecked = holiday.Items.Find(x => x.Key == ItemKeys.PROGRAMMED_ACTIVATION_AND_DISACTIVATION_ENABLE_DISABLE).Value;
+
+                if (!Convert.ToBoolean(tempChecked) || string.IsNullOrEmpty(tempDayMonth))
+                {
+                    bytes[j++] = 0x00;
+                    bytes[j++] = 0x00;
+                    continue;
+                }
 
                 string[] day = tempDayMonth.Split('/');
                 char[] dayChar = new char[2];
