@@ -27,6 +27,7 @@ namespace Amt2k.Protocol
 						else
 							await Central.ConnectAsync();
 
+					_anErrorOccurred = false;
 					var ethernetWrapper = new EthernetWrapper();
 
 					#region Ethernet IPs
