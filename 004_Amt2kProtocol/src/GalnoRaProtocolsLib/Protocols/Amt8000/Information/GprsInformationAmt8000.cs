@@ -19,6 +19,8 @@ namespace Amt2k.Protocol
 			{
 				try
 				{
+					_anErrorOccurred = false;
+
 					if (!Central.IsConnected)
 						if (Central.IsRemoteConnection)
 							await Central.ConnectAsyncRemote();
