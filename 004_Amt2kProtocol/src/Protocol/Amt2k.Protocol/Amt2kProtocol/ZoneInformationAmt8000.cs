@@ -20,6 +20,7 @@ namespace Amt2k.Protocol
             {
                 try
                 {
+                    _anErrorOccurred = false;
                     if (!Central.IsConnected)
                     {
                         if (Central.IsRemoteConnection)
