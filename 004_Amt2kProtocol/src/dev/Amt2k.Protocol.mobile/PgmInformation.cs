@@ -44,6 +44,7 @@ namespace Amt2k.Protocol
                             }
                         }
 
+                        _anErrorOccurred = false;
                         var readMem = new EEPROM();
                         var pgmWrapper = new PgmWrapper();
                         var readPgmWrapperData1 =
@@ -182,6 +183,7 @@ namespace Amt2k.Protocol
         {
             if (Central.Model != "AMT 8000" && Central.Model != "ANM 24 NET")
             {
+                _anErrorOccurred = false;
                 if (Central.IsConnected == false)
                 {
                     if (Central.IsRemoteConnection == false)
