@@ -22,6 +22,7 @@ namespace Amt2k.Protocol
                 try
                 {
                     var communicationWrapper = new CommunicationWrapper();
+                    _anErrorOccurred = false;
 
                     if (!Central.IsConnected)
                     {
