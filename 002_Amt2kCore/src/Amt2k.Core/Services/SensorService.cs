@@ -75,6 +75,7 @@ namespace Amt2k.Core
             catch(Exception ex)
             {
                 Mvx.Trace(ex.Message);
+                throw;
             }
         }
 
