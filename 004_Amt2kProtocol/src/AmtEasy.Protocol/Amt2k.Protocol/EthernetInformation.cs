@@ -39,6 +39,7 @@ namespace Amt2k.Protocol
                                     await Central.ConnectAsync();
                             }
 
+                            _anErrorOccurred = false;
                             var reader = new EEPROM();
                             var readPacket = reader.ReadEEPROM(RegionToRead.ETHERNET_CONFIG, 31);
                             var recievedBytes = await TryToExchangeInfo(readPacket);
@@ -95,6 +96,7 @@ namespace Amt2k.Protocol
                         await Central.ConnectAsync();
                 }
 
+                _anErrorOccurred = false;
                 var writeMem = new EEPROM();
                 var ethernetService = this.WriteInformationBuilder.WriteEthernetWrapper(ethernetModel);
                 var packetToSend = writeMem.WriteEEPROM(RegionToRead.ETHERNET_CONFIG, ethernetService.Length, ethernetService);

@@ -41,6 +41,7 @@ namespace Amt2k.Protocol
                                     await Central.ConnectAsync();
                             }
 
+                            _anErrorOccurred = false;
                             var readMem = new EEPROM();
                             EventCodesWrapper eventCodesModel = new EventCodesWrapper();
 
@@ -100,6 +101,7 @@ namespace Amt2k.Protocol
                         await Central.ConnectAsync();
                 }
 
+                _anErrorOccurred = false;
                 var writeMem = new EEPROM();
               
                 var eventCodesService = this.WriteInformationBuilder.WriteEventCodesWrapper(eventCodesWrapper);

@@ -39,6 +39,7 @@ namespace Amt2k.Protocol
                                     await Central.ConnectAsync();
                             }
 
+                            _anErrorOccurred = false;
                             var readMem = new EEPROM();
 
                             var readEventsBufferDataList = new List<Byte[]>();

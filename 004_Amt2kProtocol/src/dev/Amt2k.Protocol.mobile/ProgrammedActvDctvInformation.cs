@@ -46,6 +46,7 @@ namespace Amt2k.Protocol
                                 await Central.ConnectAsync();
                             }
                         }
+                        _anErrorOccurred = false;
                         var readMem = new EEPROM();
                         var prgmdActvDcDctvWrapper = new ProgrammedActvDctvWrapper();
                         var readPrgmdActvDctvData =
@@ -114,6 +115,7 @@ namespace Amt2k.Protocol
                         await Central.ConnectAsyncRemote();
                     }
                 }
+                _anErrorOccurred = false;
                 var memory = new EEPROM();
                 var data = WriteInformationBuilder.ReadPrgmdActvDctvWrapper(programmedActvDctvWrapper);
                 var readAnswer = await TryToExchangeInfo(memory.WriteEEPROM(RegionToRead.PROGRAMMED_ATV_DTV, data.Length, data));

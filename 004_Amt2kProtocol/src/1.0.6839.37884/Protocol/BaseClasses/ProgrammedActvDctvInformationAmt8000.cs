@@ -28,6 +28,7 @@ namespace Amt2k.Protocol
                             await Central.ConnectAsync();
                     }
 
+                    _anErrorOccurred = false;
                     var programmedWrapper = new ProgrammedActvDctvWrapper();
 
                     #region CMD_READ_AUTO_ARME_AGENDADO_DIAS

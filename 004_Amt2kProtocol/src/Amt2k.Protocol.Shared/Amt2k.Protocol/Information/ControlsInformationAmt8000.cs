@@ -45,6 +45,7 @@ namespace Amt2k.Protocol
 
                         }
                     }
+                    _anErrorOccurred = false;
                     var controlsWrapper = new ControlsWrapper();
                     var tempBytes = new byte[1];
                     tempBytes[0] = 0xff;

@@ -46,6 +46,7 @@ namespace Amt2k.Protocol
                         }
                     }
 
+                    _anErrorOccurred = false;
                     var keypadsWrapper = new KeypadsWrapper();
 
                     var tempBytes = new byte[1];

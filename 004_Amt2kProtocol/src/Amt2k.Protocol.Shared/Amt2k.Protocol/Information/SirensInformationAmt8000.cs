@@ -46,6 +46,7 @@ namespace Amt2k.Protocol
                         }
                     }
 
+                    _anErrorOccurred = false;
                     var sirensWrapper = new SirensWrapper();
 
                     var tempBytes = new byte[1];
