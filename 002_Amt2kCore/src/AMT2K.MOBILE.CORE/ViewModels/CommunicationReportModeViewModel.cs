@@ -181,7 +181,6 @@ namespace Amt2k.Core.ViewModels
             catch (Exception ex)
             {
                 Mvx.Trace(ex.Message);
-                UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.ShowError(ex.Message, 5000);
             }
         }

@@ -473,7 +473,6 @@ namespace Amt2k.Core.ViewModels
             catch (Exception ex)
             {
                 Mvx.Trace(ex.Message);
-                UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.ShowError("Não foi possível salvar as alterações da zona!", 5000);
             }
         }

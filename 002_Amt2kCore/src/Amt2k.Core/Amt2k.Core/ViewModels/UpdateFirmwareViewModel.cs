@@ -484,11 +484,6 @@ namespace Amt2k.Core.ViewModels
             else if(model.Value == "AMT 8000")
             {
                 var wipeDownloadFirmware = await _remoteUpdateService.StartDownloadFirmwareAmt8000();
-                if (!wipeDownloadFirmware)
-                {
-                    UserDialogs.Instance.HideLoading();
-                    UserDialogs.Instance.ShowError("Não foi possível iniciar atualização. Por favor, tente novamente.", 5000);
-                }
                 if(wipeDownloadFirmware){
                     var progressDownload = UserDialogs.Instance.Progress("Baixando Atualização...");
 
@@ -622,6 +617,11 @@ namespace Amt2k.Core.ViewModels
 
 
 
+                }
+                else
+                {
+                    UserDialogs.Instance.HideLoading();
+                    UserDialogs.Instance.ShowError("Não foi possível iniciar atualização. Por favor, tente novamente.", 5000);
                 }
             }
         }
