@@ -4,7 +4,7 @@ namespace Amt2k.Protocol.Models
 {
     public class WirelessDevicesWrapper
     {
-        public List<Item> RfDevices { get; set; }
+        public List<Item> RfDevices { get; set; } = new List<Item>();
 
         public void WirelessDeviceWrapper()
         {
