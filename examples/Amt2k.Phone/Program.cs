@@ -82,7 +82,10 @@ namespace Amt2k.Phone
                     case "set":
                         var value = words.Length > 2 ? words[2] : "";
                         if (int.TryParse(words[1], out _))
-                            phone.RunOnUiThread(() => ((CellViewModel)Cell(viewModel, words[1])).ItemValue = value);
+                        {
+                            var target = (CellViewModel)Cell(viewModel, words[1]);
+                            phone.RunOnUiThread(() => target.ItemValue = value);
+                        }
                         else
                         {
                             var property = Property(viewModel.GetType(), words[1]);
