@@ -4,9 +4,9 @@ namespace Amt2k.Protocol.Models
 {
     public class WirelessDevicesWrapper
     {
-        public List<Item> RfDevices { get; set; } = new List<Item>();
+        public List<Item> RfDevices { get; set; }
 
-        public void WirelessDeviceWrapper()
+        public WirelessDevicesWrapper()
         {
             RfDevices = new List<Item>();
         }
