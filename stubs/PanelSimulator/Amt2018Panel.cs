@@ -1,4 +1,4 @@
-// Stand-in for the alarm panel (see Program.cs): the commands of the AMT 2018 family (frame A, gap-map-protocol §3.2),
+// Stand-in for the alarm panel (see Program.cs): the commands of the AMT 2018 family (frame A),
 // each answered with [answer code, data…] as InterpreterInformation, EEPROM and Command read it.
 using System;
 using System.Linq;

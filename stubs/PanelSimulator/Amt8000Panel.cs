@@ -1,5 +1,5 @@
-// Stand-in for the alarm panel (see Program.cs): the commands of the AMT 8000 and ANM 24 NET (frames B and C,
-// gap-map-protocol §3.2), each answered with a command and its payload as InterpreterInformationAmt8000 and Command read them.
+// Stand-in for the alarm panel (see Program.cs): the commands of the AMT 8000 and ANM 24 NET (frames B and C),
+// each answered with a command and its payload as InterpreterInformationAmt8000 and Command read them.
 using System;
 using System.Linq;
 using Amt2k.Protocol;

@@ -1,5 +1,5 @@
 // Stand-in for the alarm panel (see Program.cs): the TCP side. One listener on 127.0.0.1 plays the panel and, in front
-// of it, the IP receiver and the cloud server. Frames (gap-map-protocol §3.2): A [L][E7][n][cmd args…][CRC][XOR] (AMT 2018
+// of it, the IP receiver and the cloud server. Frames: A [L][E7][n][cmd args…][CRC][XOR] (AMT 2018
 // family), B [00 00 00 F1][len][cmd][payload][XOR] (AMT 8000 / ANM 24 NET), C [L][E7][B][XOR] (B through the receiver or
 // the cloud), D [L][cmd][data][XOR] (receiver E0, cloud E5, LAN discovery C4). Each reply goes back in the framing of its
 // request, in one write.
