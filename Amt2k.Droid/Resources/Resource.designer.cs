@@ -1,6 +1,6 @@
 // Resource ids of the app, in the form of Xamarin.Android's generated Resource.designer.cs, written by hand: Debian's
 // aapt has no android.jar here to compile the layouts' android: attributes, and its ids would not keep the numbers
-// that views pass as literals (2131361830, 2131361850, 2131361851, 2131361881, 2131361896), which stay as they are.
+// the views were built with (2131361830, 2131361850, 2131361851, 2131361881, 2131361896), which stay as they are.
 [assembly: global::Android.Runtime.ResourceDesigner("Amt2k.Droid.Resource")]
 
 namespace Amt2k.Droid

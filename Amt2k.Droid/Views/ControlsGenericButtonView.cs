@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class ControlsGenericButtonView : BaseView<ControlsGenericButtonViewModel>
     {
 
-        public ControlsGenericButtonView() : base(2131361830) { }
+        public ControlsGenericButtonView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class ControlsGenericView : BaseView<ControlsGenericViewModel>
     {
 
-        public ControlsGenericView() : base(2131361830) { }
+        public ControlsGenericView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

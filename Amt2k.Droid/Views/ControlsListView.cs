@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class ControlsListView: BaseView<ControlsListViewModel>
     {
 
-        public ControlsListView() : base(2131361896) { }
+        public ControlsListView() : base(Resource.Layout.view_devices_listing) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class DevicesView : BaseView<DevicesViewModel>
     {
 
-        public DevicesView() : base(2131361830) { }
+        public DevicesView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

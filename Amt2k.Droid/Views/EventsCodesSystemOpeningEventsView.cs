@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class EventsCodesSystemOpeningEventsView: BaseView<EventsCodesSystemOpeningViewModel>
     {
 
-        public EventsCodesSystemOpeningEventsView() : base(2131361830) { }
+        public EventsCodesSystemOpeningEventsView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

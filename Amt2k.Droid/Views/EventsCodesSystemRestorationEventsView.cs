@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class EventsCodesSystemRestorationEventsView: BaseView<EventsCodesSystemRestorationViewModel>
     {
 
-        public EventsCodesSystemRestorationEventsView() : base(2131361830) { }
+        public EventsCodesSystemRestorationEventsView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -16,7 +16,7 @@ namespace Amt2k.Droid.Views
     public class EventsImageDownloadView : BaseView<EventsImageDownloadViewModel>
     {
         WebView webViewImage;
-        public EventsImageDownloadView() : base(2131361851) { }
+        public EventsImageDownloadView() : base(Resource.Layout.view_events_image_download) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class EventsImageSelectView : BaseView<EventsImageSelectViewModel>
     {
 
-        public EventsImageSelectView() : base(2131361830) { }
+        public EventsImageSelectView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
             
             : BaseView<GeneralAutoActivate24NetViewModel>
     {
-        public GeneralAutoActivate24NetView() : base(2131361850) { }
+        public GeneralAutoActivate24NetView() : base(Resource.Layout.view_general_auto_activate) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class GeneralDeviceBusABView : BaseView<GeneralDeviceBusABViewModel>
     {
 
-        public GeneralDeviceBusABView() : base(2131361830) { }
+        public GeneralDeviceBusABView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

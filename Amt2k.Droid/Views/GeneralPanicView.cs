@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class GeneralPanicView : BaseView<GeneralPanicViewModel>
     {
 
-        public GeneralPanicView() : base(2131361830) { }
+        public GeneralPanicView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class KeypadsGenericKeypadView : BaseView<KeypadsGenericKeypadViewModel>
     {
 
-        public KeypadsGenericKeypadView() : base(2131361830) { }
+        public KeypadsGenericKeypadView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class KeypadsListView: BaseView<KeypadsListViewModel>
     {
 
-        public KeypadsListView() : base(2131361896) { }
+        public KeypadsListView() : base(Resource.Layout.view_devices_listing) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

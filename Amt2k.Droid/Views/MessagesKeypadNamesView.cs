@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class MessagesKeypadNamesView: BaseView<MessagesKeypadNamesViewModel>
     {
 
-        public MessagesKeypadNamesView() : base(2131361830) { }
+        public MessagesKeypadNamesView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

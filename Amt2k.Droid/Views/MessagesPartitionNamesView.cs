@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class MessagesPartitionNamesView: BaseView<MessagesPartitionNamesViewModel>
     {
 
-        public MessagesPartitionNamesView() : base(2131361830) { }
+        public MessagesPartitionNamesView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

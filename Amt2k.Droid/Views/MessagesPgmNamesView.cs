@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class MessagesPgmNamesView: BaseView<MessagesPgmNamesViewModel>
     {
 
-        public MessagesPgmNamesView() : base(2131361830) { }
+        public MessagesPgmNamesView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class MessagesSirenNamesView: BaseView<MessagesSirenNamesViewModel>
     {
 
-        public MessagesSirenNamesView() : base(2131361830) { }
+        public MessagesSirenNamesView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -6,7 +6,7 @@ namespace Amt2k.Droid.Views
 	[Activity(Label = "PGM")]
 	public class OnlinePgmView : BaseView<Core.ViewModels.OnlinePgmViewModel>
 	{
-        public OnlinePgmView() : base(2131361881)
+        public OnlinePgmView() : base(Resource.Layout.view_online_pgm)
         {
         }
 

@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class PgmHolydaysGenericView : BaseView<PgmHolydaysGenericViewModel>
     {
 
-        public PgmHolydaysGenericView() : base(2131361830) { }
+        public PgmHolydaysGenericView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class PgmHolydaysView : BaseView<PgmHolydaysViewModel>
     {
 
-        public PgmHolydaysView() : base(2131361830) { }
+        public PgmHolydaysView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

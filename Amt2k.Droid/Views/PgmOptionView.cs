@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class PgmOptionView : BaseView<PgmOptionViewModel>
     {
 
-        public PgmOptionView() : base(2131361830) { }
+        public PgmOptionView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class PgmPartitionView : BaseView<PgmPartitionViewModel>
     {
 
-        public PgmPartitionView() : base(2131361830) { }
+        public PgmPartitionView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class PgmScheduledOnOffView : BaseView<PgmScheduledOnOffViewModel>
     {
 
-        public PgmScheduledOnOffView() : base(2131361830) { }
+        public PgmScheduledOnOffView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class RfChannelView: BaseView<RfChannelViewModel>
     {
 
-        public RfChannelView() : base(2131361830) { }
+        public RfChannelView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

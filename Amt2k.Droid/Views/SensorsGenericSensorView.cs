@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class SensorsGenericSensorView : BaseView<SensorsGenericSensorViewModel>
     {
 
-        public SensorsGenericSensorView() : base(2131361830) { }
+        public SensorsGenericSensorView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class SensorsListView: BaseView<SensorsListViewModel>
     {
 
-        public SensorsListView() : base(2131361896) { }
+        public SensorsListView() : base(Resource.Layout.view_devices_listing) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

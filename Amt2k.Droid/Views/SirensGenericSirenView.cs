@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class SirensGenericSirenView : BaseView<SirensGenericSirenViewModel>
     {
 
-        public SirensGenericSirenView() : base(2131361830) { }
+        public SirensGenericSirenView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

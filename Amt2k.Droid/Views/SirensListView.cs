@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class SirensListView: BaseView<SirensListViewModel>
     {
 
-        public SirensListView() : base(2131361896) { }
+        public SirensListView() : base(Resource.Layout.view_devices_listing) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

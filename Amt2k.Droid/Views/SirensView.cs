@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class SirensView: BaseView<SirensViewModel>
     {
 
-        public SirensView() : base(2131361830) { }
+        public SirensView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -13,7 +13,7 @@ namespace Amt2k.Droid.Views
     public class UpdateFirmwareView : BaseView<UpdateFirmwareViewModel>
     {
 
-        public UpdateFirmwareView() : base(2131361830) { }
+        public UpdateFirmwareView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class WifiConfigView: BaseView<WifiConfigViewModel>
     {
 
-        public WifiConfigView() : base(2131361830) { }
+        public WifiConfigView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class WifiListView: BaseView<WifiListViewModel>
     {
 
-        public WifiListView() : base(2131361830) { }
+        public WifiListView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

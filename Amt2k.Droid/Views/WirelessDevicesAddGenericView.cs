@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class WirelessDevicesAddGenericView : BaseView<WirelessDevicesAddGenericViewModel>
     {
 
-        public WirelessDevicesAddGenericView() : base(2131361830) { }
+        public WirelessDevicesAddGenericView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

@@ -12,7 +12,7 @@ namespace Amt2k.Droid.Views
     public class WirelessDevicesAddView: BaseView<WirelessDevicesAddViewModel>
     {
 
-        public WirelessDevicesAddView() : base(2131361830) { }
+        public WirelessDevicesAddView() : base(Resource.Layout.view_configuration_detail) { }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
