@@ -802,8 +802,7 @@ namespace Amt2k.Protocol
             Item time = new Item { Key = ItemKeys.SmartSupervisionTime, Value = string.Empty, TargetType = ItemType.Numeric };
             if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
-                string aux = Convert.ToString(data[0x04]);
-                time.Value = aux;
+                time.Value = Convert.ToString(data[0x04]);
             }
 
             return time;

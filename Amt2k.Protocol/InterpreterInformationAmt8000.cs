@@ -1997,7 +1997,6 @@ namespace Amt2k.Protocol
                 for (int i = 0; i < 8; i++)
                 {
                     int tempValue = data[index] / 8;
-                    int tempI = i;
                     Item tmpOnTime = new Item
                     {
                         Key = (ItemKeys)ItemKeysAmt8000.PgmTimeToOn,
@@ -2005,7 +2004,7 @@ namespace Amt2k.Protocol
                         TargetType = (ItemType)ItemTypeAmt8000.Time
                     };
 
-                    pgmInfo.PGMs[tempValue].ScheduledOnOff[tempI].Items.Add(tmpOnTime);
+                    pgmInfo.PGMs[tempValue].ScheduledOnOff[i].Items.Add(tmpOnTime);
 
                     index++;
                 }
@@ -2050,7 +2049,6 @@ namespace Amt2k.Protocol
                 for (int i = 0; i < 8; i++)
                 {
                     int tempValue = data[index] / 8;
-                    int tempI = i;
                     Item tmpOffTime = new Item
                     {
                         Key = (ItemKeys)ItemKeysAmt8000.PgmTimeToOff,
@@ -2058,7 +2056,7 @@ namespace Amt2k.Protocol
                         TargetType = (ItemType)ItemTypeAmt8000.Time
                     };
 
-                    pgmInfo.PGMs[tempValue].ScheduledOnOff[tempI].Items.Add(tmpOffTime);
+                    pgmInfo.PGMs[tempValue].ScheduledOnOff[i].Items.Add(tmpOffTime);
 
                     index++;
                 }

@@ -1291,7 +1291,7 @@ namespace Amt2k.Protocol
             int counter1 = counter;
             foreach (char byte0 in dnsName1String)
             {
-                bytes[counter1] = Convert.ToByte((char)byte0);
+                bytes[counter1] = Convert.ToByte(byte0);
                 counter1++;
             }
 
@@ -1320,7 +1320,7 @@ namespace Amt2k.Protocol
             counter1 = counter;
             foreach (char byte0 in dnsName2String)
             {
-                bytes[counter1] = Convert.ToByte((char)byte0);
+                bytes[counter1] = Convert.ToByte(byte0);
                 counter1++;
             }
 

@@ -398,7 +398,6 @@ namespace Amt2k.Core.Services
 
 		public Boolean ConnectFake()
 		{
-			var centralModel = CentralModel;
 			_dataService.CurrentConnectedCentral = CentralModel;
 			_isFakeConnection = true;
 			return _dataService.CentralInformation.ConnectFake();

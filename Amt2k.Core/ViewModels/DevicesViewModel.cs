@@ -72,8 +72,7 @@ namespace Amt2k.Core.ViewModels
                 StartPeriodicTaskCommand.Execute(null);
                 StartPeriodicRefreshCommand.Execute(null);
 
-                var firmwareTemp =  await _onlineService.ReadFirmware() as Firmware;
-                firmware = firmwareTemp.FirmwareList;
+                firmware = (await _onlineService.ReadFirmware()).FirmwareList;
 
                 CellsVMs = await LoadCellVMs();
             }

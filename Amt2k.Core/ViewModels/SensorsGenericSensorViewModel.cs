@@ -91,8 +91,7 @@ namespace Amt2k.Core.ViewModels
             _sensorDetailsJson = parameters.SerializedObject;
 	        _jsonConverter = Mvx.Resolve<IMvxJsonConverter>();
 
-            var firmwareTemp = await _onlineService.ReadFirmware() as Firmware;
-            firmware = firmwareTemp.FirmwareList;
+            firmware = (await _onlineService.ReadFirmware()).FirmwareList;
 
             CellsVMs = await LoadCellVMs();
         }

@@ -441,8 +441,7 @@ namespace Amt2k.Protocol
                 }
 
                 //salva hora teste periodico
-                var tempo = bufferH;
-                var testPeriodic = writeMem.WriteEEPROM(RegionToRead.PERIODICALTEST_TIME, tempo.Length, tempo);
+                var testPeriodic = writeMem.WriteEEPROM(RegionToRead.PERIODICALTEST_TIME, bufferH.Length, bufferH);
                 receiveBuffer = await TryToExchangeInfo(testPeriodic);
 
                 if (!writeMem.CheckWriteAnswer(receiveBuffer, RegionToRead.PERIODICALTEST_TIME))

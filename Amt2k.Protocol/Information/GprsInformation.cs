@@ -30,8 +30,7 @@ namespace Amt2k.Protocol
                 if (Central.Model == "AMT 8000")
                 {
                     var gprsInfo = new GprsInformationAmt8000(Central);
-                    var objRetorno = await gprsInfo.Request();
-                    retorno = objRetorno;
+                    retorno = await gprsInfo.Request();
                 }
                 else
                 {

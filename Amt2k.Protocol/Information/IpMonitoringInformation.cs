@@ -28,8 +28,7 @@ namespace Amt2k.Protocol
                 if (Central.Model == "AMT 8000")
                 {
                     var ipMonitoringInfo = new IpMonitoringInformationAmt8000(Central);
-                    var objRetorno = await ipMonitoringInfo.Request();
-                    retorno = objRetorno;
+                    retorno = await ipMonitoringInfo.Request();
                 }
                 else
                 {

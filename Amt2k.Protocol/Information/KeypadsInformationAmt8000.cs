@@ -111,9 +111,8 @@ namespace Amt2k.Protocol
 
                     }
                 }
-                var keypadsInfo = keypadsWrapper;
 
-                var builderBytes = WriteInformationBuilder.WriteKeypadPartitionAmt8000(keypadsInfo);
+                var builderBytes = WriteInformationBuilder.WriteKeypadPartitionAmt8000(keypadsWrapper);
                 var commandPacket = new Packet(CommandTypesAmt8000.CMD_WRITE_TECLADO_PARTICAO, builderBytes,
                     Central.IsRemoteConnection);
                 var receivedBytes = await TryToExchangeInfo(commandPacket);

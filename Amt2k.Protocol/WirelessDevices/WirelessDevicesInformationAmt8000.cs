@@ -59,8 +59,7 @@ namespace Amt2k.Protocol
                             newId = 1; break;
                     }
 
-                    var index = deviceIndex;
-                    var content = new byte[]{(byte)index,
+                    var content = new byte[]{(byte)deviceIndex,
                                              (byte)newId,
                                              0};
                     var packetWirelessListRemote = new Packet(CommandTypesAmt8000.CMD_WIRELESS_DEVICE_CONTROL, content, Central.IsRemoteConnection);

@@ -70,7 +70,7 @@ namespace Amt2k.Tests
             phone.Panel.State.Events[0].Photos = photosLeft;
             phone.Tap("Foto 2");
             MessagesTests.Settle<EventsImageDownloadViewModel>(phone, v => true);
-            var image = ((Activity)phone.Manager.Top).FindViewById<WebView>(Resource.Id.webViewImage).Data;
+            var image = phone.Manager.Top.FindViewById<WebView>(Resource.Id.webViewImage).Data;
             if (reason == null)
                 Assert.Contains("base64, " + Convert.ToBase64String(PanelState.Photo) + " ", image);
             else

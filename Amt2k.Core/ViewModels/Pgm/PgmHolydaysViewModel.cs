@@ -72,8 +72,7 @@ namespace Amt2k.Core.ViewModels
 		private async Task<ObservableCollection<CellViewModel>> LoadCellVMs ()
 		{
 			var cells = new List<CellViewModel> ();
-			var result = await LoadData ();
-			var holidays = result;
+			var holidays = await LoadData ();
 
 			for (int i = (pgmId - 1) * 10; i < pgmId * 10; i++) {
 				Holiday item = holidays [i];

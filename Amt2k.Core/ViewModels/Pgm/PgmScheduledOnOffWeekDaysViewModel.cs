@@ -63,8 +63,7 @@ namespace Amt2k.Core.ViewModels
 		private async Task<ObservableCollection<CellViewModel>> LoadCellVMs ()
 		{
 			var cells = new List<CellViewModel> ();
-			var result = await LoadData ();
-			var days = result;
+			var days = await LoadData ();
 			foreach (Day item in days) {
 				cells.Add (new CellViewModel (null) {
 					CellDisplayText = (item.Name),
