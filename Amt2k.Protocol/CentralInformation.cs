@@ -223,7 +223,7 @@ namespace Amt2k.Protocol
 		{
 			if (!await SendAsync(packet)) return null;
 			var answer = await ReceiveAsync();
-			if (answer == null || answer[1] != 0xE7 || answer[2] != 0x00) return answer;
+			if (answer == null || answer[1] != (byte)CommandTypes.CMD_IP_COMMUNICATION || answer[2] != 0x00) return answer;
 			var local = new byte[answer.Length - 2];
 			Array.Copy(answer, 2, local, 0, local.Length);
 			return local;

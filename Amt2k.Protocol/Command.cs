@@ -145,12 +145,12 @@ namespace Amt2k.Protocol
             {
                 var ret = false;
                 //caso a resposta seja de uma conexão remota
-                if (answer[1] == 231)
+                if (answer[1] == (byte)CommandTypes.CMD_IP_COMMUNICATION)
                 {
                     switch (commandType)
                     {
                         case CommandTypes.CMD_LOCAL_REFRESH:
-                            ret = (answer[3] == 0x90);
+                            ret = (answer[3] == (byte)CommandTypes.CMD_LOCAL_REFRESH_ANSWER);
                             break;
 
                         case CommandTypes.CMD_LOCAL_IDENTIFY:
@@ -170,7 +170,7 @@ namespace Amt2k.Protocol
                             break;
 
                         case CommandTypes.CMD_LOCAL_HANG_UP:
-                            ret = (answer[2] == 0x02) && (answer[3] == 0x95) && (answer[4] == 0x48);
+                            ret = (answer[2] == 0x02) && (answer[3] == (byte)CommandTypes.CMD_LOCAL_HANG_UP_ANSWER) && (answer[4] == 0x48);
                             break;
 
                         default: break;
@@ -189,12 +189,12 @@ namespace Amt2k.Protocol
                 switch (commandType)
                 {
                     case CommandTypesAmt8000.CMD_LOCAL_REFRESH:
-                        ret = (answer[3] == 0x80);
+                        ret = (answer[3] == (byte)CommandTypesAmt8000.CMD_LOCAL_REFRESH_ANSWER_AMT_8000);
                         break;
 
                     case CommandTypesAmt8000.CMD_AUTENTICA_CONEXAO_REMOTA:
                         byte resposta = answer[8];
-                        if (answer[1] == 0xE7)
+                        if (answer[1] == (byte)CommandTypes.CMD_IP_COMMUNICATION)
                         {
                             resposta = answer[10];
                         }
@@ -217,7 +217,7 @@ namespace Amt2k.Protocol
 
                     case CommandTypesAmt8000.CMD_DESCONECTAR_DISPOSITIVO_REMOTO:
                         byte retorno = answer[7];
-                        if (answer[1] == 0xE7)
+                        if (answer[1] == (byte)CommandTypes.CMD_IP_COMMUNICATION)
                         {
                             retorno = answer[9];
                         }
@@ -234,7 +234,7 @@ namespace Amt2k.Protocol
 
                     case CommandTypesAmt8000.CMD_KEEP_ALIVE:
                         byte retornoss = answer[7];
-                        if (answer[1] == 0xE7)
+                        if (answer[1] == (byte)CommandTypes.CMD_IP_COMMUNICATION)
                         {
                             retornoss = answer[9];
                         }

@@ -38,7 +38,7 @@ namespace Amt2k.Protocol
         public bool CheckReadAnswer (byte[] data)
         {
             //data[1] == 231 -> O pacote vem do cloud, verificar data[3]
-            if (data[1] == 231 && data[3] == 146)
+            if (data[1] == (byte)CommandTypes.CMD_IP_COMMUNICATION && data[3] == (byte)CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER)
                 return true;
 
             return false;
@@ -60,7 +60,7 @@ namespace Amt2k.Protocol
             {
                 byte[] data = new byte[]
                 {
-                    0x12,
+                    (byte)CommandTypes.CMD_LOCAL_READ_EEPROM,
                     nbHigh,
                     nbLow,
                     (Byte)bytesNumber
@@ -72,7 +72,7 @@ namespace Amt2k.Protocol
             {
                 byte[] data = new byte[]
                 {
-                    0x13,
+                    (byte)CommandTypes.CMD_LOCAL_WRITE_EEPROM,
                     nbHigh,
                     nbLow,
                     (Byte)bytesNumber
@@ -94,7 +94,7 @@ namespace Amt2k.Protocol
             {
                 byte[] header = new byte[]
                 {
-                    0x13,
+                    (byte)CommandTypes.CMD_LOCAL_WRITE_EEPROM,
                     nbHigh,
                     nbLow,
                     (Byte)bytesNumber

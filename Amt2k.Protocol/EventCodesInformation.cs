@@ -120,10 +120,10 @@ namespace Amt2k.Protocol
         {
             if (data != null)
             {
-                var conversion = BitConverter.GetBytes(5888u); //1700 hexadecimal 0x17 0x00 -- EventCodes
+                var conversion = BitConverter.GetBytes((uint)RegionToRead.EVENT_CODES); //1700 hexadecimal 0x17 0x00 -- EventCodes
                 var highByte = conversion[1]; //0x17
                 var lowByte = conversion[0]; //0x00
-                Byte[] header = new Byte[] { 0x1a, highByte, lowByte, (byte)bytesNumber };
+                Byte[] header = new Byte[] { (byte)CommandTypes.CMD_LOCAL_WRITE_CUSTOM_CODES, highByte, lowByte, (byte)bytesNumber };
                 byte[] eventCodesInformation = new Byte[data.Length + header.Length];
                 //Duplicando os dados recebidos e convertendo para um novo array
                 Array.Copy(header, 0, eventCodesInformation, 0, header.Length);
@@ -138,11 +138,11 @@ namespace Amt2k.Protocol
 
         private bool CheckEventCodesAnswer(byte[] data)
         {
-            var conversion = BitConverter.GetBytes(5888u); //1700 hexadecimal 0x17 0x00
+            var conversion = BitConverter.GetBytes((uint)RegionToRead.EVENT_CODES); //1700 hexadecimal 0x17 0x00
             var highByte = conversion[1]; //0x17
             var lowByte = conversion[0]; //0x00
 
-            if (data[3] == 0x9A && data[4] == highByte && data[5] == lowByte)
+            if (data[3] == (byte)CommandTypes.CMD_LOCAL_WRITE_CUSTOM_CODES_ANSWER && data[4] == highByte && data[5] == lowByte)
                 return true; //-- ACK
 
             return false;

@@ -552,7 +552,7 @@ namespace Amt2k.Protocol
 
                 byte[] dateTime = WriteInformationBuilder.WriteClockAdjust(general.DateTimeConfiguration);
                 Packet packettoConfigDateTime = new Packet(CommandTypes.CMD_IP_COMMUNICATION, dateTime);
-                if ((await TryToExchangeInfo(packettoConfigDateTime))[3] != 0x98)
+                if ((await TryToExchangeInfo(packettoConfigDateTime))[3] != (byte)CommandTypes.CMD_LOCAL_CLOCK_ADJUST_ANSWER)
                 {
                     _anErrorOccurred = true;
                     Central.ProtocolErrors.ErrorList.Add(_errors.ErrorDictionary[39]);
@@ -566,7 +566,7 @@ namespace Amt2k.Protocol
         {
             if (command == CommandTypes.CMD_LOCAL_MENU_FUNCTIONS)
             {
-                byte[] dataField = { (byte)command, 0x10 };
+                byte[] dataField = { (byte)command, (byte)DataTypes.SIREN_STATUS };
                 return new Packet(CommandTypes.CMD_IP_COMMUNICATION, dataField);
             }
 

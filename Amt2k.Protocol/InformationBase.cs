@@ -34,7 +34,7 @@ namespace Amt2k.Protocol
         public static byte[] SampleAnswer(int length, CommandTypes command = CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER)
         {
             var answer = new byte[4 + length + 2];
-            answer[1] = 0xE7;
+            answer[1] = (byte)CommandTypes.CMD_IP_COMMUNICATION;
             answer[3] = (byte)command;
             return answer;
         }
@@ -77,7 +77,7 @@ namespace Amt2k.Protocol
 
                 // Special case for cloud. Has an additional 0 byte in the packet.
                 // So: [Cloud][Normal pakcet 0xE7] => Packet without the 0 byte to be like a normal 0xE7 packet.
-                if ((receivedData[1] == 0xE7) && (receivedData[2] == 0x00))
+                if ((receivedData[1] == (byte)CommandTypes.CMD_IP_COMMUNICATION) && (receivedData[2] == 0x00))
                 {
                     byte[] id = new byte[receivedData.Length - 3];
                     // Send EVERYTHING after cmd byte E7 + 0 byte

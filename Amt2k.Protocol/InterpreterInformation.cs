@@ -1779,7 +1779,7 @@ namespace Amt2k.Protocol
         
         public string ReadPeriodicalTestTime(byte[] data)
         {
-            if (data[1] == 0xE7 && data[3] == 0x92)
+            if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
                 string time = "";
                 if (data[0x04] != 0xFF && data[0x05] != 0xFF)
@@ -1802,7 +1802,7 @@ namespace Amt2k.Protocol
         {
             IpMonitoringWrapper ipMonitoringWrapper = new IpMonitoringWrapper();
 
-            if (data[1] == 0xE7 && data[3] == 0x92)
+            if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
                 int start = 0x04;
 
@@ -1856,7 +1856,7 @@ namespace Amt2k.Protocol
        
         public EthernetWrapper ReadEthernetWrapper(byte[] data)
         {
-            if (data[1] == 0xE7 && data[3] == 0x92)
+            if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
                 EthernetWrapper ethernetWrapper = new EthernetWrapper();
                 var start = 0x04;
@@ -1911,7 +1911,7 @@ namespace Amt2k.Protocol
         {
             List<Item> simCardInfo = new List<Item>();
 
-            if (data[1] == 0xE7 && data[3] == 0x92)
+            if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
                 var start = 0x04;
 
@@ -1947,7 +1947,7 @@ namespace Amt2k.Protocol
         {
             GprsWrapper gprsWrapper = new GprsWrapper();
 
-            if (data[1] == 0xE7 && data[3] == 0x92)
+            if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
                 var start = 0x04;
 
@@ -2031,7 +2031,7 @@ namespace Amt2k.Protocol
 
         public ProgrammedActvDctvWrapper ReadPrgmdActvDctvWrapper(byte[] data)
         {
-            if (data[1] == 0xE7 && data[3] == 0x92)
+            if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
                 ProgrammedActvDctvWrapper programmedInfo = new ProgrammedActvDctvWrapper();
                 var start = 0x04;
@@ -2123,7 +2123,7 @@ namespace Amt2k.Protocol
         {
             var wirelessResult = new List<Item>();
 
-            if (data1[1] == 0xE7 && data2[1] == 0xE7 && data3[1] == 0xE7 && data1[3] == 0x92 && data2[3] == 0x92 && data3[3] == 0x92)
+            if (VerifyExpectedPacket(data1, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER) && VerifyExpectedPacket(data2, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER) && VerifyExpectedPacket(data3, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
                 var dataToRead = data1;
                 var start = 0x04;
@@ -2205,7 +2205,7 @@ namespace Amt2k.Protocol
 
             for (var i = 0; i < dataList.Count; i++)
             {
-                if (dataList[i][1] == 0xE7 && dataList[i][3] == 0x92)
+                if (VerifyExpectedPacket(dataList[i], CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
                 {
                     var packetLength = dataList[i][0];
 
@@ -2435,7 +2435,7 @@ namespace Amt2k.Protocol
 
         public string ReadByteToString(byte[] data, int index)
         {
-            if (data[1] == 0xE7 && data[3] == 0x92)
+            if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
                 return Convert.ToString(data[index]);
             }
@@ -2445,7 +2445,7 @@ namespace Amt2k.Protocol
 
         public string ReadHexToString(byte[] data, int index)
         {
-            if (data[1] == 0xE7 && data[3] == 0x92)
+            if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
                 return BitConverter.ToString(new byte[] { data[index] }).Replace("0", "").Replace("A", "0");
             }
@@ -2455,7 +2455,7 @@ namespace Amt2k.Protocol
 
         public bool ReadBit(byte[] data, int index, int bitToCheck)
         {
-            if (data[1] == 0xE7 && data[3] == 0x92 && Convert.ToBoolean(data[index] & (1 << bitToCheck)))
+            if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER) && Convert.ToBoolean(data[index] & (1 << bitToCheck)))
             {
                 return true;
             }
@@ -2467,7 +2467,7 @@ namespace Amt2k.Protocol
         {
             string value = string.Empty;
 
-            if (data[1] == 0xE7 && data[3] == 0x92)
+            if (VerifyExpectedPacket(data, CommandTypes.CMD_LOCAL_READ_EEPROM_ANSWER))
             {
                 return value = Convert.ToBoolean(data[index] & (1 << bitToCheck)).ToString();
             }
@@ -2486,7 +2486,7 @@ namespace Amt2k.Protocol
 
         public bool VerifyExpectedPacket(byte[] data, CommandTypes command)
         {
-            if (data[1] == 0xE7 && data[3] == (byte)command)
+            if (data[1] == (byte)CommandTypes.CMD_IP_COMMUNICATION && data[3] == (byte)command)
             {
                 return true;
             }

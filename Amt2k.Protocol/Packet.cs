@@ -86,7 +86,7 @@ namespace Amt2k.Protocol
 
                 _myChecksum = new Checksum();
                 Header = new Byte[2];
-                Header[1] = 0xE7;
+                Header[1] = (byte)CommandTypes.CMD_IP_COMMUNICATION;
                 CheckSum = new Byte[1];
 
                 Data = new Byte[data.Length];

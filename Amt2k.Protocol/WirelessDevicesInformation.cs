@@ -151,7 +151,7 @@ namespace Amt2k.Protocol
 
             byte[] data = new byte[4];
 
-            data[0] = 0x20;
+            data[0] = (byte)CommandTypes.CMD_ADD_NEW_WIRELESS_DEVICE;
             data[1] = (byte)deviceId;
             data[2] = (byte)(deviceIndex >> 8);
             data[3] = (byte)deviceIndex;
@@ -198,7 +198,7 @@ namespace Amt2k.Protocol
 
             byte[] data = new byte[4];
 
-            data[0] = 0x21;
+            data[0] = (byte)CommandTypes.CMD_DELETE_NEW_WIRELESS_DEVICE;
             data[1] = (byte)deviceId;
             data[2] = (byte)(deviceIndex >> 8);
             data[3] = (byte)deviceIndex;

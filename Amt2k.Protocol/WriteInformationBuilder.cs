@@ -1638,7 +1638,7 @@ namespace Amt2k.Protocol
             string date = timeInfo.Find(x => x.Key == ItemKeys.SETUP_CLOCK_DATE).Value;
             int temp1 = 0;
 
-            temp[temp1] = 0x18;
+            temp[temp1] = (byte)CommandTypes.CMD_LOCAL_CLOCK_ADJUST;
             temp1++;
 
             string[] temp2 = date.Split('/');

@@ -65,16 +65,16 @@ namespace Amt2k.Core.ViewModels
                 while (items.Contains(null))
                     items.Remove(null);
 
-                var t24h = Convert.ToBoolean(items.Find(x => (long) x.Key == 366).Value);
-                var tsil = Convert.ToBoolean(items.Find(x => (long) x.Key == 369).Value);
-                var tttt = Convert.ToBoolean(items.Find(x => (long) x.Key == 367).Value);
-                var tpar = Convert.ToBoolean(items.Find(x => (long) x.Key == 365).Value);
-                var tpor = Convert.ToBoolean(items.Find(x => (long) x.Key == 371).Value);
-                var tlig = Convert.ToBoolean(items.Find(x => (long) x.Key == 372).Value);
-                var tdis = Convert.ToBoolean(items.Find(x => (long) x.Key == 370).Value);
+                var t24h = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmTemporized).Value);
+                var tsil = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmSilent).Value);
+                var tttt = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnm24Hours).Value);
+                var tpar = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmPartial).Value);
+                var tpor = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmDoorman).Value);
+                var tlig = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmEntranceOn).Value);
+                var tdis = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmFenceFiring).Value);
                 var tint =
-                    items.Find(x => (long) x.Key == 368) != null
-                        ? Convert.ToBoolean(items.Find(x => (long) x.Key == 368).Value)
+                    items.Find(x => x.Key == ItemKeys.ZoneAnmIntelligent) != null
+                        ? Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmIntelligent).Value)
                         : false;
 
                 if (t24h)
@@ -187,7 +187,7 @@ namespace Amt2k.Core.ViewModels
                 if (item.TargetType == ItemType.RadioOption)
                 {
                     //ZonePartition
-                    if (!done1 && (int) item.Key == 356)
+                    if (!done1 && item.Key == ItemKeys.ZonePartition)
                     {
                         cells.Add(new CellViewModel {CellIsGap = true, CellDisplayText = item.Name});
                         foreach (var opt in options)
@@ -218,7 +218,7 @@ namespace Amt2k.Core.ViewModels
                     }
 
                     //ZoneType
-                    if (!done2 && (int) item.Key == 357)
+                    if (!done2 && item.Key == ItemKeys.ZoneType)
                     {
                         cells.Add(new CellViewModel {CellIsGap = true, CellDisplayText = item.Name});
 
@@ -249,7 +249,7 @@ namespace Amt2k.Core.ViewModels
                 }
                 else
                 {
-                    if ((int)item.Key == 384)
+                    if (item.Key == ItemKeys.ZoneSiren)
                     {
                         cells.Add(new CellViewModel { CellIsGap = true, CellDisplayText = "Bloco PGM" });
                     }
@@ -264,7 +264,7 @@ namespace Amt2k.Core.ViewModels
 
                                 })
                     });
-                    if (firmware[0].Value == "ANM 24 NET" && (int) item.Key == 354)
+                    if (firmware[0].Value == "ANM 24 NET" && item.Key == ItemKeys.ZoneStatus)
                     {
                         cells.Add(new CellViewModel { CellIsGap = true, CellDisplayText = "Tipo" });
                     }
@@ -455,7 +455,7 @@ namespace Amt2k.Core.ViewModels
                         while (list.Contains(null))
                             list.Remove(null);
 
-                        deserialized.ZoneStatus = list.Find(x => (int) x.Key == 354);
+                        deserialized.ZoneStatus = list.Find(x => x.Key == ItemKeys.ZoneStatus);
 
                         for (int i = 1; i < list.Count; i++)
                         {

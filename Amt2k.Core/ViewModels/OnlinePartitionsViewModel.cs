@@ -179,7 +179,7 @@ namespace Amt2k.Core.ViewModels
         {
             List<CellViewModel> cells = new List<CellViewModel>();
             List<Item> lstPartitions = await this.LoadData();
-            if (lstPartitions.Exists(x => (int)x.Key >= 166 && (int)x.Key <= 182))
+            if (lstPartitions.Exists(x => x.Key >= ItemKeys.PARTITIONPARTIAL && x.Key <= ItemKeys.PARTITION16))
             {
                 foreach (Item item in lstPartitions)
                 {
@@ -195,9 +195,9 @@ namespace Amt2k.Core.ViewModels
             {
                 if (!this._partitioningType)
                 {
-                    if (lstPartitions.Exists(x => (int)x.Key == 165))
+                    if (lstPartitions.Exists(x => x.Key == ItemKeys.AllPartitionsArmed))
                     {
-                        Item item = lstPartitions.Find(x => (int)x.Key == 165);
+                        Item item = lstPartitions.Find(x => x.Key == ItemKeys.AllPartitionsArmed);
                         cells.Add(new CellViewModel(item)
                         {
                             CellDisplayText = item.Name,
@@ -208,9 +208,9 @@ namespace Amt2k.Core.ViewModels
                 }
                 else
                 {
-                    if (lstPartitions.Exists(x => (int)x.Key == 165))
+                    if (lstPartitions.Exists(x => x.Key == ItemKeys.AllPartitionsArmed))
                     {
-                        Item item = lstPartitions.Find(x => (int)x.Key == 165);
+                        Item item = lstPartitions.Find(x => x.Key == ItemKeys.AllPartitionsArmed);
                         cells.Add(new CellViewModel(item)
                         {
                             CellDisplayText = item.Name,
@@ -219,9 +219,9 @@ namespace Amt2k.Core.ViewModels
                         });
                     }
 
-                    if (lstPartitions.Exists(x => (int)x.Key == 161))
+                    if (lstPartitions.Exists(x => x.Key == ItemKeys.PartOne))
                     {
-                        Item item = lstPartitions.Find(x => (int)x.Key == 161);
+                        Item item = lstPartitions.Find(x => x.Key == ItemKeys.PartOne);
                         cells.Add(new CellViewModel(item)
                         {
                             CellDisplayText = item.Name,
@@ -230,9 +230,9 @@ namespace Amt2k.Core.ViewModels
                         });
                     }
 
-                    if (lstPartitions.Exists(x => (int)x.Key == 162))
+                    if (lstPartitions.Exists(x => x.Key == ItemKeys.PartTwo))
                     {
-                        Item item = lstPartitions.Find(x => (int)x.Key == 162);
+                        Item item = lstPartitions.Find(x => x.Key == ItemKeys.PartTwo);
                         cells.Add(new CellViewModel(item)
                         {
                             CellDisplayText = item.Name,
@@ -241,9 +241,9 @@ namespace Amt2k.Core.ViewModels
                         });
                     }
 
-                    if (lstPartitions.Exists(x => (int)x.Key == 163))
+                    if (lstPartitions.Exists(x => x.Key == ItemKeys.PartThree))
                     {
-                        Item item = lstPartitions.Find(x => (int)x.Key == 163);
+                        Item item = lstPartitions.Find(x => x.Key == ItemKeys.PartThree);
                         cells.Add(new CellViewModel(item)
                         {
                             CellDisplayText = item.Name,
@@ -252,9 +252,9 @@ namespace Amt2k.Core.ViewModels
                         });
                     }
 
-                    if (lstPartitions.Exists(x => (int)x.Key == 164))
+                    if (lstPartitions.Exists(x => x.Key == ItemKeys.PartFour))
                     {
-                        Item item = lstPartitions.Find(x => (int)x.Key == 164);
+                        Item item = lstPartitions.Find(x => x.Key == ItemKeys.PartFour);
                         cells.Add(new CellViewModel(item)
                         {
                             CellDisplayText = item.Name,

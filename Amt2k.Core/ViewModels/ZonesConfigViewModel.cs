@@ -89,16 +89,16 @@ namespace Amt2k.Core.ViewModels
             while (values.Contains(null)) values.Remove(null);
 
             if (
-                    !ValidationHelpers.IsValid0at9(values.Find(y => (int)y.Key == 373).Value)
+                    !ValidationHelpers.IsValid0at9(values.Find(y => y.Key == ItemKeys.WarningsToCancelZone).Value)
                 )
             {
                 stringBuilder.AppendLine("O número de disparos deve ser menor ou igual a 9!");
             }
 
             var zone_loop_time = 0;
-            if (values.Find(y => (int)y.Key == 374) != null)
+            if (values.Find(y => y.Key == ItemKeys.SmartZoneTime) != null)
             {
-                var converted_value = int.TryParse(values.Find(y => (int)y.Key == 374).Value, out zone_loop_time);
+                var converted_value = int.TryParse(values.Find(y => y.Key == ItemKeys.SmartZoneTime).Value, out zone_loop_time);
                 if (zone_loop_time < 1 || zone_loop_time > 30)
                 {
                     if (firmware[0].Value == "AMT 4010 Smart")
@@ -124,7 +124,7 @@ namespace Amt2k.Core.ViewModels
             if (firmware[0].Value == "AMT 1016 NET" || firmware[0].Value == "AMT 4010 Smart" || firmware[0].Value == "AMT 2016 E3G")
             {
                 short zone;
-                if (!short.TryParse(values.Find(y => (int)y.Key == 380).Value, out zone))
+                if (!short.TryParse(values.Find(y => y.Key == ItemKeys.ZONES_ZONELEAGUEENTRY).Value, out zone))
                 {
                     stringBuilder.AppendLine("O valor da entrada liga de zona é inválido!");
                 }
@@ -156,7 +156,7 @@ namespace Amt2k.Core.ViewModels
             {
                 if ((int)item.Key != 380)
                 {
-                    if(firmware[0].Value == "ANM 24 NET" && (int)item.Key == 373)
+                    if(firmware[0].Value == "ANM 24 NET" && item.Key == ItemKeys.WarningsToCancelZone)
                     {
                         cells.Add(new CellViewModel(item, null) { CellDisplayText = "Número de aberturas para cancelar uma zona" });
                     }
@@ -181,7 +181,7 @@ namespace Amt2k.Core.ViewModels
             }
             foreach (var item in headerSections)
             {
-                if ((int)item.Key == 380)
+                if (item.Key == ItemKeys.ZONES_ZONELEAGUEENTRY)
                 {
                     cells.Add(new CellViewModel(item, null) { CellDisplayText = firmware[0].Value == "AMT 4010 Smart" ? "Zona (zona de 1 a 64 - 0 para desabilitado)" : item.Name });
                 }
@@ -262,22 +262,22 @@ namespace Amt2k.Core.ViewModels
                 var values = CellsVMs.Select(i => i.CurrentItemModel).ToList();
                 while (values.Contains(null)) values.Remove(null);
 
-                _zoneService.Wrapper.WarningsToCancelZone = values.Find(x => (int)x.Key == 373);
-                _zoneService.Wrapper.SmartZoneTime = values.Find(x => (int)x.Key == 374);
+                _zoneService.Wrapper.WarningsToCancelZone = values.Find(x => x.Key == ItemKeys.WarningsToCancelZone);
+                _zoneService.Wrapper.SmartZoneTime = values.Find(x => x.Key == ItemKeys.SmartZoneTime);
                 if (firmware[0].Value != "ANM 24 NET")
-                _zoneService.Wrapper.AutomaticCancellingByZoneOpening = values.Find(x => (int)x.Key == 375);
+                _zoneService.Wrapper.AutomaticCancellingByZoneOpening = values.Find(x => x.Key == ItemKeys.AutomaticCancellingByZoneOpening);
 
                 if (firmware[0].Value == "AMT 1016 NET" || firmware[0].Value == "AMT 4010 Smart" || firmware[0].Value == "AMT 2016 E3G")
                 {
-                    _zoneService.Wrapper.PartitionALeagueEntry = values.Find(x => (int)x.Key == 376);
-                    _zoneService.Wrapper.PartitionBLeagueEntry = values.Find(x => (int)x.Key == 377);
-                    _zoneService.Wrapper.ZoneLeagueEntry = values.Find(x => (int)x.Key == 380);
+                    _zoneService.Wrapper.PartitionALeagueEntry = values.Find(x => x.Key == ItemKeys.ZONES_PARTITIONALEAGUEENTRY);
+                    _zoneService.Wrapper.PartitionBLeagueEntry = values.Find(x => x.Key == ItemKeys.ZONES_PARTITIONBLEAGUEENTRY);
+                    _zoneService.Wrapper.ZoneLeagueEntry = values.Find(x => x.Key == ItemKeys.ZONES_ZONELEAGUEENTRY);
                     if (firmware[0].Value == "AMT 4010 Smart")
                     {
-                        _zoneService.Wrapper.PartitionCLeagueEntry = values.Find(x => (int)x.Key == 378);
-                        _zoneService.Wrapper.PartitionDLeagueEntry = values.Find(x => (int)x.Key == 379);
-                        _zoneService.Wrapper.AtvLeagueEntry = values.Find(x => (int)x.Key == 381);
-                        _zoneService.Wrapper.DtvLeagueEntry = values.Find(x => (int)x.Key == 382);
+                        _zoneService.Wrapper.PartitionCLeagueEntry = values.Find(x => x.Key == ItemKeys.ZONES_PARTITIONCLEAGUEENTRY);
+                        _zoneService.Wrapper.PartitionDLeagueEntry = values.Find(x => x.Key == ItemKeys.ZONES_PARTITIONDLEAGUEENTRY);
+                        _zoneService.Wrapper.AtvLeagueEntry = values.Find(x => x.Key == ItemKeys.ZONES_ATVLEAGUEENTRY);
+                        _zoneService.Wrapper.DtvLeagueEntry = values.Find(x => x.Key == ItemKeys.ZONES_DTVLEAGUEENTRY);
                     }
                 }
                 

@@ -59,7 +59,7 @@ namespace Amt2k.Protocol
                             var zonesNames = new List<Item>();
                             var zonesBytes = new List<byte[]>();
 
-                            int i = 2048;
+                            int i = (int)RegionToRead.MESSAGES_ZONES_1;
                             int numOfBytes = Central.NumberOfZones * 16;
                             int sizeOfBlock = 189;
 
@@ -99,7 +99,7 @@ namespace Amt2k.Protocol
                             var usersNames = new List<Item>();
                             var usersBytes = new List<byte[]>();
 
-                            i = 3072;
+                            i = (int)RegionToRead.MESSAGES_USERS;
                             numOfBytes = 992;
 
                             tamanho = 0;
@@ -138,7 +138,7 @@ namespace Amt2k.Protocol
                             var busDevicesNames = new List<Item>();
                             var busDevicesBytes = new List<byte[]>();
 
-                            i = 4112;
+                            i = (int)RegionToRead.MESSAGES_BUS_DEVICES;
                             numOfBytes = Central.Model == "AMT 4010 Smart" ? 288 : 128;
 
                             tamanho = 0;
@@ -177,7 +177,7 @@ namespace Amt2k.Protocol
                             var wifiPannicNames = new List<Item>();
                             var wifiPannicBytes = new List<byte[]>();
 
-                            i = 4624;
+                            i = (int)RegionToRead.MESSAGES_WIFI_PANNIC;
                             numOfBytes = Central.Model == "AMT 4010 Smart" || Central.Model == "AMT 2118 EG" ? 720 : 256;
 
                             tamanho = 0;
@@ -216,7 +216,7 @@ namespace Amt2k.Protocol
                             var wifiFireNames = new List<Item>();
                             var wifiFireBytes = new List<byte[]>();
 
-                            i = (Central.Model == "AMT 4010 Smart" || Central.Model == "AMT 2118 EG") ? 5358 : 4880;
+                            i = (Central.Model == "AMT 4010 Smart" || Central.Model == "AMT 2118 EG") ? (int)RegionToRead.MESSAGES_WIFI_FIRE_4010 : (int)RegionToRead.MESSAGES_WIFI_FIRE;
                             numOfBytes = Central.Model == "AMT 4010 Smart" || Central.Model == "AMT 2118 EG" ? 16 : 256;
 
                             tamanho = 0;
@@ -255,7 +255,7 @@ namespace Amt2k.Protocol
                             var generalNames = new List<Item>();
                             var generalBytes = new List<byte[]>();
 
-                            i = Central.Model == "AMT 4010 Smart" ? 4400 : 4368;
+                            i = Central.Model == "AMT 4010 Smart" ? (int)RegionToRead.MESSAGES_GENERAL_4010 : (int)RegionToRead.MESSAGES_GENERAL;
                             numOfBytes = 16;
 
                             tamanho = 0;
@@ -373,7 +373,7 @@ namespace Amt2k.Protocol
                 _anErrorOccurred = false;
                 EEPROM memory = new EEPROM();
 
-                int i = 2048;
+                int i = (int)RegionToRead.MESSAGES_ZONES_1;
                 int offset = 0;
 
                 List<byte[]> msgZonasMontado = WriteInformationBuilder.WriteMessages(messagesModel.ZonesNames, Central.Model);
@@ -389,7 +389,7 @@ namespace Amt2k.Protocol
                     offset = offset + 128;
                 }
 
-                i = 3072;
+                i = (int)RegionToRead.MESSAGES_USERS;
                 offset = 0;
                 var usersNames = new List<Item>(messagesModel.UsersNames);  // padded as written, not the list the screen keeps
                 usersNames.Add(new Item { Key = ItemKeys.MESSAGES_DEFAULT, Value = "", TargetType = ItemType.Text });
@@ -408,7 +408,7 @@ namespace Amt2k.Protocol
                     offset = offset + 128;
                 }
 
-                i = 4112;
+                i = (int)RegionToRead.MESSAGES_BUS_DEVICES;
                 offset = 0;
                 List<byte[]> msgDevMontado = WriteInformationBuilder.WriteMessages(messagesModel.BusDevicesNames, Central.Model);
                 foreach (byte[] msg in msgDevMontado)
@@ -425,8 +425,8 @@ namespace Amt2k.Protocol
                 }
 
                 i = (Central.Model == "AMT 4010 Smart")
-                        ? 4400
-                        : 4368;
+                        ? (int)RegionToRead.MESSAGES_GENERAL_4010
+                        : (int)RegionToRead.MESSAGES_GENERAL;
                 RegionToRead addressGerais = (RegionToRead)(ushort)(i);
                 var TEMP_generalNamesToWrite = WriteInformationBuilder.WriteMessages(messagesModel.GeneralNames, Central.Model);
                 var msgGerais = TEMP_generalNamesToWrite[0];
@@ -437,7 +437,7 @@ namespace Amt2k.Protocol
                     this._anErrorOccurred = true;
                 }
 
-                i = 4624;
+                i = (int)RegionToRead.MESSAGES_WIFI_PANNIC;
                 offset = 0;
                 List<byte[]> msgWiFiPanico = WriteInformationBuilder.WriteMessages(messagesModel.WifiPannicMessages, Central.Model);
                 foreach (byte[] msg in msgWiFiPanico)
@@ -453,7 +453,7 @@ namespace Amt2k.Protocol
                     offset = offset + 128;
                 }
 
-                i = (Central.Model == "AMT 4010 Smart" || Central.Model == "AMT 2118 EG") ? 5358 : 4880;
+                i = (Central.Model == "AMT 4010 Smart" || Central.Model == "AMT 2118 EG") ? (int)RegionToRead.MESSAGES_WIFI_FIRE_4010 : (int)RegionToRead.MESSAGES_WIFI_FIRE;
                 int num_bytes = (Central.Model == "AMT 4010 Smart" || Central.Model == "AMT 2118 EG") ? 14 : 128;
                 offset = 0;
                 int iAjuste = 0;
