@@ -20,8 +20,8 @@ namespace Amt2k.Protocol
             {
                 if (Central.Model == "AMT 8000" || Central.Model == "ANM 24 NET")
                 {
-                    GeneralInformationAmt8000 bts = new GeneralInformationAmt8000(Central);
-                    retorno = await bts.Request();
+                    GeneralInformationAmt8000 generalInformationAmt8000 = new GeneralInformationAmt8000(Central);
+                    retorno = await generalInformationAmt8000.Request();
                 }
                 else
                 {
@@ -243,8 +243,8 @@ namespace Amt2k.Protocol
         {
             if (Central.Model == "AMT 8000" || Central.Model == "ANM 24 NET")
             {
-                GeneralInformationAmt8000 bts = new GeneralInformationAmt8000(Central);
-                await bts.Update(general);
+                GeneralInformationAmt8000 generalInformationAmt8000 = new GeneralInformationAmt8000(Central);
+                await generalInformationAmt8000.Update(general);
             }
             else
             {
@@ -537,8 +537,8 @@ namespace Amt2k.Protocol
         {
             if (Central.Model == "AMT 8000" || Central.Model == "ANM 24 NET")
             {
-                var auto = new GeneralInformationAmt8000(Central);
-                _anErrorOccurred = await auto.ConfigureDateTime(general);
+                var generalInformationAmt8000 = new GeneralInformationAmt8000(Central);
+                _anErrorOccurred = await generalInformationAmt8000.ConfigureDateTime(general);
             }
             else
             {

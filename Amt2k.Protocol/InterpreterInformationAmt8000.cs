@@ -529,9 +529,9 @@ namespace Amt2k.Protocol
                 {
                     for (int j = 0; j < 8; j++)
                     {
-                        Item tempO = new Item((ItemKeys)ItemKeysAmt8000.AlarmedZoneStatus, string.Empty, (ItemType)ItemTypeAmt8000.Boolean);
-                        tempO.Value = ReadBitAsString(original: data, index: index, bitToCheck: j);
-                        liveInfo.ZonesGroup[nZone - 1].TriggeredZone = tempO;
+                        Item alarmedZoneStatus = new Item((ItemKeys)ItemKeysAmt8000.AlarmedZoneStatus, string.Empty, (ItemType)ItemTypeAmt8000.Boolean);
+                        alarmedZoneStatus.Value = ReadBitAsString(original: data, index: index, bitToCheck: j);
+                        liveInfo.ZonesGroup[nZone - 1].TriggeredZone = alarmedZoneStatus;
 
                         nZone++;
                     }
@@ -980,63 +980,63 @@ namespace Amt2k.Protocol
             {
                 if (central.Model != "ANM 24 NET")
                 {
-                    Item tempO1 = new Item()
+                    Item temp1 = new Item()
                     {
                         Key = (ItemKeys)ItemKeysAmt8000.EntryTime1,
                         Value = data[9].ToString(),
                         TargetType = (ItemType)ItemTypeAmt8000.Time
                     };
 
-                    Item tempO2 = new Item()
+                    Item temp2 = new Item()
                     {
                         Key = (ItemKeys)ItemKeysAmt8000.EntryTime2,
                         Value = data[10].ToString(),
                         TargetType = (ItemType)ItemTypeAmt8000.Time
                     };
 
-                    Item tempO3 = new Item()
+                    Item temp3 = new Item()
                     {
                         Key = (ItemKeys)ItemKeysAmt8000.EntryTime3,
                         Value = data[11].ToString(),
                         TargetType = (ItemType)ItemTypeAmt8000.Time
                     };
 
-                    Item tempO4 = new Item()
+                    Item temp4 = new Item()
                     {
                         Key = (ItemKeys)ItemKeysAmt8000.EntryTime4,
                         Value = data[12].ToString(),
                         TargetType = (ItemType)ItemTypeAmt8000.Time
                     };
 
-                    Item tempO5 = new Item()
+                    Item temp5 = new Item()
                     {
                         Key = (ItemKeys)ItemKeysAmt8000.EntryTime5,
                         Value = data[13].ToString(),
                         TargetType = (ItemType)ItemTypeAmt8000.Time
                     };
 
-                    Item tempO6 = new Item()
+                    Item temp6 = new Item()
                     {
                         Key = (ItemKeys)ItemKeysAmt8000.EntryTime6,
                         Value = data[14].ToString(),
                         TargetType = (ItemType)ItemTypeAmt8000.Time
                     };
 
-                    Item tempO7 = new Item()
+                    Item temp7 = new Item()
                     {
                         Key = (ItemKeys)ItemKeysAmt8000.EntryTime7,
                         Value = data[15].ToString(),
                         TargetType = (ItemType)ItemTypeAmt8000.Time
                     };
 
-                    Item tempO8 = new Item()
+                    Item temp8 = new Item()
                     {
                         Key = (ItemKeys)ItemKeysAmt8000.EntryTime8,
                         Value = data[16].ToString(),
                         TargetType = (ItemType)ItemTypeAmt8000.Time
                     };
 
-                    Item tempO9 = new Item()
+                    Item temp9 = new Item()
                     {
                         Key = (ItemKeys)ItemKeysAmt8000.EntryTime9,
                         Value = data[17].ToString(),
@@ -1092,15 +1092,15 @@ namespace Amt2k.Protocol
                         TargetType = (ItemType)ItemTypeAmt8000.Time
                     };
 
-                    timingInfo.Items.Add(tempO1);
-                    timingInfo.Items.Add(tempO2);
-                    timingInfo.Items.Add(tempO3);
-                    timingInfo.Items.Add(tempO4);
-                    timingInfo.Items.Add(tempO5);
-                    timingInfo.Items.Add(tempO6);
-                    timingInfo.Items.Add(tempO7);
-                    timingInfo.Items.Add(tempO8);
-                    timingInfo.Items.Add(tempO9);
+                    timingInfo.Items.Add(temp1);
+                    timingInfo.Items.Add(temp2);
+                    timingInfo.Items.Add(temp3);
+                    timingInfo.Items.Add(temp4);
+                    timingInfo.Items.Add(temp5);
+                    timingInfo.Items.Add(temp6);
+                    timingInfo.Items.Add(temp7);
+                    timingInfo.Items.Add(temp8);
+                    timingInfo.Items.Add(temp9);
                     timingInfo.Items.Add(temp10);
                     timingInfo.Items.Add(temp11);
                     timingInfo.Items.Add(temp12);

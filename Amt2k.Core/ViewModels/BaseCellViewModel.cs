@@ -716,8 +716,8 @@ namespace Amt2k.Core.ViewModels
 
                 if (firmware[0].Value == "AMT 1016 NET")
                 {
-                    List<Amt2k.Protocol.Models.Item>  item176 = await LoadData();
-                    if (item176.Count > items.Count) items.Insert(3, item176[3]);
+                    List<Amt2k.Protocol.Models.Item>  storedItems = await LoadData();
+                    if (storedItems.Count > items.Count) items.Insert(3, storedItems[3]);
                 }
 
                 _communicationService.CommunicationWrapper.PeriodicalTest = items;

@@ -183,8 +183,8 @@ namespace Amt2k.Core.ViewModels
                 TimeValue = $"{AutoHourNetwork.PadLeft(2, '0')}:{AutoMinuteNetwork.PadLeft(2, '0')}";
             }
 
-            var ativacao = items.Find(x => x.Key == ItemKeys.PasswordTime).Value;
-            InativityValue = ativacao;
+            var inativity = items.Find(x => x.Key == ItemKeys.PasswordTime).Value;
+            InativityValue = inativity;
 
             return cells.ToObservableCollection();
         }

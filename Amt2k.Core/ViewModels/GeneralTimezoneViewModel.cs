@@ -162,10 +162,10 @@ namespace Amt2k.Core.ViewModels
                     currentItemModels.Remove(null);
                 }
 
-                Item hourItem = currentItemModels.Find(x => x.Key == ItemKeys.Daylighttime);
+                Item daylightItem = currentItemModels.Find(x => x.Key == ItemKeys.Daylighttime);
                 Item timezone = currentItemModels.Find(x => x.Value == "true" && x.Key == ItemKeys.Timezone);
 
-                _generalService.GeneralWrapper.TimezoneConfiguration.Find(x => x.Key == ItemKeys.Daylighttime).Value = hourItem.Value;
+                _generalService.GeneralWrapper.TimezoneConfiguration.Find(x => x.Key == ItemKeys.Daylighttime).Value = daylightItem.Value;
                 _generalService.GeneralWrapper.TimezoneConfiguration.Find(x => x.Key == ItemKeys.Timezone).Value = timezone.Id;
 
                 await _generalService.UpdateAsync();

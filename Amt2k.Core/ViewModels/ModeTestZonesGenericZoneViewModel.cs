@@ -65,9 +65,9 @@ namespace Amt2k.Core.ViewModels
                 while (items.Contains(null))
                     items.Remove(null);
 
-                var t24h = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmTemporized).Value);
+                var ttem = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmTemporized).Value);
                 var tsil = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmSilent).Value);
-                var tttt = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnm24Hours).Value);
+                var t24h = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnm24Hours).Value);
                 var tpar = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmPartial).Value);
                 var tpor = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmDoorman).Value);
                 var tlig = Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmEntranceOn).Value);
@@ -77,9 +77,9 @@ namespace Amt2k.Core.ViewModels
                         ? Convert.ToBoolean(items.Find(x => x.Key == ItemKeys.ZoneAnmIntelligent).Value)
                         : false;
 
-                if (t24h)
+                if (ttem)
                 {
-                    if (tttt)
+                    if (t24h)
                         sb.AppendLine("A zona não pode ser Temporizada e 24 horas ao mesmo tempo!");
                     if (tpor)
                         sb.AppendLine("A zona não pode ser Temporizada e Porteiro ao mesmo tempo!");
@@ -95,7 +95,7 @@ namespace Amt2k.Core.ViewModels
                     if (tlig)
                         sb.AppendLine("A zona não pode ser Silenciosa e Entrada liga ao mesmo tempo!");
                 }
-                if (tttt)
+                if (t24h)
                 {
                     if (tpar)
                         sb.AppendLine("A zona não pode ser 24 horas e Parcial ao mesmo tempo!");
@@ -366,7 +366,7 @@ namespace Amt2k.Core.ViewModels
                     var silentZone = 14;
                     var naZone = 0;
                     var chimeZone = 15;
-                    var iosigShortRange = 6;
+                    var zoneTypeRange = 6;
 
                     if (list.Count > 16 && list.Count < 20)
                     {
@@ -379,7 +379,7 @@ namespace Amt2k.Core.ViewModels
                     else if (list.Count >= 20)
                     {
                         partitionStartIndex = 6;
-                        iosigShortRange = 8;
+                        zoneTypeRange = 8;
                         fastZone = 18;
                         smartZone = 19;
                         silentZone = 20;
@@ -398,7 +398,7 @@ namespace Amt2k.Core.ViewModels
                     }
 
                     //zone type: inicio da partição + 2 = primeiro item e + numero de outros items c/ value bool
-                    for (int j = partitionStartIndex + 2; j <= (partitionStartIndex + 2) + iosigShortRange; j++)
+                    for (int j = partitionStartIndex + 2; j <= (partitionStartIndex + 2) + zoneTypeRange; j++)
                     {
                         if (list[j].Value == "true")
                         {

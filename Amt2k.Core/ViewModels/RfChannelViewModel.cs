@@ -144,12 +144,12 @@ namespace Amt2k.Core.ViewModels
         {
             try
             {
-                var me = CellsVMs.Select(i => i.CurrentItemModel).ToList();
+                var items = CellsVMs.Select(i => i.CurrentItemModel).ToList();
 
-                while (me.Contains(null))
-                    me.Remove(null);
+                while (items.Contains(null))
+                    items.Remove(null);
 
-                var selectedItem = me.Find(x => x.Value == "true");
+                var selectedItem = items.Find(x => x.Value == "true");
 
                 _generalService.GeneralWrapper.RfChannel.Value = selectedItem.Id;
 

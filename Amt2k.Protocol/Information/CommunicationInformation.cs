@@ -336,12 +336,12 @@ namespace Amt2k.Protocol
 
                 #region [ ACESSO REMOTO ]
 
-                var br = this.WriteInformationBuilder.ConvertStringHex
+                var rings = this.WriteInformationBuilder.ConvertStringHex
                 (
                     wrapper.RemoteAccess.Find(x => x.Key == ItemKeys.REMOTEACCESS_RINGSTOANSWERCALL)
                 );
                 
-                var bufferF = new[] { br };
+                var bufferF = new[] { rings };
 
                 //salva qtd de rings antes de atender
                 var remoteAccess = writeMem.WriteEEPROM(RegionToRead.RINGS_TO_ANSWER_CALL, bufferF.Length, bufferF);
@@ -574,9 +574,9 @@ namespace Amt2k.Protocol
                 };
 
                 //salva protocolo de monitoramento
-                var cidWav = writeMem.WriteEEPROM(RegionToRead.MONITORING_PROTOCOL, bff.Length, bff);
+                var monitoringProtocol = writeMem.WriteEEPROM(RegionToRead.MONITORING_PROTOCOL, bff.Length, bff);
 
-                receiveBuffer = await TryToExchangeInfo(cidWav);
+                receiveBuffer = await TryToExchangeInfo(monitoringProtocol);
                 if (!writeMem.CheckWriteAnswer(receiveBuffer, RegionToRead.MONITORING_PROTOCOL))
                     _anErrorOccurred = true;
 

@@ -286,17 +286,17 @@ namespace Amt2k.Protocol
                 var receivedDataPanicConfig = await TryToExchangeInfo(packetPanicOption);
                 if (InterpreterAmt8000.VerifyExpectedPacket(receivedDataPanicConfig, CommandTypesAmt8000.CMD_READ_OPCOES_PANICO))
                 {
-                    byte erelPanicByte = receivedDataPanicConfig[9];
-                    erelPanicByte = WriteInformationBuilder.InsertBitIntoByte(erelPanicByte, 6, Convert.ToBoolean(general.GeneralConfig.Items.Find(x => x.Key == ItemKeys.OpcaoGeral_PermitirSilenciartempodePanico).Value));
+                    byte relPanicByte = receivedDataPanicConfig[9];
+                    relPanicByte = WriteInformationBuilder.InsertBitIntoByte(relPanicByte, 6, Convert.ToBoolean(general.GeneralConfig.Items.Find(x => x.Key == ItemKeys.OpcaoGeral_PermitirSilenciartempodePanico).Value));
 
-                    erelPanicByte = WriteInformationBuilder.InsertBitIntoByte(erelPanicByte, 0, Convert.ToBoolean(general.Panic.Items.Find(x => x.Key == ItemKeys.RelPanico_PanicoPeriferico).Value));
-                    erelPanicByte = WriteInformationBuilder.InsertBitIntoByte(erelPanicByte, 1, Convert.ToBoolean(general.Panic.Items.Find(x => x.Key == ItemKeys.RelPanico_PanicoNosTeclados).Value));
-                    erelPanicByte = WriteInformationBuilder.InsertBitIntoByte(erelPanicByte, 2, Convert.ToBoolean(general.Panic.Items.Find(x => x.Key == ItemKeys.RelPanico_PanicoRemoto).Value));
-                    erelPanicByte = WriteInformationBuilder.InsertBitIntoByte(erelPanicByte, 3, Convert.ToBoolean(general.Panic.Items.Find(x => x.Key == ItemKeys.RelPanico_PanicoEmCoacao).Value));
+                    relPanicByte = WriteInformationBuilder.InsertBitIntoByte(relPanicByte, 0, Convert.ToBoolean(general.Panic.Items.Find(x => x.Key == ItemKeys.RelPanico_PanicoPeriferico).Value));
+                    relPanicByte = WriteInformationBuilder.InsertBitIntoByte(relPanicByte, 1, Convert.ToBoolean(general.Panic.Items.Find(x => x.Key == ItemKeys.RelPanico_PanicoNosTeclados).Value));
+                    relPanicByte = WriteInformationBuilder.InsertBitIntoByte(relPanicByte, 2, Convert.ToBoolean(general.Panic.Items.Find(x => x.Key == ItemKeys.RelPanico_PanicoRemoto).Value));
+                    relPanicByte = WriteInformationBuilder.InsertBitIntoByte(relPanicByte, 3, Convert.ToBoolean(general.Panic.Items.Find(x => x.Key == ItemKeys.RelPanico_PanicoEmCoacao).Value));
 
                     dataArray = new byte[2];
                     dataArray[0] = 0;
-                    dataArray[1] = erelPanicByte;
+                    dataArray[1] = relPanicByte;
 
                     Packet packetToWritePanicOption = new Packet(CommandTypesAmt8000.CMD_WRITE_OPCOES_PANICO, dataArray, Central.IsRemoteConnection);
                     var receivedDataPanicConfigToWrite = await TryToExchangeInfo(packetToWritePanicOption);

@@ -97,11 +97,11 @@ namespace Amt2k.Core.ViewModels
                 try
                 {
                     var dateSplit = _dateValue.Split('/');
-                    var DD = Convert.ToInt32(dateSplit[2]);
+                    var YY = Convert.ToInt32(dateSplit[2]);
                     var MM = Convert.ToInt32(dateSplit[1]);
-                    var YY = Convert.ToInt32(dateSplit[0]);
+                    var DD = Convert.ToInt32(dateSplit[0]);
 
-                    var dateTime = new DateTime(DD, MM, YY);
+                    var dateTime = new DateTime(YY, MM, DD);
                     DayWeekValue = culture.DateTimeFormat.GetDayName(dateTime.DayOfWeek);
                 }
                 catch (Exception)
