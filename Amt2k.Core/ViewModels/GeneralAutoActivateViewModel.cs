@@ -239,6 +239,7 @@ namespace Amt2k.Core.ViewModels
             catch (Exception e)
             {
                 Mvx.Trace(e.Message);
+                UserDialogs.Instance.ShowError(e.Message, 5000);
             }
         }
     }

@@ -143,6 +143,7 @@ namespace Amt2k.Core.ViewModels
             catch (Exception ex)
             {
                 Mvx.Trace(ex.Message);
+                UserDialogs.Instance.ShowError(ex.Message, 5000);
             }
         }
         #endregion

@@ -149,6 +149,7 @@ namespace Amt2k.Core.ViewModels
             catch (Exception e)
             {
                 Mvx.Trace(e.Message);
+                UserDialogs.Instance.ShowError(e.Message, 5000);
             }
         }
     }

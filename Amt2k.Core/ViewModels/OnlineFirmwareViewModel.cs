@@ -45,8 +45,8 @@ namespace Amt2k.Core.ViewModels
                         {
                             Mvx.Trace("... Firmware background Task");
                         }
+                        IsBusy = false;
                     });
-                    IsBusy = false;
                 }
                 catch (Exception ex)
                 {

@@ -326,9 +326,8 @@ namespace Amt2k.Core.ViewModels
 																{
 																	await _centralService.ConnectAsync();
 																}
+																IsBusy = false;
 															});
-
-					IsBusy = false;
 				}
 				catch (Exception e)
 				{

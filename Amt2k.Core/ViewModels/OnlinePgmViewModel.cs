@@ -99,20 +99,27 @@ namespace Amt2k.Core.ViewModels
                 Mvx.Resolve<IMvxMainThreadDispatcher>().RequestMainThreadAction(
                 async () =>
                 {
-                    if (await this._centralService.RefreshAsync())
+                    try
                     {
-                        await this._onlineService.ReadLiveFeedAsync();
-                        await this.ReloadData();
-                        Mvx.Trace("... Online PGM background Task");
+                        if (await this._centralService.RefreshAsync())
+                        {
+                            await this._onlineService.ReadLiveFeedAsync();
+                            await this.ReloadData();
+                            Mvx.Trace("... Online PGM background Task");
+                        }
+                        else
+                        {
+                            await this._centralService.ConnectAsync();
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        await this._centralService.ConnectAsync();
+                        Mvx.Error(ex.Message);
                     }
-                });
 
-                this.IsBusy = false;
-                this._commandSent = false;
+                    this.IsBusy = false;
+                    this._commandSent = false;
+                });
             }
             catch (Exception ex)
             {

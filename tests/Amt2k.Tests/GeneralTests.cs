@@ -89,7 +89,16 @@ namespace Amt2k.Tests
                 // entry A, siren (0x022B), auto-activation hour and minute, inactivity, auto-activation of partition A (bit 5)
                 var e = state.Eeprom;
                 Assert.Equal(new[] { 40, 7, 23, 45, 20, 0x20 }, new[] { e[0x22C], e[0x22B], e[0x220], e[0x221], e[0x222], e[0x2A3] & 0x20 });
+                SaysASaveFailed(phone, "Bloqueios");
             }
+        }
+
+        // The panel gone, a save on that editor fails and says so.
+        static void SaysASaveFailed(Phone phone, string editor)
+        {
+            Edit(phone, editor);
+            phone.Panel.Stop();
+            Assert.Contains("[error]", PgmTests.Save(phone, "0", "[error]"));
         }
 
         // AMT 4010 Smart: its own options, the bus AB devices, the siren current and the timings (siren after a gap, as the
@@ -113,6 +122,7 @@ namespace Amt2k.Tests
                 Assert.Equal(value, phone.Cell(cell).ItemValue);
                 Assert.All(phone.Cells.OfType<CellViewModel>().Where(c => c.CurrentItemModel != null), c => Assert.NotEmpty(c.CellDisplayText));
             }
+            SaysASaveFailed(phone, "Sensores");
         }
 
         // ANM 24 NET: Configurações gerais shows the panel's tamper and partitions options (0x6001), and the options as the

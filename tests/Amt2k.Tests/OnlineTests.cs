@@ -216,6 +216,7 @@ namespace Amt2k.Tests
 			PanelConsole.Battery(phone.Panel.State, new[] { "low" });
 			phone.Login().Tap("Online");
 			Assert.Equal("Bateria Baixa", phone.WaitFor<OnlineMainViewModel>(v => v.BatteryStatusText == "Bateria Baixa").BatteryStatusText);
+			HoldsBusyWhileRefreshing(phone);
 			Assert.Equal(model != "AMT 8000", phone.Cells.Any(c => ((CellViewModel)c).CellDisplayText == "PGM's"));
 			phone.Do("GoToBatteryView");
 			phone.WaitFor<OnlineBatteryViewModel>(v => !phone.Cell(0).CellIsGap);
@@ -230,15 +231,28 @@ namespace Amt2k.Tests
 			phone.Tap("Firmware");
 			phone.WaitFor<OnlineFirmwareViewModel>();
 			Assert.Equal(new[] { model, version }, new[] { phone.Cell("Modelo").ItemValue, phone.Cell("Versão").ItemValue });
+			HoldsBusyWhileRefreshing(phone);
 			if (model == "AMT 8000")
 				return;
 			phone.Back();
 			phone.WaitFor<OnlineMainViewModel>();
 			phone.Tap("PGM's");
 			phone.WaitFor<OnlinePgmViewModel>(v => !phone.Cell(0).CellIsGap);
-			Quiet(phone);
+			HoldsBusyWhileRefreshing(phone);
 			phone.Tap("PGM 1");
 			Until(() => phone.Panel.State.Pgms[0]);
+		}
+
+		// The screen's refresh holds it busy (its next refresh, or a PGM tapped, waits) until its exchanges are over.
+		static void HoldsBusyWhileRefreshing(Phone phone)
+		{
+			Quiet(phone);
+			var screen = (BaseViewModel)phone.ViewModel;
+			bool? held = null;
+			phone.Manager.RunOnUiThread(() => { screen.Refresh(); held = screen.IsBusy; });
+			Until(() => held != null);
+			Assert.True(held);
+			Until(() => !screen.IsBusy);
 		}
 
 		// Through the app: the partitions OnlineMain offers, by model and by the panel's partitioning.

@@ -74,7 +74,7 @@ namespace Amt2k.Core.ViewModels
 			cells.Add (new CellViewModel (null) {
 				CellDisplayText = ("Feriados"),
 				CellIsDescription = true,
-				ItemCommand = new MvxCommand (() => ShowViewModel<PgmHolydaysViewModel> ()),
+				ItemCommand = new MvxCommand (() => ShowViewModel<PgmHolydaysViewModel> (new DetailParameters { Index = _jsonConverter.DeserializeObject<Pgm> (_pgmDetailsJson).Id })),
 			});
 
 			return cells.ToObservableCollection ();
