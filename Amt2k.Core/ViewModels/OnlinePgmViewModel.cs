@@ -249,6 +249,7 @@ namespace Amt2k.Core.ViewModels
 
             this._commandSent = false;
             this.StartPeriodicTaskCommand.Execute();
+            this.StartPeriodicRefreshCommand.Execute();
         }
 
         #endregion

@@ -240,7 +240,11 @@ namespace Amt2k.Tests
 			phone.WaitFor<OnlinePgmViewModel>(v => !phone.Cell(0).CellIsGap);
 			HoldsBusyWhileRefreshing(phone);
 			phone.Tap("PGM 1");
-			Until(() => phone.Panel.State.Pgms[0]);
+			Until(() => phone.Panel.State.Pgms[0] && phone.Output.Contains("[loading done] Ativando"));
+			// switched off at the panel, it shows so at the screen's next refresh
+			phone.Panel.State.Pgms[0] = false;
+			for (int i = 0; i < 250 && bool.Parse(phone.Cell("PGM 1").ItemValue); i++) Thread.Sleep(100);
+			Assert.False(bool.Parse(phone.Cell("PGM 1").ItemValue));
 		}
 
 		// The screen's refresh holds it busy (its next refresh, or a PGM tapped, waits) until its exchanges are over.
